@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace MqCenX20
+{
+    public partial interface CMqProject___v2
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(1610809378)]
+        void CloseDataStoreConnections([In, Out, Optional]ref bool fCloseADODAO);
+    }
+}

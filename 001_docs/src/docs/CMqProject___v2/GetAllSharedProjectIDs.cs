@@ -1,0 +1,13 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace MqCenX20
+{
+    public partial interface CMqProject___v2
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(1610809375)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string GetAllSharedProjectIDs();
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace MqCenX20
+{
+    public partial interface CMqProject___v2
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(1610809369)]
+        void InitializeProject([In, Out, MarshalAs(UnmanagedType.Interface)]ref _IMqCenApp ParentApplication);
+    }
+}

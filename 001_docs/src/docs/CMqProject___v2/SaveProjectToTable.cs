@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace MqCenX20
+{
+    public partial interface CMqProject___v2
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(1610809373)]
+        bool SaveProjectToTable([In, Out, Optional, MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnProjects);
+    }
+}

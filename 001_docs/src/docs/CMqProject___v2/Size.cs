@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+namespace MqCenX20
+{
+    public partial interface CMqProject___v2
+    {
+        [DispId(1745027074)]
+        double Size { [MethodImpl(MethodImplOptions.InternalCall)][DispId(1745027074)]get; }
+    }
+}

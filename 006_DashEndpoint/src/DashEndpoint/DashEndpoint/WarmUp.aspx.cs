@@ -1,0 +1,17 @@
+using System;
+using System.Configuration.Assemblies;
+using System.Security.Principal;
+using MqUtilsNET;
+
+namespace DashEndpoint
+{
+    public partial class WarmUp : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            MqEventLog.LogError("WarmUp.aspx initiated");
+            String accountName = WindowsIdentity.GetCurrent().User.Translate(typeof(System.Security.Principal.NTAccount)).Value;
+            Response.Write("Dashboard running as " + accountName);
+        }
+    }
+}

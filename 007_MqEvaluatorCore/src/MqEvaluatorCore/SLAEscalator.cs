@@ -1,0 +1,5 @@
+using MqCenX20;
+
+namespace MqEvaluatorCore
+{
+}

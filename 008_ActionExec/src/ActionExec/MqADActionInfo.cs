@@ -1,0 +1,11 @@
+using MqWebAdapter;
+using MqCenCore;
+using ADODB;
+
+namespace MqQUANORAActionExec
+{
+    public class MqADActionInfo
+    {
+
+    } // end of MqADActionInfo class
+}

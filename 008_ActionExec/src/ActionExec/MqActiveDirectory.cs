@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using MqCenCore;
+using MqCenX20;
+using MqDBTools404;
+using MqUtilsNET;
+
+namespace MqQUANORAActionExec
+{
+    internal class MqActiveDirectory
+    {
+        public Boolean HandleADTask(IMqCenApp cenApp, CMqProject actionsProject, VNAction actTemp,
+                                    CMqDataStore actionsDB, string execMode)
+        {
+            try
+            {
+                actTemp.ExecStart = DateTime.Now;
+                string strCommandLine = GetCommandLine(actTemp, actionsProject);
+                if (strCommandLine != "")
+                {
+                    int lngActionID = ((StdDtsRecordClass<VNAction>)actTemp).ID;
+                    MqMacroHelper objMacros = new MqMacroHelper();
+                    strCommandLine = objMacros.ResolveMacros(strCommandLine, false, lngActionID, actionsProject, cenApp);
+                    if (execMode == "2" || execMode == "3")
+                    {
+                        MqLogToFile objLog = new MqLogToFile(cenApp);
+                        objLog.LogAction("Running Action " + lngActionID +
+                                         " in log mode - Active Directory action would have been run with " +
+                                         MaskSecrets(strCommandLine));
+                    }
+                    if (execMode != "2")
+                    {
+                        MqCommand objCommand = new MqCommand();
+                        MqEventLog.LogInformation("In HandleADTask, command line=" + MaskSecrets(strCommandLine) +
+                                                  " for Action:" + lngActionID);
+                        objCommand.RunCommand(strCommandLine);
+                    }
+                }
+                actTemp.ExecStatus = VNAction.ExecutionStatus.Completed;
+                actTemp.ExecEnd = DateTime.Now;
+                return actTemp.Save(actionsDB);
+            }
+            catch (Exception ex)
+            {
+                MqEventLog.LogError(MqException.Wrap(ex));
+                return false;
+            }
+        }
+
+        private String GetCommandLine(VNAction actTemp, CMqProject project)
+        {
+            try
+            {
+                string strCommandLine = "";
+                string strLauncher = "\"" + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +
+                                     "\\DirectoryServicesAdapter.Launcher.exe\" ";
+                string strTail = " /l=\"eventlog\" /p=\"encrypted\" /s=\"ad\"";
+                switch (actTemp.ActionTask)
+                {
+                    case 1:
+                        strCommandLine = strLauncher + "/new /d=\"" + ArgValue(actTemp.ADActionInfo.Domain) +
+                                         "\" /ou=\"" + ArgValue(actTemp.ADActionInfo.OU) +
+                                         "\" /u=\"" + ArgValue(actTemp.ADActionInfo.UserName) +
+                                         "\" /up=\"" + ArgValue(MqCenUtils.Encrypt(actTemp.ADActionInfo.Password)) +
+                                         "\" /fn=\"" + ArgValue(actTemp.ADActionInfo.FirstName) +
+                                         "\" /ln=\"" + ArgValue(actTemp.ADActionInfo.LastName) + "\"" +
+                                         GetAdminArgs(actTemp) +
+                                         " /hd=\"" + ArgValue(actTemp.ADActionInfo.HomeDirectory) + "\"" + strTail;
+                        break;
+                    case 2:
+                        strCommandLine = strLauncher + "/disable" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 3:
+                        strCommandLine = strLauncher + "/delete" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 10:
+                        strCommandLine = strLauncher + "/enable" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 5:
+                        strCommandLine = strLauncher + "/changeOU" + GetUserArgs(actTemp) +
+                                         " /ou=\"" + ArgValue(actTemp.ADActionInfo.OU) + "\"" +
+                                         GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 6:
+                        strCommandLine = strLauncher + "/addGroup" + GetUserArgs(actTemp) +
+                                         " /grp=\"" + ArgValue(actTemp.ADActionInfo.GroupName) + "\"" +
+                                         GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 7:
+                        strCommandLine = strLauncher + "/remGroup" + GetUserArgs(actTemp) +
+                                         " /grp=\"" + ArgValue(actTemp.ADActionInfo.GroupName) + "\"" +
+                                         GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 9:
+                        if (actTemp.EventType == 1)
+                        {
+                            actTemp.ADActionInfo.Password = PasswordGenerator.GenerateAlphanumeric();
+                            actTemp.Asset.Password = MqCenUtils.Encrypt(actTemp.ADActionInfo.Password);
+                            actTemp.Asset.SavePassword();
+                        }
+                        else if (actTemp.EventType == 2)
+                        {
+                            actTemp.ADActionInfo.Password = string.Empty;
+                            actTemp.Asset.ClearPassword();
+                        }
+                        MqEventLog.LogInformation("MqActiveDirectory.GetCommandLine On: ACTION_TASK_CHANGE_PWD. The new password has been stored.",
+                                                  MqEventLog.EventLogLevel.Verbose);
+                        strCommandLine = strLauncher + "/changePass" + GetUserArgs(actTemp) +
+                                         " /up=\"" + ArgValue(MqCenUtils.Encrypt(actTemp.ADActionInfo.Password)) + "\"" +
+                                         GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 11:
+                        strCommandLine = strLauncher + "/resetPass" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
+                        break;
+                    case 12:
+                        strCommandLine = strLauncher + "/sethomedirectory" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) +
+                                         " /hd=\"" + ArgValue(actTemp.ADActionInfo.HomeDirectory) + "\"" + strTail;
+                        break;
+                }
+                return strCommandLine;
+            }
+            catch (Exception ex)
+            {
+                MqEventLog.LogError(MqException.Wrap(ex));
+                return "";
+            }
+        }
+
+        private static String GetUserArgs(VNAction actTemp)
+        {
+            return " /d=\"" + ArgValue(actTemp.ADActionInfo.Domain) +
+                   "\" /u=\"" + ArgValue(actTemp.ADActionInfo.UserName) + "\"";
+        }
+
+        private static String GetAdminArgs(VNAction actTemp)
+        {
+            return " /a=\"" + ArgValue(actTemp.ADActionInfo.PrivilegedUserName) +
+                   "\" /ap=\"" + ArgValue(actTemp.ADActionInfo.PrivilegedUserPwd) + "\"";
+        }
+
+        private static String ArgValue(string strValue)
+        {
+            return (strValue ?? "").Replace("\"", "");
+        }
+
+        private static String MaskSecrets(string strCommandLine)
+        {
+            return Regex.Replace(strCommandLine, "(/(?:up|ap)=\")[^\"]*\"", "$1***\"");
+        }
+    }
+}
