@@ -21,15 +21,11 @@ public interface CMqCensusMgr___v1
 		get;
 	}
 
-	[IndexerName("Features")]
+	[SpecialName]
 	[DispId(1745027091)]
-	CMqFeatureCollection this[[In][Out][Optional][MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnFeatures]
-	{
-		[MethodImpl(MethodImplOptions.InternalCall)]
-		[DispId(1745027091)]
-		[return: MarshalAs(UnmanagedType.Interface)]
-		get;
-	}
+	[MethodImpl(MethodImplOptions.InternalCall)]
+	[return: MarshalAs(UnmanagedType.Interface)]
+	CMqFeatureCollection get_Features([In][Out][Optional][MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnFeatures);
 
 	[MethodImpl(MethodImplOptions.InternalCall)]
 	[return: MarshalAs(UnmanagedType.Interface)]

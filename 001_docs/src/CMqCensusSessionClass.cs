@@ -43,4 +43,18 @@ public class CMqCensusSessionClass : _CMqCensusSession, CMqCensusSession, _IMqCe
 
 	[MethodImpl(MethodImplOptions.InternalCall)]
 	extern public virtual void Release();
+	[DispId(1745027126)] extern public virtual bool Authenticate { get; set; }
+	extern public virtual string User { get; }
+	extern public virtual string Password { get; }
+	extern public virtual MqDBTools404.CMqDataStoreCollection DataStores { get; }
+	extern public virtual string ServerLocation { get; }
+	extern public virtual string get_ClientLocation([In][Out][Optional] ref bool fFromRegistry);
+	extern public virtual CMqProjectCollection Projects { get; }
+	extern public virtual CMqFeatureCollection Features { get; }
+	extern public virtual string SystemDB { get; }
+	extern public virtual string RegProfile { get; }
+	extern public virtual CMqProject CurrentProject { get; }
+	extern public virtual CMqAuthenticator Authenticator { get; }
+	extern public virtual CMqLicenseMgr LicenseMgr { get; set; }
+	extern public virtual object Properties { get; set; }
 }

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 
 namespace MqCenInt
 {
-    [ComImport, Guid("5531851A-93A0-488D-AC8F-B2C96C388472"), TypeIdentifier]
+    [ComImport, Guid("5531851A-93A0-488D-AC8F-B2C96C388472")]
     public interface IMqERecordsMgr
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -21,7 +21,7 @@ namespace MqCenInt
 }
 namespace MqCenInt
 {
-    [ComImport, Guid("CAE16113-36D6-4720-BB85-80CB39C119B8"), TypeIdentifier]
+    [ComImport, Guid("CAE16113-36D6-4720-BB85-80CB39C119B8")]
     public interface IMqGroupMgr
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -38,7 +38,7 @@ namespace MqCenInt
 }
 namespace MqCenInt
 {
-    [ComImport, Guid("E87F8B72-2604-4710-A49B-A9747BDB2623"), TypeIdentifier]
+    [ComImport, Guid("E87F8B72-2604-4710-A49B-A9747BDB2623")]
     public interface IMqSQLWhereHelper
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -55,8 +55,8 @@ namespace MqCenX20
 {
     using MqWebAdapter;
 
-    [ComImport, Guid("A9D9C9F3-13F1-11D5-9798-0001032347A0"), TypeIdentifier]
-    public interface _CMqRecordsMgr
+    [ComImport, Guid("A9D9C9F3-13F1-11D5-9798-0001032347A0")]
+    public partial interface _CMqRecordsMgr
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(0x60030005)]
@@ -70,8 +70,8 @@ namespace MqCenX20
 {
     using MqWebAdapter;
 
-    [ComImport, Guid("0D8123F1-489E-4157-BB07-1024C1CF38F9"), TypeIdentifier]
-    public interface _IMqCenApp
+    [ComImport, Guid("0D8123F1-489E-4157-BB07-1024C1CF38F9")]
+    public partial interface _IMqCenApp
     {
         [DispId(0x68030007)]
         CMqDataStoreCollection DataStores { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.InternalCall)] get; }
@@ -93,8 +93,8 @@ namespace MqCenX20
 }
 namespace MqCenX20
 {
-    [ComImport, Guid("32019109-E076-4281-BDF7-D872D0E401C6"), TypeIdentifier]
-    public interface _IMqRecordsMgr
+    [ComImport, Guid("32019109-E076-4281-BDF7-D872D0E401C6")]
+    public partial interface _IMqRecordsMgr
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(0x60030003)]
@@ -116,23 +116,12 @@ namespace MqCenX20
             [In, Optional, MarshalAs(UnmanagedType.Struct)] object varConditionValue);
     }
 
-    [Guid("E8C8E1B7-F0AA-11D4-9773-0001032347A0")]
-    [TypeIdentifier("9c9ec154-03bf-4147-822b-63312c146bc4", "MqCenX20.cenSetting")]
-    public enum cenSetting
-    {
-        cenMonitorInterval = 1,
-        cenSendShutdownMessage = 2,
-        cenBackupFilesWhenReplacing = 3,
-        cenSMTPserver = 4,
-        cenTimeoutInterval = 6,
-        cenDeleteAttachments = 0x12d
-    }
 }
 namespace MqCensusWeb65
 {
     using MqWebAdapter;
 
-    [ComImport, Guid("1754713C-829E-414D-9E99-2F8A816C59AD"), TypeIdentifier]
+    [ComImport, Guid("1754713C-829E-414D-9E99-2F8A816C59AD")]
     public interface _CMqAsset
     {
         [MethodImpl(MethodImplOptions.InternalCall)]

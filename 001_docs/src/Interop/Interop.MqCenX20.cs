@@ -59,6 +59,11 @@ namespace MqCenX20
         public virtual extern void VerifyVersion([In, Out] ref bool fUpdateLocalVersion);
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6003001a)]
         public virtual extern bool ValidateProject([In, Out, MarshalAs(UnmanagedType.Interface), Optional] ref Connection cnProjects, [In, Out, Optional, DefaultParameterValue(true)] ref bool fServerFiles);
+        [DispId(0x6803000c)] public virtual extern string ProjectName { get; }
+        [DispId(0x6803000a)] public virtual extern int ProjectID { get; }
+        [DispId(0x68030000)] public virtual extern CMqRecordsMgr Record { get; }
+        [DispId(0x6803002b)] public virtual extern string ProjectFolder { get; }
+        [DispId(0x6803003b)] public virtual extern string DataFilesLocation { get; }
     }
 
     [Guid("2BA457ED-B38A-4D2B-9138-5DA02C13CCDD"), ClassInterface((short) 0), TypeLibType((short) 2), ComImport]

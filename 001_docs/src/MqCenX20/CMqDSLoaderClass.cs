@@ -14,7 +14,7 @@ namespace MqCenX20
 
         [return: MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        public new virtual extern string Resolve([In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strPathExpression, [In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_ARRAY, SafeArrayElementType = VarEnum.VT_VARIANT)] object objParam);
+        public new virtual extern string Resolve([In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strPathExpression, [In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_VARIANT)] object objParam);
 
         public virtual extern string MacroClientLocation
         {
@@ -66,7 +66,7 @@ namespace MqCenX20
 
         [return: MarshalAs(UnmanagedType.VariantBool, SafeArraySubType = VarEnum.VT_BOOL)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        public new virtual extern bool Load([In, MarshalAs(UnmanagedType.IDispatch)] object recDataStoresInfo, [In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_ARRAY, SafeArrayElementType = VarEnum.VT_VARIANT)] object objDataStores, [In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strLoggedInUserName, [In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strLoggedInPassword);
+        public new virtual extern bool Load([In, MarshalAs(UnmanagedType.IDispatch)] object recDataStoresInfo, [In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_VARIANT)] object objDataStores, [In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strLoggedInUserName, [In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strLoggedInPassword);
 
         public virtual extern int DSAttributes
         {

@@ -10,7 +10,7 @@ namespace MqCenX20
     {
         [DispId(0x60030000)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        public new virtual extern void IMqDtsFldValues_InitDict([In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_ARRAY, SafeArrayElementType = VarEnum.VT_VARIANT)] object dctFieldValuesData);
+        public new virtual extern void IMqDtsFldValues_InitDict([In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_VARIANT)] object dctFieldValuesData);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [DispId(0x60030001)]
@@ -36,12 +36,12 @@ namespace MqCenX20
         public new virtual extern bool IMqDtsFldValues_AddValue([In, MarshalAs(UnmanagedType.IDispatch)] object objField, [In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strFieldValue);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [return: MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_ARRAY, SafeArrayElementType = VarEnum.VT_VARIANT)]
+        [return: MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_VARIANT)]
         [DispId(0x60030008)]
         public new virtual extern object IMqDtsFldValues_Dictionary();
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        public new virtual extern void InitDict([In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_ARRAY, SafeArrayElementType = VarEnum.VT_VARIANT)] object dctFieldValuesData);
+        public new virtual extern void InitDict([In, MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_VARIANT)] object dctFieldValuesData);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public new virtual extern void InitPropStr([In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strFldValuesPropString);
@@ -61,7 +61,7 @@ namespace MqCenX20
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public new virtual extern bool AddValue([In, MarshalAs(UnmanagedType.IDispatch)] object objField, [In, MarshalAs(UnmanagedType.BStr, SafeArraySubType = VarEnum.VT_BSTR)] string strFieldValue);
 
-        [return: MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_ARRAY, SafeArrayElementType = VarEnum.VT_VARIANT)]
+        [return: MarshalAs(UnmanagedType.IDispatch, SafeArraySubType = VarEnum.VT_VARIANT)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public new virtual extern object Dictionary();
 

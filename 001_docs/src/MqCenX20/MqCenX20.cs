@@ -62,5 +62,17 @@ namespace MqCenX20
 		public virtual extern CMqProject OpenProject([In, Out, MarshalAs(UnmanagedType.Struct)] ref object project, [In, Out, Optional] ref bool fServerFiles);
 		public virtual extern bool OpenSession([In, Out, MarshalAs(UnmanagedType.BStr)] ref string strUserName, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string strPassword, [In, Out, MarshalAs(UnmanagedType.Struct)] ref object SessionInfo, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string strRegistryProfile);
 		public virtual extern void CloseSession();
+		public virtual extern string User { get; }
+		public virtual extern string Password { get; }
+		public virtual extern MqDBTools404.CMqDataStoreCollection DataStores { get; }
+		public virtual extern string ServerLocation { get; }
+		public virtual extern CMqProjectCollection Projects { get; }
+		public virtual extern CMqFeatureCollection Features { get; }
+		public virtual extern string SystemDB { get; }
+		public virtual extern string RegProfile { get; }
+		public virtual extern CMqProject CurrentProject { get; }
+		public virtual extern CMqAuthenticator Authenticator { get; }
+		public virtual extern CMqLicenseMgr LicenseMgr { get; set; }
+		public virtual extern object Properties { get; set; }
 	}
 }
