@@ -29,7 +29,7 @@ namespace MqUtilsNET
 
         public static string QuoteValue(string value, string wrapChar)
         {
-            return wrapChar + value.Replace(wrapChar, wrapChar + wrapChar) + wrapChar;
+            return string.IsNullOrEmpty(wrapChar) ? value : wrapChar + value.Replace(wrapChar, wrapChar + wrapChar) + wrapChar;
         }
 
         public static string PropStringEncode(string value)

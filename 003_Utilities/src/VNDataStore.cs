@@ -6,7 +6,7 @@ using System.Linq;
 using ADODB;
 using MqDBTools404;
 using MqUtilsNET;
-using OleDb = System.Data.OleDb;
+using OleDb = SqlServer.OleDb;
 
 namespace VNDBUtils
 {
@@ -55,6 +55,17 @@ namespace VNDBUtils
             cenPurchasesDat = 8194,
             cenSecuredDB = 65536,
             cenAuth = 131072,
+            Shared_CoreTables = cenSystemDB,
+            DSOPen = cenSystemDB,
+            ProjectCollection = cenSystemDB,
+            LICENSE = cenLicenses,
+            USERS = cenUsers,
+            vnPrimaryData = cenDat,
+            Projects = cenDat,
+            RESOURCES = 4096,
+            ACTIONS = 8192,
+            dstImportDB = 32768,
+            dstOidDB = 262144,
         };
 
 

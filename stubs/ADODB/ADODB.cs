@@ -41,7 +41,7 @@ namespace ADODB
         string GetString([In] StringFormatEnum StringFormat = StringFormatEnum.adClipString, [In] int NumRows = -1, [In, MarshalAs(UnmanagedType.BStr)] string ColumnDelimeter = "", [In, MarshalAs(UnmanagedType.BStr)] string RowDelimeter = "", [In, MarshalAs(UnmanagedType.BStr)] string NullExpr = "");
     }
 
-    [ComImport, Guid("00001556-0000-0010-8000-00AA006D2EA4")]
+    [ComImport, Guid("00001556-0000-0010-8000-00AA006D2EA4"), CoClass(typeof(RecordsetClass))]
     public interface Recordset : _Recordset
     {
     }
@@ -73,7 +73,7 @@ namespace ADODB
         void WriteText([In, MarshalAs(UnmanagedType.BStr)] string Data, [In] StreamWriteEnum Options = StreamWriteEnum.adWriteChar);
     }
 
-    [ComImport, Guid("00000565-0000-0010-8000-00AA006D2EA4")]
+    [ComImport, Guid("00000565-0000-0010-8000-00AA006D2EA4"), CoClass(typeof(StreamClass))]
     public interface Stream : _Stream
     {
     }

@@ -49,7 +49,7 @@ namespace MqDBTools404
         cenDataStoreType TableDSType { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x68030002)] get; }
     }
 
-    [ComImport, Guid("3B3B4F6B-FFC9-497B-AF2A-027A22247547"), TypeLibType((short) 0x10d0)]
+    [ComImport, Guid("3B3B4F6B-FFC9-497B-AF2A-027A22247547"), TypeLibType((short) 0x10d0), CoClass(typeof(CMqLookupValColClass))]
     public interface CMqLookupValCol
     {
         [DispId(0x60030000), MethodImpl(MethodImplOptions.InternalCall)]
@@ -60,7 +60,7 @@ namespace MqDBTools404
         int GetFirstIDFromName([In, Out, MarshalAs(UnmanagedType.BStr)] ref string strName, [In, Out] ref int lngStartIndex);
     }
 
-    [ComImport, Guid("C9232344-EC75-47CD-935C-9DA8C5ADFE60"), TypeLibType((short) 0x10d0)]
+    [ComImport, Guid("C9232344-EC75-47CD-935C-9DA8C5ADFE60"), TypeLibType((short) 0x10d0), CoClass(typeof(CMqSQLServerClass))]
     public interface CMqSQLServer
     {
         [DispId(0x60030000), MethodImpl(MethodImplOptions.InternalCall)]
@@ -86,7 +86,8 @@ namespace MqDBTools404
 
     public enum cenProviderType
     {
-        cenADOProvider = 1
+        cenADOProvider = 1,
+        cenSQLServerNative = 251677696
     }
 
     public enum cenDSConnectionReturnEnum

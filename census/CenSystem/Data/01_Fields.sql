@@ -1,0 +1,5 @@
+INSERT [dbo].[tblDtsFieldValueTables] ([nID], [tSourceTableName], [nDSType], [tName], [tCaption], [fChoiceOrder], [fEditable], [fFilterContext], [nFilterProject]) VALUES (1, N'tblStatus', 512, N'Status', N'Status', 1, 1, 0, 0)
+INSERT [dbo].[tblStatus] ([nID], [tName], [nChoiceID], [Short_Name]) VALUES (1, N'Open', 1, N'Open')
+INSERT [dbo].[tblStatus] ([nID], [tName], [nChoiceID], [Short_Name]) VALUES (2, N'In Progress', 2, N'In Progress')
+INSERT [dbo].[tblStatus] ([nID], [tName], [nChoiceID], [Short_Name]) VALUES (3, N'Closed', 3, N'Closed')
+INSERT [dbo].[tblStatus_Alias] ([nId], [tName]) VALUES (3, N'Resolved')

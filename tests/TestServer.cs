@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using MqDBTools404;
+using VNDBUtils;
+
+namespace Census.Tests
+{
+    /// <summary>
+    /// A Census server created from census/ in a temporary folder by the product's installer code.
+    /// </summary>
+    public static class TestServer
+    {
+        public static string CensusFolder()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(folder, "census")))
+            {
+                folder = Path.GetDirectoryName(folder);
+            }
+            return Path.Combine(folder, "census");
+        }
+
+        public static string Create()
+        {
+            string server = Path.Combine(Path.GetTempPath(), "census-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(server);
+            if (!new VNDBScripter().CreateDBsFromFolder(CensusFolder(), server))
+            {
+                throw new InvalidOperationException("The Census server could not be created in " + server);
+            }
+            return server;
+        }
+
+        public static VNDataStore DataStore(string server, string database, VNDataStore.DataStoreType type)
+        {
+            return new VNDataStore(new CMqDataStoreClass(server, database, (int)type));
+        }
+    }
+}

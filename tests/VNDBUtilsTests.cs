@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MqDBTools404;
+using VNDBUtils;
+using Xunit;
+
+namespace Census.Tests
+{
+    public class VNDBUtilsTests
+    {
+        private readonly string _server = TestServer.Create();
+
+        private VNDataStore System()
+        {
+            return TestServer.DataStore(_server, "CenSystem", VNDataStore.DataStoreType.Shared_CoreTables);
+        }
+
+        [Fact]
+        public void CreateDBsFromFolderCreatesEachDatabaseOnceAndVNDataStoreQueriesIt()
+        {
+            Assert.True(File.Exists(Path.Combine(_server, "CenSystem.sqlite")));
+            Assert.False(new VNDBScripter().CreateDBsFromFolder(TestServer.CensusFolder(), _server));
+
+            VNDataStore ds = System();
+            Assert.Equal(3, ds.ExecuteScalar("SELECT COUNT(*) FROM [dbo].[tblStatus]"));
+            Assert.Equal("In Progress", ds.ExecuteQuery("SELECT * FROM [tblStatus] WHERE [nID] = 2").Tables[0].Rows[0]["tName"]);
+            Assert.Equal("1,2,3,", ds.ExecuteScalarList("SELECT [nID] FROM [tblStatus] ORDER BY [nID]", ",", ""));
+            Assert.Equal(0, ds.ExecuteScalar("SELECT COUNT(*) FROM sys.databases WHERE Name = 'Other'"));
+        }
+
+        [Fact]
+        public void SQLStatementBuilderConditionsSelectTheMatchingRows()
+        {
+            VNDataStore ds = System();
+            var sql = new SQLStatementBuilder();
+            sql.Select(new[] { "nID", "tName" }, "tblStatus", 1);
+            sql.AddINCondition("nID", new List<string> { "1", "2" });
+            sql.AddLikeCondition("tName", "o", true);
+            sql.Sort("nID", OrderDirection.Descending);
+            Assert.StartsWith("SELECT  TOP 1 [nID], [tName] FROM [tblStatus]\nWHERE [nID] IN ( 1,2) AND [tName] Like '%o%'", sql.ToString());
+            Assert.Equal(2, ds.ExecuteScalar(sql));
+
+            var notClosed = new SQLStatementBuilder();
+            notClosed.SelectAll("tblStatus");
+            notClosed.AddNotEqualCondition("nID", 3);
+            notClosed.AddCondition_IsNotNull("Short_Name");
+            Assert.Equal(new[] { 1, 2 }, ds.Execute_GetIDs(notClosed));
+        }
+
+        [Fact]
+        public void DBTableAddsFieldsAndFindsRecordsByDateAndName()
+        {
+            VNDataStore ds = System();
+            DBTable table = ds.GetTable("tblStatus");
+            Assert.True(table.Exists());
+            Assert.False(ds.GetTable("tblMissing").Exists());
+            Assert.False(table.FieldExists("dChanged"));
+            Assert.True(table.AddField("dChanged", DataType.DateTime, 0));
+            Assert.True(table.FieldExists("dChanged"));
+
+            var update = new SQLStatementBuilder();
+            update.Start_Update("tblStatus");
+            update.AddUpdateSet("dChanged", new DateTime(2026, 3, 1, 10, 30, 0));
+            update.AddEqualCondition("nID", 2);
+            Assert.Equal(1, ds.ExecuteNonQuery(update));
+
+            var changed = new SQLStatementBuilder();
+            changed.AddGTECondition("dChanged", new DateTime(2026, 3, 1));
+            Assert.True(table.RecordExists(changed, out int id));
+            Assert.Equal(2, id);
+            Assert.True(table.RecordExists("tName", "Closed", out id));
+            Assert.Equal(3, id);
+            Assert.False(table.RecordExists("tName", "Lost"));
+            Assert.Equal(3, table.GetMax("nID", ""));
+            Assert.Equal(2, table.GetMax("nID", "[tName] <> 'Closed'"));
+        }
+
+        [Fact]
+        public void ChoiceTablesAddChoicesAndMatchNamesThroughTheAliasTable()
+        {
+            var dataStores = new VNDataStoreCollection(new CMqDataStoreCollectionClass(new CMqDataStore[]
+                { new CMqDataStoreClass(_server, "CenSystem", (int)VNDataStore.DataStoreType.Shared_CoreTables) }));
+            var field = new Field(dataStores) { ChoiceTable = "tblStatus", ChoiceTable_DSType = VNDataStore.DataStoreType.Shared_CoreTables };
+
+            Assert.Equal(3, field.ChoiceValues.GetID("Closed"));
+            field.ChoiceValues.AddChoicesToDB(new[] { "Reopened", "Open" });
+            Assert.Equal(4, System().ExecuteScalar("SELECT [nID] FROM [tblStatus] WHERE [tName] = 'Reopened'"));
+            Assert.Equal(4, System().ExecuteScalar("SELECT COUNT(*) FROM [tblStatus]"));
+
+            DataAccessChoiceTable choices = field.GetChoiceList(dataStores);
+            Assert.Equal(new[] { "Open", "In Progress", "Closed", "Reopened" }, choices.GetAll().Cast<ChoiceValue>().Select(c => c.Name));
+            ChoiceValue alias = (ChoiceValue)new DataAccessChoiceTable(System(), "tblStatus").MatchValue("tName", "Resolved").Single();
+            Assert.Equal(3, alias.ID);
+            Assert.Empty(new DataAccessChoiceTable(System(), "tblStatus").MatchValue("tName", "Unknown"));
+        }
+
+        [Fact]
+        public void SQLViewMgrCreatesFindsAndDeletesViews()
+        {
+            var views = new SQLViewMgr(System());
+            Assert.False(views.ExistsInDB("vwOpen"));
+            views.Create("vwOpen", "SELECT * FROM [dbo].[tblStatus] WHERE [nID] = 1");
+            Assert.True(views.ExistsInDB("vwOpen"));
+            Assert.Equal("Open", System().ExecuteScalar("SELECT [tName] FROM [vwOpen]"));
+            views.Delete("vwOpen");
+            Assert.False(views.ExistsInDB("vwOpen"));
+        }
+    }
+}
