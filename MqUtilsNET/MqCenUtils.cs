@@ -7,7 +7,7 @@ namespace MqUtilsNET
     /// <summary>
     /// Value helpers of the Census .NET parts: null-safe conversions, SQL names, encryption of stored passwords.
     /// </summary>
-    public static class MqCenUtils
+    public static partial class MqCenUtils
     {
         public enum EmploymentStatus
         {
@@ -22,16 +22,18 @@ namespace MqUtilsNET
 
         public static bool IsNullValue(object value)
         {
+            value = FieldValue(value);
             return value == null || value is DBNull;
         }
 
         public static string IfNull(object value)
         {
-            return IsNullValue(value) ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
+            return IsNullValue(value) ? "" : Convert.ToString(FieldValue(value), CultureInfo.InvariantCulture);
         }
 
         public static int IfNullL(object value)
         {
+            value = FieldValue(value);
             if (value is bool)
             {
                 return (bool)value ? 1 : 0;
@@ -42,6 +44,7 @@ namespace MqUtilsNET
 
         public static bool IfNullBoolean(object value)
         {
+            value = FieldValue(value);
             if (value is bool)
             {
                 return (bool)value;
@@ -52,6 +55,7 @@ namespace MqUtilsNET
 
         public static DateTime IfNullDate(object value)
         {
+            value = FieldValue(value);
             if (value is DateTime)
             {
                 return (DateTime)value;

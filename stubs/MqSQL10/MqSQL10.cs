@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace MqSQL10
 {
-    [ComImport, Guid("EE6E6848-A19D-4DFB-8A77-065FE94C2D47"), TypeLibType((short) 0x10d0)]
+    [ComImport, Guid("EE6E6848-A19D-4DFB-8A77-065FE94C2D47"), TypeLibType((short) 0x10d0), CoClass(typeof(CMqMacroCollectionClass))]
     public interface CMqMacroCollection
     {
         [DispId(0x60030000), MethodImpl(MethodImplOptions.InternalCall)]
