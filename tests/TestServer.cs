@@ -28,6 +28,7 @@ namespace Census.Tests
             {
                 throw new InvalidOperationException("The Census server could not be created in " + server);
             }
+            File.WriteAllText(Path.Combine(server, "CenSession.xml"), "<CenSession Server=\".\" SystemDB=\"CenSystem\" />");
             return server;
         }
 

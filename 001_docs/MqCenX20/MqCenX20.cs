@@ -3,7 +3,7 @@ namespace MqCenX20
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    [ComImport, CoClass(typeof(CMqProjectClass)), Guid("24865AF7-BBBF-4309-A68F-6809312EABB8")]
+    [ComImport, CoClass(typeof(CensusProject)), Guid("24865AF7-BBBF-4309-A68F-6809312EABB8")]
     public interface CMqProject : _CMqProject, __CMqProject_Event
     {
     }
@@ -33,7 +33,7 @@ namespace MqCenX20
     {
     }
 
-    [ComImport, CoClass(typeof(CMqProjectCollectionClass)), Guid("030AABA7-7127-4D49-AC5E-8C996EB11C7F")]
+    [ComImport, CoClass(typeof(CensusProjectCollection)), Guid("030AABA7-7127-4D49-AC5E-8C996EB11C7F")]
     public interface CMqProjectCollection : _CMqProjectCollection
     {
     }
@@ -45,7 +45,7 @@ namespace MqCenX20
         bool Exists([In, Out] ref int lngProjectID);
     }
 
-    [ComImport, CoClass(typeof(CMqCensusSessionClass)), Guid("80DAE4BE-8CA2-4E19-B38F-4D4CFCD07901")]
+    [ComImport, CoClass(typeof(CensusSession)), Guid("80DAE4BE-8CA2-4E19-B38F-4D4CFCD07901")]
     public interface CMqCensusSession : _CMqCensusSession
     {
     }
@@ -92,7 +92,7 @@ namespace MqCenX20
         object Properties { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.IDispatch)] [DispId(0x6803000f)] get; [DispId(0x6803000f), MethodImpl(MethodImplOptions.InternalCall)] [param: MarshalAs(UnmanagedType.IDispatch), In] set; }
     }
 
-    [ComImport, CoClass(typeof(CMqRecordsMgrClass)), Guid("A9D9C9F3-13F1-11D5-9798-0001032347A0")]
+    [ComImport, CoClass(typeof(CensusRecordsMgr)), Guid("A9D9C9F3-13F1-11D5-9798-0001032347A0")]
     public interface CMqRecordsMgr : _CMqRecordsMgr, MqCenInt.IMqERecordsMgr
     {
     }
@@ -131,7 +131,7 @@ namespace MqCenX20
         int RemoveAttachment([In][Out] ref int lngRecordID, [In][Out][MarshalAs(UnmanagedType.BStr)] ref string strFieldName, [In][Out][MarshalAs(UnmanagedType.BStr)] ref string strAttachmentPath, [In][Out][Optional][DefaultParameterValue(false)] ref bool blnUrlDecode);
     }
 
-    [ComImport, CoClass(typeof(IMqRecordsMgrClass)), Guid("32019109-E076-4281-BDF7-D872D0E401C6")]
+    [ComImport, CoClass(typeof(CensusRecordsMgr)), Guid("32019109-E076-4281-BDF7-D872D0E401C6")]
     public interface IMqRecordsMgr : _IMqRecordsMgr
     {
     }
@@ -180,14 +180,6 @@ namespace MqCenX20
         string GetSettingValue([In, Out, MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnSettings, [In, Out] ref cenSetting lngSettingID);
     }
 
-    [ComImport, Guid("8A68080C-9AA3-499E-BA14-EB3A155E49A0"), TypeLibType((short) 2), ClassInterface((short) 0)]
-    public class CMqSettingClass : _CMqSetting, CMqSetting
-    {
-        [DispId(0x60030000), MethodImpl(MethodImplOptions.InternalCall)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string GetSettingValue([In, Out, MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnSettings, [In, Out] ref cenSetting lngSettingID);
-    }
-
     [ComImport, CoClass(typeof(CMqGroupMgrClass)), Guid("DBE1F099-E1FC-44AF-B2DC-EFB042D73758")]
     public interface CMqGroupMgr : _CMqGroupMgr, MqCenInt.IMqGroupMgr
     {
@@ -196,16 +188,6 @@ namespace MqCenX20
     [ComImport, Guid("DBE1F099-E1FC-44AF-B2DC-EFB042D73758"), TypeLibType((short) 0x10d0)]
     public interface _CMqGroupMgr
     {
-    }
-
-    [ComImport, Guid("1CBD4CC8-D0F7-41B3-A8ED-9FEA19888A0A"), TypeLibType((short) 2), ClassInterface((short) 0)]
-    public class CMqGroupMgrClass : _CMqGroupMgr, CMqGroupMgr, MqCenInt.IMqGroupMgr
-    {
-        [DispId(0x60030002), MethodImpl(MethodImplOptions.InternalCall)]
-        [return: MarshalAs(UnmanagedType.Struct)]
-        public virtual extern object GetGroups([In] bool blnGetAllGroups, [In, Optional, MarshalAs(UnmanagedType.Struct)] object User, [In, Optional, MarshalAs(UnmanagedType.Struct)] ref object arrGroupIDs);
-        [DispId(0x60030003), MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void Initialize([In, MarshalAs(UnmanagedType.IDispatch)] object objUsersDS);
     }
 
     [ComImport, CoClass(typeof(CMqCensusMgrClass)), Guid("28A035D7-A619-43AB-9FF0-5909E0196A36")]

@@ -14,6 +14,7 @@ namespace RoutingServiceElbetix
     public class Router
     {
         CallerJson _callerJson = new CallerJson();
+        [OperationContract]
         [WebGet(UriTemplate = "GetToken")]
         public string GetToken()
         {
@@ -31,6 +32,7 @@ namespace RoutingServiceElbetix
             return resultDescription;
 
         }
+        [OperationContract]
         [WebGet(UriTemplate = "GetTokenByFactory")]
         public string GetTokenByFactory()
         {
@@ -47,6 +49,7 @@ namespace RoutingServiceElbetix
             }
             return response;
         }
+        [OperationContract]
         [WebGet(UriTemplate = "GetTokenByWebClient")]
         public string GetTokenByWebClient()
         {
@@ -63,6 +66,7 @@ namespace RoutingServiceElbetix
             }
             return response;
         }
+        [OperationContract]
         [WebGet(UriTemplate = "GetTokenByRestSharp", ResponseFormat = WebMessageFormat.Json)]
         public string GetTokenByRestSharp()
         {

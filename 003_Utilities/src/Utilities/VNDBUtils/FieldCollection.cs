@@ -1,10 +1,21 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 
 namespace VNDBUtils
 {
     public class FieldCollection : List<Field>
     {
+        public FieldCollection(VNDataStoreCollection dataStores, DataTable definitions)
+        {
+            foreach (DataRow row in definitions.Rows)
+            {
+                var field = new Field(dataStores);
+                field.LoadFromDatarow(row);
+                Add(field);
+            }
+        }
+
         public Field GetField(string name)
         {
             return this.FirstOrDefault(f => string.Equals(f.Name, name, System.StringComparison.OrdinalIgnoreCase));

@@ -22,6 +22,7 @@ namespace RoutingServiceElbetix
     {
         RESTServiceCaller _callerJson = new RESTServiceCaller();
 
+        [OperationContract]
         [WebGet(ResponseFormat = WebMessageFormat.Json, UriTemplate = "GetToken")]
         public string GetToken()
         {
@@ -42,6 +43,7 @@ namespace RoutingServiceElbetix
             return token;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConvertUDIs")]
         public double ConvertUDIs(string valueToConvert)
         {
@@ -52,7 +54,7 @@ namespace RoutingServiceElbetix
             try
             {
                 MqEventLog.LogInformation("Value to Convert: " + amountToConvert);
-                double conversionRate = srv.GetUDIsConvRate("http://203.0.113.10:7080/Tramitador_RTWS/Tramitador_RTImplService?WSDLhttp://203.0.113.10:7080/Tramitador_RTWS/Tramitador_RTImplService?WSDL");
+                double conversionRate = srv.GetUDIsConvRate(System.Configuration.ConfigurationManager.AppSettings["UDIsConvRateURL"]);
                 result = amountToConvert / Convert.ToDecimal(conversionRate);
                 MqEventLog.LogInformation("Convert Rate: " + conversionRate.ToString());
             }
@@ -64,6 +66,7 @@ namespace RoutingServiceElbetix
             return Convert.ToDouble(result);
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "AuthPhaseOne")]
         public AuthPhaseOne AuthPhaseOne(AuthPhaseOneRequest data)
         {
@@ -105,6 +108,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "GetAuthQuestions")]
         public AuthQuestionsResponse GetAuthQuestions(AuthQuestionsRequest data)
         {
@@ -134,6 +138,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "GetCustomerInfo")]
         public CustomerInfoResponse GetCustomerInfo(GetCustomerInfoRequest data)
         {
@@ -163,6 +168,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ValidateCustomerAnswer")]
         public ValidateAnswerResponse ValidateCustomerAnswer(ValidateAnswerRequest data)
         {
@@ -208,6 +214,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "GetGeneralCustomerInfo")]
         public GeneralInfoResponse GetGeneralCustomerInfo(GetGeneralCustomerInfoRequest data)
         {
@@ -241,6 +248,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConsultaSaldoCuentaEje")]
         public AccountBalanceResponse GetBalanceShaftAccount(BalanceShaftAccountRequest data)
         {
@@ -270,6 +278,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ObtieneInformacionProductosCliente")]
         public CustomerInfoProductsResponse GetInfoProducts(CustomerInfoProductsRequest data)
         {
@@ -299,6 +308,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConsultaInformacionCuentaEje")]
         public AccountInfoResponse GetAccountInfo(AccountInfoRequest data)
         {
@@ -339,6 +349,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConsultaInformacionCuentaEjeString")]
         public string GetAccountInfoString(AccountInfoRequest data)
         {
@@ -364,6 +375,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConsultaTransacciones")]
         public TransactionsResponse GetTransactions(TransacctionsRequest data)
         {
@@ -438,6 +450,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ActivacionTarjeta")]
         public ActivationCardResponse ActivateCard(ActivationCardRequest data)
         {
@@ -467,6 +480,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "MotivoBloqueoDesbloqueoTarjeta")]
         public ReasonBlockUnBlockResponse GetReasonsBlockUnblockCard(ReasonBlockUnBlockRequest data)
         {
@@ -496,6 +510,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "BloqueoTarjeta")]
         public BlockCardResponse BlockCard(BlockCardRequest data)
         {
@@ -544,6 +559,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "DesBloqueoTarjeta")]
         public UnBlockCardResponse UnblockCard(UnBlockCardRequest data)
         {
@@ -592,6 +608,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConsultaEnvioNIP")]
         public CheckPINShipmentResponse GetPINShipment(CheckPINShipmentRequest data)
         {
@@ -621,6 +638,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ConsultaEnvioTarjeta")]
         public CheckCardShipmentResponse GetCardShipment(CheckPINShipmentRequest data)
         {
@@ -650,6 +668,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "MotivoCancelacionTarjeta")]
         public ReasonCancellationResponse GetReasonsCancellationCard(ReasonCancellationRequest data)
         {
@@ -661,11 +680,11 @@ namespace RoutingServiceElbetix
                 if (_callerJson.ValidateSession(SessionStatus.Reload))
                 {
                     result = _callerJson.GetPostResponse<ReasonCancellationRequest, ReasonCancellationResponse>(ServiceResource.BaseURL,
-                        ServiceResource.wsCCDesbloqueoTarjeta,
+                        ServiceResource.wsCCMotivoCancelacionTarjeta,
                         data, true);
                     if (result.RespuestaWsCCMotivoCancelacionTarjeta.Resultado == "99")
                     {
-                        result = RetryCall<ReasonCancellationRequest, ReasonCancellationResponse>(data, ServiceResource.wsCCDesbloqueoTarjeta);
+                        result = RetryCall<ReasonCancellationRequest, ReasonCancellationResponse>(data, ServiceResource.wsCCMotivoCancelacionTarjeta);
                     }
                 }
                 MqEventLog.LogInformation(result.ToString());
@@ -679,6 +698,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "OrdenarNIP")]
         public OrderNIPResponse OrderNIP(OrderNIPRequest data)
         {
@@ -725,6 +745,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ReporteRoboExtravio")]
         public RepositionCardResponse ReportLostCard(ReportLostCardRequest data)
         {
@@ -792,6 +813,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "ReposicionTarjeta")]
         public RepositionCardResponse RepositioningCard(CancellRepositionCardRequest data)
         {
@@ -857,6 +879,7 @@ namespace RoutingServiceElbetix
             return result;
         }
 
+        [OperationContract]
         [WebInvoke(ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json, UriTemplate = "SoloReposicionTarjeta")]
         public RepositionCardResponse OnlyRepositioningCard(ReportLostCardRequest data)
         {

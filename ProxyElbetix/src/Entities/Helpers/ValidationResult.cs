@@ -1,0 +1,6 @@
+namespace ProxyElbetix.Entities.Helpers
+{
+    public class ValidationResult : global::Entities.Helpers.ValidationResult
+    {
+    }
+}
