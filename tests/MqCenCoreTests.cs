@@ -54,6 +54,12 @@ namespace Census.Tests
             Assert.False(session.Projects.Exists(99));
             Assert.Equal("CenResources", session.OpenProject(VNProject.ProjTemplate.ACTIONS).DataStore(VNDataStore.DataStoreType.RESOURCES).DatabaseName);
             Assert.Equal("Users", session.GetBaseProjectName(8));
+
+            var configuration = new ConfigurationItemManager();
+            var mailProject = new VNProject(session.Projects.Get(30).MqProject, null);
+            Assert.Equal("50", configuration.GetPropertyValue(ConfigurationItemManager.Property.ePopBundleSize, mailProject));
+            Assert.Equal("", configuration.GetPropertyValue(ConfigurationItemManager.Property.eChilkatReadTimeout, mailProject));
+            Assert.Equal("tEmail", new ConfigurationItemManager(session).GetSettingValue(ConfigurationItemManager.Setting.UserFieldsToCompare));
         }
 
         [Fact]

@@ -16,3 +16,8 @@ CREATE TABLE [dbo].[tblSettings] (
     [tName] NVARCHAR(255) NULL,
     [tValue] NVARCHAR(MAX) NULL
 );
+CREATE TABLE [dbo].[tblProjectProperties] (
+    [nProjectID] INT NOT NULL,
+    [tName] NVARCHAR(128) NOT NULL,
+    [tValue] NVARCHAR(MAX) NULL
+);
