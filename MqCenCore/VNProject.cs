@@ -60,7 +60,7 @@ namespace MqCenCore
                 if (_fields == null)
                 {
                     _fields = new FieldCollection(new VNDataStoreCollection(MqProject.GetAllDataStores()),
-                        DataStore(VNDataStore.DataStoreType.vnPrimaryData).ExecuteQuery("SELECT * FROM [" + Field.TBL_DTS_FIELDS + "]").Tables[0]);
+                        DataStore(VNDataStore.DataStoreType.Shared_CoreTables).ExecuteQuery("SELECT * FROM [" + Field.TBL_DTS_FIELDS + "] WHERE [nProjectID] = " + ID).Tables[0]);
                 }
                 return _fields;
             }

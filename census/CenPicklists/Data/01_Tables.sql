@@ -1,3 +1,1 @@
-INSERT [dbo].[tblDtsFields] ([nID], [tTableName], [nTableDSType], [tName], [nDataType], [nDataSize], [tCaption], [tFieldValuesTable], [nValueTableDSType], [tBoundControlName], [nRelationshipType]) VALUES (201, N'tblDts', 32, N'tName', 1, 255, N'Name', NULL, NULL, N'txttName', 0)
-INSERT [dbo].[tblDtsFields] ([nID], [tTableName], [nTableDSType], [tName], [nDataType], [nDataSize], [tCaption], [tFieldValuesTable], [nValueTableDSType], [tBoundControlName], [nRelationshipType]) VALUES (202, N'tblDts', 32, N'Description', 11, 0, N'Description', NULL, NULL, N'txtDescription', 0)
 INSERT [dbo].[tblDts] ([nID], [tName], [Description]) VALUES (1, N'Picklists record 1', N'Demo row')

@@ -30,5 +30,5 @@ INSERT [dbo].[tblSettings] ([nID], [tName], [tValue]) VALUES (414, N'Integration
 INSERT [dbo].[tblSettings] ([nID], [tName], [tValue]) VALUES (415, N'Action pending execution status', N'1')
 INSERT [dbo].[tblSettings] ([nID], [tName], [tValue]) VALUES (416, N'Action execution mode', N'1')
 INSERT [dbo].[tblSettings] ([nID], [tName], [tValue]) VALUES (417, N'Simple employment', N'1')
-INSERT [dbo].[tblProjectProperties] ([nProjectID], [tName], [tValue]) VALUES (30, N'ePopBundleSize', N'50')
 INSERT [dbo].[tblSettings] ([nID], [tName], [tValue]) VALUES (420, N'User fields to compare', N'tEmail')
+INSERT [dbo].[tblProjectProperties] ([nProjectID], [tName], [tValue]) VALUES (30, N'ePopBundleSize', N'50')

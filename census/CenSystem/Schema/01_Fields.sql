@@ -1,5 +1,6 @@
 CREATE TABLE [dbo].[tblDtsFields] (
-    [nID] INT NOT NULL PRIMARY KEY,
+    [nProjectID] INT NOT NULL,
+    [nID] INT NOT NULL,
     [tTableName] NVARCHAR(128) NULL,
     [nTableDSType] INT NULL,
     [tName] NVARCHAR(128) NOT NULL,
