@@ -23,7 +23,7 @@ namespace ADODB
 
         internal string Server
         {
-            get { return (string)new System.Data.Common.DbConnectionStringBuilder { ConnectionString = ConnectionString }["Data Source"]; }
+            get { return SqlServerInstance.Server(ConnectionString); }
         }
 
         public Recordset Execute(string CommandText, out object RecordsAffected, int Options = -1)

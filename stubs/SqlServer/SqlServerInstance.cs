@@ -21,8 +21,12 @@ namespace SqlServer
 
         public static SqliteConnection Connect(string connectionString)
         {
-            DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
-            return Connect((string)builder["Data Source"], (string)builder["Initial Catalog"]);
+            return Connect(Server(connectionString), (string)new DbConnectionStringBuilder { ConnectionString = connectionString }["Initial Catalog"]);
+        }
+
+        public static string Server(string connectionString)
+        {
+            return (string)new DbConnectionStringBuilder { ConnectionString = connectionString }["Data Source"];
         }
 
         public static SqliteConnection Connect(string server, string database)

@@ -2,7 +2,6 @@
 // over the SQLite databases of the SQL Server stand-in.
 using System;
 using System.Data;
-using System.Data.Common;
 using Mono.Data.Sqlite;
 
 namespace SqlServer.OleDb
@@ -20,7 +19,7 @@ namespace SqlServer.OleDb
 
         internal string Server
         {
-            get { return (string)new DbConnectionStringBuilder { ConnectionString = _connectionString }["Data Source"]; }
+            get { return SqlServerInstance.Server(_connectionString); }
         }
 
         public void Open()
