@@ -57,7 +57,7 @@ namespace VNDBUtils
             cenAuth = 131072,
             Shared_CoreTables = cenSystemDB,
             DSOPen = cenSystemDB,
-            ProjectCollection = cenSystemDB,
+            ProjectCollection = 1024,
             LICENSE = cenLicenses,
             USERS = cenUsers,
             vnPrimaryData = cenDat,

@@ -25,5 +25,15 @@ namespace VNDBUtils
         {
             return this.FirstOrDefault(f => f.ID == id);
         }
+
+        public Field GetField(DeclaredDtsField field)
+        {
+            return GetField(field.ID);
+        }
+
+        public Field GetField(string name, TableRelationshipType relationshipType)
+        {
+            return this.FirstOrDefault(f => string.Equals(f.Name, name, System.StringComparison.OrdinalIgnoreCase) && f.RelationshipType == relationshipType);
+        }
     }
 }
