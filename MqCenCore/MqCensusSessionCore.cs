@@ -98,7 +98,7 @@ namespace MqCenCore
         public void CloseSession()
         {
             CloseProject();
-            _cenApp.CloseSession();
+            _cenApp?.CloseSession();
             _cenApp = null;
         }
 

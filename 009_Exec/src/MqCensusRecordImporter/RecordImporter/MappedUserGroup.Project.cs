@@ -1,0 +1,9 @@
+using MqCenCore;
+
+namespace RecordImporter
+{
+    public partial class MappedUserGroup
+    {
+        private readonly VNProject _projectUsers;
+    }
+}

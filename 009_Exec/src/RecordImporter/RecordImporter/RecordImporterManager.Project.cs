@@ -1,0 +1,9 @@
+using MqCenCore;
+
+namespace RecordImporter
+{
+    public partial class RecordImporterManager
+    {
+        private readonly VNProject _projectImportTo;
+    }
+}

@@ -1,0 +1,5 @@
+CREATE TABLE [dbo].[tblLocation] (
+    [nID] INT NOT NULL PRIMARY KEY,
+    [tName] NVARCHAR(255) NOT NULL,
+    [tCode] NVARCHAR(32) NULL
+);

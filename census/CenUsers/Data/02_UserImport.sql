@@ -1,0 +1,1 @@
+INSERT [dbo].[tblGroups] ([nID], [tName]) VALUES (4, N'Engineering')
