@@ -101,6 +101,18 @@ namespace Microsoft.Graph
 
     #region Requests
 
+    public class BaseRequestBuilder
+    {
+        internal readonly string Url;
+        internal readonly GraphServiceClient Client;
+
+        internal BaseRequestBuilder(string url, GraphServiceClient client)
+        {
+            Url = url;
+            Client = client;
+        }
+    }
+
     public class BaseRequest
     {
         internal readonly GraphServiceClient Client;
@@ -124,25 +136,20 @@ namespace Microsoft.Graph
         }
     }
 
-    public class GraphServiceGroupsCollectionRequestBuilder
+    public class GraphServiceGroupsCollectionRequestBuilder : BaseRequestBuilder
     {
-        private readonly string _url;
-        private readonly GraphServiceClient _client;
-
-        internal GraphServiceGroupsCollectionRequestBuilder(string url, GraphServiceClient client)
+        internal GraphServiceGroupsCollectionRequestBuilder(string url, GraphServiceClient client) : base(url, client)
         {
-            _url = url;
-            _client = client;
         }
 
         public GroupRequestBuilder this[string id]
         {
-            get { return new GroupRequestBuilder(_url + "/" + Uri.EscapeDataString(id), _client); }
+            get { return new GroupRequestBuilder(Url + "/" + Uri.EscapeDataString(id), Client); }
         }
 
         public GraphServiceGroupsCollectionRequest Request()
         {
-            return new GraphServiceGroupsCollectionRequest(_url, _client);
+            return new GraphServiceGroupsCollectionRequest(Url, Client);
         }
     }
 
@@ -167,37 +174,27 @@ namespace Microsoft.Graph
         }
     }
 
-    public class GroupRequestBuilder
+    public class GroupRequestBuilder : BaseRequestBuilder
     {
-        private readonly string _url;
-        private readonly GraphServiceClient _client;
-
-        internal GroupRequestBuilder(string url, GraphServiceClient client)
+        internal GroupRequestBuilder(string url, GraphServiceClient client) : base(url, client)
         {
-            _url = url;
-            _client = client;
         }
 
         public GroupMembersCollectionWithReferencesRequestBuilder Members
         {
-            get { return new GroupMembersCollectionWithReferencesRequestBuilder(_url + "/members", _client); }
+            get { return new GroupMembersCollectionWithReferencesRequestBuilder(Url + "/members", Client); }
         }
     }
 
-    public class GroupMembersCollectionWithReferencesRequestBuilder
+    public class GroupMembersCollectionWithReferencesRequestBuilder : BaseRequestBuilder
     {
-        private readonly string _url;
-        private readonly GraphServiceClient _client;
-
-        internal GroupMembersCollectionWithReferencesRequestBuilder(string url, GraphServiceClient client)
+        internal GroupMembersCollectionWithReferencesRequestBuilder(string url, GraphServiceClient client) : base(url, client)
         {
-            _url = url;
-            _client = client;
         }
 
         public GroupMembersCollectionWithReferencesRequest Request()
         {
-            return new GroupMembersCollectionWithReferencesRequest(_url, _client);
+            return new GroupMembersCollectionWithReferencesRequest(Url, Client);
         }
     }
 
@@ -227,54 +224,39 @@ namespace Microsoft.Graph
         }
     }
 
-    public class GraphServiceUsersCollectionRequestBuilder
+    public class GraphServiceUsersCollectionRequestBuilder : BaseRequestBuilder
     {
-        private readonly string _url;
-        private readonly GraphServiceClient _client;
-
-        internal GraphServiceUsersCollectionRequestBuilder(string url, GraphServiceClient client)
+        internal GraphServiceUsersCollectionRequestBuilder(string url, GraphServiceClient client) : base(url, client)
         {
-            _url = url;
-            _client = client;
         }
 
         public UserRequestBuilder this[string id]
         {
-            get { return new UserRequestBuilder(_url + "/" + Uri.EscapeDataString(id), _client); }
+            get { return new UserRequestBuilder(Url + "/" + Uri.EscapeDataString(id), Client); }
         }
     }
 
-    public class UserRequestBuilder
+    public class UserRequestBuilder : BaseRequestBuilder
     {
-        private readonly string _url;
-        private readonly GraphServiceClient _client;
-
-        internal UserRequestBuilder(string url, GraphServiceClient client)
+        internal UserRequestBuilder(string url, GraphServiceClient client) : base(url, client)
         {
-            _url = url;
-            _client = client;
         }
 
         public DirectoryObjectWithReferenceRequestBuilder Manager
         {
-            get { return new DirectoryObjectWithReferenceRequestBuilder(_url + "/manager", _client); }
+            get { return new DirectoryObjectWithReferenceRequestBuilder(Url + "/manager", Client); }
         }
     }
 
-    public class DirectoryObjectWithReferenceRequestBuilder
+    public class DirectoryObjectWithReferenceRequestBuilder : BaseRequestBuilder
     {
-        private readonly string _url;
-        private readonly GraphServiceClient _client;
-
-        internal DirectoryObjectWithReferenceRequestBuilder(string url, GraphServiceClient client)
+        internal DirectoryObjectWithReferenceRequestBuilder(string url, GraphServiceClient client) : base(url, client)
         {
-            _url = url;
-            _client = client;
         }
 
         public DirectoryObjectWithReferenceRequest Request()
         {
-            return new DirectoryObjectWithReferenceRequest(_url, _client);
+            return new DirectoryObjectWithReferenceRequest(Url, Client);
         }
     }
 
