@@ -1,0 +1,9 @@
+using MqCenCore;
+
+namespace MqEvaluatorCore
+{
+    public partial class MqEvaluatorEngine
+    {
+        private MqCensusSessionCore _cenSess;
+    }
+}

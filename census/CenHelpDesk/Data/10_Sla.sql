@@ -1,0 +1,1 @@
+ALTER TABLE [dbo].[tblDts] ADD [Priority] NVARCHAR(32) NULL

@@ -1,0 +1,3 @@
+INSERT [dbo].[tblSLA] ([nID], [nProjectID], [tName], [fActive], [tWhere], [nMinutes], [tEscalation]) VALUES (1, 30, N'Response time', 1, N'[nStateID] = 1', 240, N'Priority=High')
+INSERT [dbo].[tblSLA] ([nID], [nProjectID], [tName], [fActive], [tWhere], [nMinutes], [tEscalation]) VALUES (2, 30, N'Resolution time', 0, N'[nStateID] <> 3', 2880, N'Priority=Urgent')
+INSERT [dbo].[tblDtsFields] ([nProjectID], [nID], [tTableName], [nTableDSType], [tName], [nDataType], [nDataSize], [tCaption], [tFieldValuesTable], [nValueTableDSType], [tBoundControlName], [nRelationshipType]) VALUES (30, 106, N'tblDts', 32, N'Priority', 1, 32, N'Priority', NULL, NULL, N'txtPriority', 0)
