@@ -26,6 +26,7 @@ namespace MqService
         private void Run()
         {
             _threads.Add(new MqEvaluatorEngine());
+            _threads.Add(new MqRecordImporterThread());
 
             UnixSignal[] signals = { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
             new Thread(() => { UnixSignal.WaitAny(signals, -1); StopService(); }) { IsBackground = true }.Start();
