@@ -106,6 +106,7 @@ namespace Census.Tests
         [Fact]
         public void ImportAddsTheNewUsersUpdatesTheKnownOneAndWritesTheFigures()
         {
+            string users = Row(_users, "SELECT COUNT(*) FROM [tblUser]");
             Import();
 
             Assert.Equal("Maria Garcia|mgarcia@census.example|2b7f4d10-0002-4c3e-8a27-1f9d6e0b0002|1|John Smith|1|1|2", User("mgarcia", "[tFullName], [tEmail], [tUID], [Location], [Supervisor], [Employment_Status], [State], [Authentication]"));
@@ -113,7 +114,7 @@ namespace Census.Tests
             Assert.Equal("2|3", Groups("mgarcia"));
             Assert.Equal("2|4", Groups("akim"));
             Assert.Equal("2|2b7f4d10-0001-4c3e-8a27-1f9d6e0b0001", User("jsmith", "[nID], [tUID]"));
-            Assert.Equal("5", _users.ExecuteScalar("SELECT COUNT(*) FROM [tblUser]").ToString());
+            Assert.Equal(int.Parse(users) + 2, int.Parse(Row(_users, "SELECT COUNT(*) FROM [tblUser]")));
             Assert.Equal("2|1|3|0", Figures());
             Assert.NotEqual("", _rules.ExecuteScalar("SELECT [LastRun] FROM [tblDts] WHERE [nID] = 2").ToString());
         }
@@ -135,10 +136,11 @@ namespace Census.Tests
         public void RuleThatRanWithinItsIntervalDoesNotRun()
         {
             _rules.ExecuteNonQuery("UPDATE [tblDts] SET [LastRun] = '" + DateTime.Now.AddHours(-23).ToString() + "' WHERE [nID] = 2");
+            string users = Row(_users, "SELECT COUNT(*) FROM [tblUser]");
 
             Import();
 
-            Assert.Equal("3", _users.ExecuteScalar("SELECT COUNT(*) FROM [tblUser]").ToString());
+            Assert.Equal(users, Row(_users, "SELECT COUNT(*) FROM [tblUser]"));
             Assert.Equal("|||", Figures());
         }
     }
