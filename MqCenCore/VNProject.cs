@@ -16,7 +16,7 @@ namespace MqCenCore
             ACTIONS = 20,
             Actions = 20,
             tmplStdAssignments = 20,
-            Assets = 21,
+            Assets = tmplStdResources,
             RecordsConfiguration = 40,
             templatePicklists = 41,
             GSuiteIndividuals = 42

@@ -11,6 +11,7 @@ namespace MqUtilsNET
     {
         public enum EmploymentStatus
         {
+            ACTIVE = 1,
             TERMINATED = 2
         }
 

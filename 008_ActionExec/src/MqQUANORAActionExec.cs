@@ -51,7 +51,7 @@ namespace MqQUANORAActionExec
 }
 namespace MqQUANORAActionExec
 {
-    public class MqMacroHelper
+    public partial class MqMacroHelper
     {
         //Cache
         MqSQL10.CMqMacroCollection macroCollection;
@@ -308,7 +308,8 @@ namespace MqQUANORAActionExec
         hiringApproval = 3,
         request = 4,
         repair = 5,
-        Custom = 6
+        Custom = 6,
+        serviceRequestApproval = hiringApproval
     }
 }
 namespace MqQUANORAActionExec

@@ -12,13 +12,22 @@ namespace MqCenX20
 {
     public class CensusRecordsMgr : CMqRecordsMgr, IMqRecordsMgr
     {
-        private readonly CensusProject _project;
+        private CensusProject _project;
         private string _fieldDelimiter = ";";
         private string _valueDelimiter = "=";
+
+        public CensusRecordsMgr()
+        {
+        }
 
         internal CensusRecordsMgr(CensusProject project)
         {
             _project = project;
+        }
+
+        public void Initialize(ref _IMqCenApp objApp, ref CMqProject objProject)
+        {
+            _project = (CensusProject)objProject;
         }
 
         ////////////////////////////////////////////////////////////////////////////////////////////////
@@ -134,7 +143,6 @@ namespace MqCenX20
         #endregion
 
         public bool Initialize(ref MqDBTools404.CMqDataStoreCollection datDatastores, ref MqDBTools404.CMqFieldCollection fldFieldCollection, ref string strProjectName, ref string strProjectDataFilesLocation) => throw new NotSupportedException();
-        public void Initialize(ref _IMqCenApp objApp, ref CMqProject objProject) => throw new NotSupportedException();
         public bool CancelNewRecord(ref int lngRecordID) => throw new NotSupportedException();
         public bool CreateHistoryRecord(ref int lngDtsRecordID) => throw new NotSupportedException();
         public int AddAttachment(ref int lngRecordID, ref string strFieldName, ref string strRecordInformation, ref bool blnUrlDecode) => throw new NotSupportedException();
@@ -142,5 +150,7 @@ namespace MqCenX20
         public string get_FieldAliasTemplate() => throw new NotSupportedException();
         public void set_FieldAliasTemplate(ref string p0) => throw new NotSupportedException();
         public bool DeleteRecord(int lngRecordID, ref bool blnRecycle) => throw new NotSupportedException();
+        public int Add(string strXmlRecord, string strProject, string strUser, string strPassword) => throw new NotSupportedException();
+        public string GetInfo(int lngRecordID, string strFieldNames, string strProject, string strUser, string strPassword) => throw new NotSupportedException();
     }
 }

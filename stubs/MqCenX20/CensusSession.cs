@@ -64,6 +64,11 @@ namespace MqCenX20
             get { return _server.SystemDB; }
         }
 
+        internal CensusServer Server
+        {
+            get { return _server; }
+        }
+
         public CMqProjectCollection Projects
         {
             get { return new CensusProjectCollection(_server); }

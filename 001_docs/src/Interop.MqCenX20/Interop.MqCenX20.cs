@@ -97,6 +97,10 @@ namespace MqCenX20
         public virtual extern void set_FieldAliasTemplate([In, Out, MarshalAs(UnmanagedType.BStr)] ref string p0);
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x6003000e)]
         public virtual extern bool DeleteRecord([In] int lngRecordID, [In, Out] ref bool blnRecycle);
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern int Add([In] string strXmlRecord, [In] string strProject, [In] string strUser, [In] string strPassword);
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        public virtual extern string GetInfo([In] int lngRecordID, [In] string strFieldNames, [In] string strProject, [In] string strUser, [In] string strPassword);
     }
 
     [ComImport, Guid("A9D9C9F4-13F1-11D5-9798-0001032347A0"), TypeLibType((short) 0x10)]

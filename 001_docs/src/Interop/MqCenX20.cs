@@ -126,5 +126,9 @@ namespace MqCenX20
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Struct)]
         public virtual extern object GetValueOfField([In] int lngRecordID, [In][MarshalAs(UnmanagedType.BStr)] string strFieldName);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        public virtual extern int Add([In] string strXmlRecord, [In] string strProject, [In] string strUser, [In] string strPassword);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+        public virtual extern string GetInfo([In] int lngRecordID, [In] string strFieldNames, [In] string strProject, [In] string strUser, [In] string strPassword);
     }
 }

@@ -55,7 +55,7 @@ namespace MqQUANORAActionExec
             {
                 string strCommandLine = "";
                 string strLauncher = "\"" + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) +
-                                     "\\DirectoryServicesAdapter.Launcher.exe\" ";
+                                     Path.DirectorySeparatorChar + "DirectoryServicesAdapter.Launcher.exe\" ";
                 string strTail = " /l=\"eventlog\" /p=\"encrypted\" /s=\"ad\"";
                 switch (actTemp.ActionTask)
                 {

@@ -18,7 +18,8 @@ namespace VNDBUtils
 
         public Field GetField(string name)
         {
-            return this.FirstOrDefault(f => string.Equals(f.Name, name, System.StringComparison.OrdinalIgnoreCase));
+            return this.FirstOrDefault(f => string.Equals(f.Name, name, System.StringComparison.OrdinalIgnoreCase))
+                ?? this.FirstOrDefault(f => string.Equals(f.Caption, name, System.StringComparison.OrdinalIgnoreCase));
         }
 
         public Field GetField(int id)

@@ -90,7 +90,7 @@ namespace MqQUANORAActionExec
 
                 //Setup the process execution
                 Process myProcess = new Process();
-                myProcess.StartInfo.FileName = fileName;
+                myProcess.StartInfo.FileName = fileName.Trim('"');
                 myProcess.StartInfo.Arguments = arguments;
                 myProcess.StartInfo.CreateNoWindow = true;
                 myProcess.StartInfo.UseShellExecute = false;

@@ -109,7 +109,7 @@ namespace MqQUANORAActionExec
                         "" + Constants.FLD_ACTIONS_ASSET_REQUEST_ID + Constants.REC_MGR_FLD_VAL_DELIM + iAssetID +
                         Constants.REC_MGR_FLD_DELIM + "Requested_Asset_Type" + Constants.REC_MGR_FLD_VAL_DELIM + iAssetType +
                         Constants.REC_MGR_FLD_DELIM + "nUsageType" + Constants.REC_MGR_FLD_VAL_DELIM + "1" +
-                        Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_ACTION_TYPE + Constants.REC_MGR_FLD_VAL_DELIM + (int)VNAction.ActionType.alloc +
+                        Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_ACTION_TYPE + Constants.REC_MGR_FLD_VAL_DELIM + (int)VNAction.Types.alloc +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ASSETS_NAME + Constants.REC_MGR_FLD_VAL_DELIM + VNString.PropStringEncode("New Asset Request") +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_EVENT_TYPE + Constants.REC_MGR_FLD_VAL_DELIM + "4" +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_ACTION_STARTED + Constants.REC_MGR_FLD_VAL_DELIM + "1" +
@@ -512,7 +512,7 @@ namespace MqQUANORAActionExec
 
                     MqCenInt.IMqGroupMgr groupMgr = new MqCenX20.CMqGroupMgr();
                     groupMgr.Initialize(dsUsers.MQDataStore);
-                    object[] arrGrps = groupMgr.GetGroups(false, iEmployeeID);
+                    object[] arrGrps = (object[])groupMgr.GetGroups(false, iEmployeeID);
                     foreach (string sGrp in sGroups.Split(new char[] { ';' }))
                     {
                         if (arrGrps.Contains(sGrp))

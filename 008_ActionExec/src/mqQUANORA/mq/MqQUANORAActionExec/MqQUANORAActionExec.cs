@@ -764,7 +764,7 @@ namespace MqQUANORAActionExec
                 {
                     int resID = MqCenUtils.IfNullL(rs.Fields["nResID"].Value);
                     //add all actions for the resource for deprovisioning to the exec table
-                    AddActionsToBeExecutedByResource(resourcesDat, actionsDat, resID, (int)MqCenCore.VNResource.Status.TERMINATED, actionEventType.deprovisioning, cenApp);
+                    AddActionsToBeExecutedByResource(resourcesDat, actionsDat, resID, 0, actionEventType.deprovisioning, cenApp);
                     rs.MoveNext();
                 }
 
