@@ -20,8 +20,7 @@ namespace MqRulesNET
         {
             try
             {
-                // GAP: the action executor (MqQUANORAActionExec.PerformActions(project, _cenApp)) is not in the solution yet
-                MqEventLog.LogWarning("MqActionsQueue.ExecuteActions: no action executor to run the actions of " + project.ProjectName);
+                new MqQUANORAActionExec.MqQUANORAActionExec().PerformActions(project, _cenApp);
             }
             catch (Exception ex)
             {
