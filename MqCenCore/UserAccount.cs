@@ -1,3 +1,7 @@
+using System;
+using MqUtilsNET;
+using VNDBUtils;
+
 namespace MqCenCore
 {
     /// <summary>
@@ -6,5 +10,23 @@ namespace MqCenCore
     public class UserAccount
     {
         public const string FLD_ID = "nID";
+
+        /// <summary>
+        /// The ID of the user of that name, 0 when the server has none.
+        /// </summary>
+        public static int GetUserID(string userName, MqCensusSessionCore session)
+        {
+            try
+            {
+                SQLStatementBuilder sql = new SQLStatementBuilder();
+                sql.Select(FLD_ID, "tblUser");
+                sql.AddEqualCondition("tName", userName ?? "");
+                return MqCenUtils.IfNullL(session.DataStore(VNDataStore.DataStoreType.USERS).ExecuteScalar(sql));
+            }
+            catch (Exception ex)
+            {
+                throw MqEventLog.LogError(MqException.Wrap(ex));
+            }
+        }
     }
 }

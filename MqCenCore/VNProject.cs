@@ -71,6 +71,11 @@ namespace MqCenCore
             get { return new VNRecords(this); }
         }
 
+        public void Open()
+        {
+            Session.OpenProject(MqProject.ProjectName);
+        }
+
         public void Close()
         {
             MqProject.CloseProject();

@@ -14,7 +14,7 @@ namespace Google.Apis.Sample.MVC4
         public AppFlowMetadata(string clientId, string clientSecret)
         {
             _flow = new GoogleAuthorizationCodeFlow(
-                                     new GoogleAuthorizationCodeFlow.Initializer()
+                                     new GoogleServerInitializer()
                                      {
                                          ClientSecrets = new Auth.OAuth2.ClientSecrets()
                                          {

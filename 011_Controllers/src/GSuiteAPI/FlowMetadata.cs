@@ -1,7 +1,7 @@
 using Google.Apis.Auth.OAuth2.Flows;
 using System.Web.Mvc;
 
-namespace Google2.Apis.Auth.OAuth2.Mvc
+namespace Google.Apis.Auth.OAuth2.Mvc
 {
     public abstract class FlowMetadata
     {

@@ -1,0 +1,1 @@
+INSERT [dbo].[tblDts] ([nID], [tName], [Description], [nImportType], [nProjectID], [nImportSrc], [Enabled], [Interval], [ClientID], [TenantID], [SecretKey]) VALUES (3, N'Google Workspace devices', N'Chrome OS devices of the Google Workspace customer', 1, 42, 2, 1, 24, N'census-devices.apps.googleusercontent.com', N'my_customer', N'gsuite-demo-secret')

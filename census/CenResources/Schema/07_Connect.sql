@@ -1,0 +1,1 @@
+ALTER TABLE [dbo].[tblDts] ADD [Icon] NVARCHAR(MAX) NULL;
