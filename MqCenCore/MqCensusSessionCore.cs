@@ -56,17 +56,27 @@ namespace MqCenCore
             return opened;
         }
 
+        public void OpenSession(string userName, string signature, HttpRequest request, string sessionInfoFile)
+        {
+            if (!Open(userName, "", sessionInfoFile, false, signature))
+            {
+                throw MqEventLog.LogError(new MqException("The session was refused for " + userName, null));
+            }
+            HttpContext.Current.Session[SESSION_KEY] = _cenApp;
+        }
+
         public bool OpenTrustedSession(string userName, string sessionInfoFile, string key)
         {
             return Open(userName, "", sessionInfoFile, false);
         }
 
-        private bool Open(string userName, string password, string sessionInfoFile, bool authenticate)
+        private bool Open(string userName, string password, string sessionInfoFile, bool authenticate, string signature = null)
         {
             try
             {
                 CMqCensusSession session = new CMqCensusSession();
                 session.Authenticate = authenticate;
+                session.Signature = signature;
                 IMqCenApp cenApp = (IMqCenApp)session;
                 object sessionInfo = sessionInfoFile;
                 string registryProfile = "";

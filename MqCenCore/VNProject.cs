@@ -71,6 +71,11 @@ namespace MqCenCore
             get { return new VNRecords(this); }
         }
 
+        public DataSet ExecuteQuery(string sql)
+        {
+            return DataStore(VNDataStore.DataStoreType.vnPrimaryData).ExecuteQuery(sql);
+        }
+
         public void Close()
         {
             MqProject.CloseProject();

@@ -58,6 +58,8 @@ namespace MqCenX20
         string GetSettingValue([In, Out] ref cenSetting lngSettingID);
         [DispId(1745027126)]
         bool Authenticate { [MethodImpl(MethodImplOptions.InternalCall), DispId(1745027126)] get; [param: In] [MethodImpl(MethodImplOptions.InternalCall), DispId(1745027126)] set; }
+        [DispId(1745027127)]
+        string Signature { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall), DispId(1745027127)] get; [param: In, MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall), DispId(1745027127)] set; }
     }
 
     [ComImport, Guid("0D8123F1-489E-4157-BB07-1024C1CF38F9")]

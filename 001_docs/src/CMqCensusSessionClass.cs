@@ -44,6 +44,7 @@ public class CMqCensusSessionClass : _CMqCensusSession, CMqCensusSession, _IMqCe
 	[MethodImpl(MethodImplOptions.InternalCall)]
 	extern public virtual void Release();
 	[DispId(1745027126)] extern public virtual bool Authenticate { get; set; }
+	[DispId(1745027127)] extern public virtual string Signature { get; set; }
 	extern public virtual string User { get; }
 	extern public virtual string Password { get; }
 	extern public virtual MqDBTools404.CMqDataStoreCollection DataStores { get; }

@@ -1,5 +1,6 @@
 // Stand-in for the Census session coclass (CMqCensusSession / IMqCenApp): opens a session on the server that the session
-// file names, checks the user against the users table, reads settings and opens projects.
+// file names, checks the user against the users table (password, or the signature the Census logon page issued), reads
+// settings and opens projects.
 using System;
 using System.Data;
 using System.IO;
@@ -14,6 +15,8 @@ namespace MqCenX20
 
         public bool Authenticate { get; set; }
 
+        public string Signature { get; set; }
+
         public string User { get; private set; }
 
         public string Password { get; private set; }
@@ -27,7 +30,9 @@ namespace MqCenX20
             CensusServer server = new CensusServer(Path.Combine(Path.GetDirectoryName(sessionFile), (string)session.Attribute("Server") ?? "."),
                 (string)session.Attribute("SystemDB"));
             DataTable user = server.Query(server.Database(CensusServer.DS_USERS, 0), "SELECT tPassword FROM tblUser WHERE tName = @p0", strUserName);
-            if (user.Rows.Count == 0 || (Authenticate && MqCenUtils.IfNull(user.Rows[0][0]) != MqCenUtils.Encrypt(strPassword ?? "")))
+            if (user.Rows.Count == 0 || (Authenticate && MqCenUtils.IfNull(user.Rows[0][0]) != MqCenUtils.Encrypt(strPassword ?? ""))
+                || (Signature != null && server.Query(server.Database(CensusServer.DS_USERS, 0),
+                    "SELECT s.tSignature FROM tblUserSignature s JOIN tblUser u ON u.nID = s.nUserID WHERE u.tName = @p0 AND s.tSignature = @p1", strUserName, Signature).Rows.Count == 0))
             {
                 return false;
             }

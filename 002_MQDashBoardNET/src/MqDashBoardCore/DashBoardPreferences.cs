@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Linq;
 using MqCenCore;
-using MqUtils.ExceptionBase;
 using System.Web.UI;
 
 namespace MqDashBoard

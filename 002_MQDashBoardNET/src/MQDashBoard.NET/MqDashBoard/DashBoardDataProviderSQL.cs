@@ -2,7 +2,7 @@ using System;
 using System.Xml.Linq;
 using System.Linq;
 using System.Data;
-using System.Data.OleDb;
+using SqlServer.OleDb;
 using System.Web;
 
 namespace MqDashBoard

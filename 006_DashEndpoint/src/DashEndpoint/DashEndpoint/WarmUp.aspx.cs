@@ -10,7 +10,7 @@ namespace DashEndpoint
         protected void Page_Load(object sender, EventArgs e)
         {
             MqEventLog.LogError("WarmUp.aspx initiated");
-            String accountName = WindowsIdentity.GetCurrent().User.Translate(typeof(System.Security.Principal.NTAccount)).Value;
+            String accountName = WindowsIdentity.GetCurrent().Name;
             Response.Write("Dashboard running as " + accountName);
         }
     }

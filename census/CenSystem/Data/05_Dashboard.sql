@@ -1,0 +1,7 @@
+INSERT [dbo].[tblQueries] ([nID], [nProjectID], [tName], [tWhere], [tFields]) VALUES (1, 30, N'All calls', N'', N'101,104')
+INSERT [dbo].[tblQueries] ([nID], [nProjectID], [tName], [tWhere], [tFields]) VALUES (2, 30, N'Open calls', N'[nStateID] = 1', N'101,104')
+INSERT [dbo].[tblViews] ([nID], [nProjectID], [tName], [tURL]) VALUES (1, 30, N'Help Desk calls', N'views/view.aspx?ViewID=1')
+INSERT [dbo].[tblViews] ([nID], [nProjectID], [tName], [tURL]) VALUES (2, 30, N'Help Desk administration', N'views/view.aspx?ViewID=2')
+INSERT [dbo].[tblViewGroups] ([nViewID], [nGroupID]) VALUES (1, 2)
+INSERT [dbo].[tblViewGroups] ([nViewID], [nGroupID]) VALUES (2, 1)
+INSERT [dbo].[tblSettings] ([nID], [tName], [tValue]) VALUES (115, N'Dashboard layout', N'column1=1&column2=15,17&column3=')

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.SessionState;
+using System.Xml.Linq;
+using DashEndpoint;
+using MqCenCore;
+using MqDashBoard;
+using MqUtilsNET;
+using Xunit;
+
+namespace Census.Tests
+{
+    public class DashboardTests : IDisposable
+    {
+        private readonly string _server = TestServer.Create();
+
+        private string SessionFile
+        {
+            get { return Path.Combine(_server, "CenSession.xml"); }
+        }
+
+        public void Dispose()
+        {
+            HttpContext.Current = null;
+        }
+
+        // A request of the dashboard web app (its web root the test's server folder) with its ASP.NET session, and the
+        // Census session the web methods use.
+        private void Request(string user, string password)
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/dashboard");
+            HttpContext context = new HttpContext(new WorkerRequest(_server));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            HttpContext.Current = context;
+            if (user != null)
+            {
+                Assert.True(new MqCensusSessionCore().OpenSession(user, password, SessionFile, context.Session, false));
+            }
+        }
+
+        private class WorkerRequest : SimpleWorkerRequest
+        {
+            private readonly string _webRoot;
+
+            public WorkerRequest(string webRoot) : base("/dashboard", webRoot, "Dashboard.asmx", "", new StringWriter())
+            {
+                _webRoot = webRoot;
+            }
+
+            public override string MapPath(string path)
+            {
+                return Path.Combine(_webRoot, path.Substring("/dashboard/".Length));
+            }
+        }
+
+        private static Dictionary<string, int> Items(XElement data)
+        {
+            return data.Elements("Item").ToDictionary(i => (string)i.Element("Field"), i => (int)i.Element("Value"));
+        }
+
+        [Fact]
+        public void QueryEngineRunsASavedQueryAsCountSubTotalAndRows()
+        {
+            MqCensusSessionCore session = new MqCensusSessionCore();
+            Assert.True(session.OpenSession("jsmith", "secret", SessionFile));
+            session.OpenProject("Help Desk");
+            MqQueryEngine engine = new MqQueryEngine(session, session.CurrentProject);
+
+            Assert.Equal(6, (int)engine.GetQueryDataSet(1, new int[1], QueryStyle.Count).Tables[0].Rows[0][0]);
+            DataTable groups = engine.GetQueryDataSet(1, new[] { 103 }, QueryStyle.SubTotal).Tables[0];
+            Assert.Equal(new Dictionary<string, int> { { "Open", 2 }, { "In Progress", 1 }, { "Closed", 3 } },
+                groups.Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (int)r[1]));
+            DataTable rows = engine.GetQueryDataSet(2, new int[1], QueryStyle.Normal).Tables[0];
+            Assert.Equal(new[] { "Printer out of toner:jsmith", "Password reset:jsmith" }, rows.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
+        }
+
+        [Fact]
+        public void GetCountGroupByTopKeepsTheTopGroupsAndSumsTheOthers()
+        {
+            Request("jsmith", "secret");
+            XElement data = new DashBoardDataProviderCensus().GetCountGroupByTop("VIEWID1", 1, 103, 2, true);
+            Assert.Equal(new[] { "Closed:3", "Open:2", "Other:1" }, data.Elements("Item").Select(i => i.Element("Field").Value + ":" + i.Element("Value").Value));
+        }
+
+        [Fact]
+        public void UpdateWidgetsFillsTheShortestColumnAndLocationsKeepTheClientsLayout()
+        {
+            Request("jsmith", "secret");
+            IDashBoardPreferences preferences = new DashBoardPreferencesCensus();
+            Assert.Equal("column1=1&column2=15,17&column3=", preferences.GetSettingsString());
+
+            new Dashboard().UpdateWidgetLocations("column1=1&column2=15&column3=17");
+            Assert.Equal("column1=1&column2=15&column3=17", preferences.GetSettingsString());
+            new Dashboard().UpdateWidgets("18", "");
+            Assert.Equal("column1=1&column2=15,18&column3=17", preferences.GetSettingsString());
+            Assert.Equal(new[] { "1:1", "15:2", "17:3", "18:2" }, preferences.GetInstalledWidgets().Elements("UserWidget")
+                .Select(w => w.Element("ID").Value + ":" + w.Element("Column").Value));
+        }
+
+        [Fact]
+        public void CensusPreferencesListOnlyTheWidgetsOfViewsTheUserMaySee()
+        {
+            Request("jsmith", "secret");
+            Assert.Equal(new[] { "1", "15", "17", "18" }, new DashBoardPreferencesCensus().GetAvailableWidgets().Elements("UserWidget").Select(w => w.Element("ID").Value));
+            Request("admin", "admin");
+            Assert.Equal(new[] { "1", "15", "16", "17", "18" }, new DashBoardPreferencesCensus().GetAvailableWidgets().Elements("UserWidget").Select(w => w.Element("ID").Value));
+        }
+
+        [Fact]
+        public void OpenSessionWithAWrongSignatureIsRefused()
+        {
+            Request(null, null);
+            Assert.Throws<MqException>(() => new MqCensusSessionCore().OpenSession("jsmith", "wrong", HttpContext.Current.Request, SessionFile));
+            Assert.False(new MqCensusSessionCore().DoesSessionExist());
+            new MqCensusSessionCore().OpenSession("jsmith", "5f2c9a71e04b", HttpContext.Current.Request, SessionFile);
+            Assert.True(new MqCensusSessionCore().DoesSessionExist());
+        }
+
+        [Fact]
+        public void SqlProviderAnswersGetDataFromCustomQueries()
+        {
+            string webRoot = Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "006_DashEndpoint", "src", "DashEndpoint", "DashEndpoint");
+            File.Copy(Path.Combine(webRoot, "CustomQueries.xml"), Path.Combine(_server, "CustomQueries.xml"));
+            new XElement("Projects", new XElement("Project", new XElement("Name", "Help Desk"), new XElement("ProviderType", "SQLServer"),
+                new XElement("ConnectionString", "Data Source=" + _server + ";Initial Catalog=CenHelpDesk"))).Save(Path.Combine(_server, "SQLProjectProviders.xml"));
+            Request(null, null);
+            Assert.Equal(new Dictionary<string, int> { { "admin", 3 }, { "jsmith", 3 } }, Items(new DashBoardDataProviderSQL().GetData("Help Desk", 1)));
+        }
+    }
+}
