@@ -69,7 +69,7 @@ namespace Census.Tests
         {
             MqCensusSessionCore session = new MqCensusSessionCore();
             Assert.True(session.OpenSession("jsmith", "secret", SessionFile));
-            session.OpenProject("Help Desk");
+            session.OpenProject("Change Management");
             MqQueryEngine engine = new MqQueryEngine(session, session.CurrentProject);
 
             Assert.Equal(6, (int)engine.GetQueryDataSet(1, new int[1], QueryStyle.Count).Tables[0].Rows[0][0]);
@@ -77,7 +77,7 @@ namespace Census.Tests
             Assert.Equal(new Dictionary<string, int> { { "Open", 2 }, { "In Progress", 1 }, { "Closed", 3 } },
                 groups.Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (int)r[1]));
             DataTable rows = engine.GetQueryDataSet(2, new int[1], QueryStyle.Normal).Tables[0];
-            Assert.Equal(new[] { "Printer out of toner:jsmith", "Password reset:jsmith" }, rows.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
+            Assert.Equal(new[] { "Printer out of toner:jsmith", "Upgrade mail server:jsmith" }, rows.Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1]));
         }
 
         [Fact]
@@ -127,10 +127,10 @@ namespace Census.Tests
         {
             string webRoot = Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "006_DashEndpoint", "src", "DashEndpoint", "DashEndpoint");
             File.Copy(Path.Combine(webRoot, "CustomQueries.xml"), Path.Combine(_server, "CustomQueries.xml"));
-            new XElement("Projects", new XElement("Project", new XElement("Name", "Help Desk"), new XElement("ProviderType", "SQLServer"),
-                new XElement("ConnectionString", "Data Source=" + _server + ";Initial Catalog=CenHelpDesk"))).Save(Path.Combine(_server, "SQLProjectProviders.xml"));
+            new XElement("Projects", new XElement("Project", new XElement("Name", "Change Management"), new XElement("ProviderType", "SQLServer"),
+                new XElement("ConnectionString", "Data Source=" + _server + ";Initial Catalog=CenChange"))).Save(Path.Combine(_server, "SQLProjectProviders.xml"));
             Request(null, null);
-            Assert.Equal(new Dictionary<string, int> { { "admin", 3 }, { "jsmith", 3 } }, Items(new DashBoardDataProviderSQL().GetData("Help Desk", 1)));
+            Assert.Equal(new Dictionary<string, int> { { "admin", 3 }, { "jsmith", 3 } }, Items(new DashBoardDataProviderSQL().GetData("Change Management", 1)));
         }
     }
 }
