@@ -15,32 +15,42 @@ using Xunit;
 
 namespace Census.Tests
 {
-    public class DashboardTests : IDisposable
+    public class DashboardTests
     {
         private readonly string _server = TestServer.Create();
 
-        private string SessionFile
+        private static string Server
         {
-            get { return Path.Combine(_server, "CenSession.xml"); }
+            get { return (string)AppDomain.CurrentDomain.GetData("server"); }
         }
 
-        public void Dispose()
+        // Runs a test as a request of the dashboard web app (its web root the test's server folder) in a domain of its
+        // own: ASP.NET turns the configuration of the domain it runs in into a web application's.
+        private void InWebApp(CrossAppDomainDelegate test)
         {
-            HttpContext.Current = null;
+            AppDomain domain = AppDomain.CreateDomain("dashboard", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.SetData(".appVPath", "/dashboard");
+                domain.SetData("server", _server);
+                domain.DoCallBack(test);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
 
-        // A request of the dashboard web app (its web root the test's server folder) with its ASP.NET session, and the
-        // Census session the web methods use.
-        private void Request(string user, string password)
+        // A request with its ASP.NET session, and the Census session the web methods use.
+        private static void Request(string user, string password)
         {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/dashboard");
-            HttpContext context = new HttpContext(new WorkerRequest(_server));
+            HttpContext context = new HttpContext(new WorkerRequest(Server));
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             HttpContext.Current = context;
             if (user != null)
             {
-                Assert.True(new MqCensusSessionCore().OpenSession(user, password, SessionFile, context.Session, false));
+                Assert.True(new MqCensusSessionCore().OpenSession(user, password, Path.Combine(Server, "CenSession.xml"), context.Session, false));
             }
         }
 
@@ -59,16 +69,16 @@ namespace Census.Tests
             }
         }
 
-        private static Dictionary<string, int> Items(XElement data)
+        private static string Items(XElement data)
         {
-            return data.Elements("Item").ToDictionary(i => (string)i.Element("Field"), i => (int)i.Element("Value"));
+            return string.Join(",", data.Elements("Item").Select(i => i.Element("Field").Value + ":" + i.Element("Value").Value));
         }
 
         [Fact]
         public void QueryEngineRunsASavedQueryAsCountSubTotalAndRows()
         {
             MqCensusSessionCore session = new MqCensusSessionCore();
-            Assert.True(session.OpenSession("jsmith", "secret", SessionFile));
+            Assert.True(session.OpenSession("jsmith", "secret", Path.Combine(_server, "CenSession.xml")));
             session.OpenProject("Change Management");
             MqQueryEngine engine = new MqQueryEngine(session, session.CurrentProject);
 
@@ -83,43 +93,55 @@ namespace Census.Tests
         [Fact]
         public void GetCountGroupByTopKeepsTheTopGroupsAndSumsTheOthers()
         {
-            Request("jsmith", "secret");
-            XElement data = new DashBoardDataProviderCensus().GetCountGroupByTop("VIEWID1", 1, 103, 2, true);
-            Assert.Equal(new[] { "Closed:3", "Open:2", "Other:1" }, data.Elements("Item").Select(i => i.Element("Field").Value + ":" + i.Element("Value").Value));
+            InWebApp(() =>
+            {
+                Request("jsmith", "secret");
+                Assert.Equal("Closed:3,Open:2,Other:1", Items(new DashBoardDataProviderCensus().GetCountGroupByTop("VIEWID1", 1, 103, 2, true)));
+            });
         }
 
         [Fact]
         public void UpdateWidgetsFillsTheShortestColumnAndLocationsKeepTheClientsLayout()
         {
-            Request("jsmith", "secret");
-            IDashBoardPreferences preferences = new DashBoardPreferencesCensus();
-            Assert.Equal("column1=1&column2=15,17&column3=", preferences.GetSettingsString());
+            InWebApp(() =>
+            {
+                Request("jsmith", "secret");
+                IDashBoardPreferences preferences = new DashBoardPreferencesCensus();
+                Assert.Equal("column1=1&column2=15,17&column3=", preferences.GetSettingsString());
 
-            new Dashboard().UpdateWidgetLocations("column1=1&column2=15&column3=17");
-            Assert.Equal("column1=1&column2=15&column3=17", preferences.GetSettingsString());
-            new Dashboard().UpdateWidgets("18", "");
-            Assert.Equal("column1=1&column2=15,18&column3=17", preferences.GetSettingsString());
-            Assert.Equal(new[] { "1:1", "15:2", "17:3", "18:2" }, preferences.GetInstalledWidgets().Elements("UserWidget")
-                .Select(w => w.Element("ID").Value + ":" + w.Element("Column").Value));
+                new Dashboard().UpdateWidgetLocations("column1=1&column2=15&column3=17");
+                Assert.Equal("column1=1&column2=15&column3=17", preferences.GetSettingsString());
+                new Dashboard().UpdateWidgets("18", "");
+                Assert.Equal("column1=1&column2=15,18&column3=17", preferences.GetSettingsString());
+                Assert.Equal(new[] { "1:1", "15:2", "17:3", "18:2" }, preferences.GetInstalledWidgets().Elements("UserWidget")
+                    .Select(w => w.Element("ID").Value + ":" + w.Element("Column").Value));
+            });
         }
 
         [Fact]
         public void CensusPreferencesListOnlyTheWidgetsOfViewsTheUserMaySee()
         {
-            Request("jsmith", "secret");
-            Assert.Equal(new[] { "1", "15", "17", "18" }, new DashBoardPreferencesCensus().GetAvailableWidgets().Elements("UserWidget").Select(w => w.Element("ID").Value));
-            Request("admin", "admin");
-            Assert.Equal(new[] { "1", "15", "16", "17", "18" }, new DashBoardPreferencesCensus().GetAvailableWidgets().Elements("UserWidget").Select(w => w.Element("ID").Value));
+            InWebApp(() =>
+            {
+                Request("jsmith", "secret");
+                Assert.Equal(new[] { "1", "15", "17", "18" }, new DashBoardPreferencesCensus().GetAvailableWidgets().Elements("UserWidget").Select(w => w.Element("ID").Value));
+                Request("admin", "admin");
+                Assert.Equal(new[] { "1", "15", "16", "17", "18" }, new DashBoardPreferencesCensus().GetAvailableWidgets().Elements("UserWidget").Select(w => w.Element("ID").Value));
+            });
         }
 
         [Fact]
         public void OpenSessionWithAWrongSignatureIsRefused()
         {
-            Request(null, null);
-            Assert.Throws<MqException>(() => new MqCensusSessionCore().OpenSession("jsmith", "wrong", HttpContext.Current.Request, SessionFile));
-            Assert.False(new MqCensusSessionCore().DoesSessionExist());
-            new MqCensusSessionCore().OpenSession("jsmith", "5f2c9a71e04b", HttpContext.Current.Request, SessionFile);
-            Assert.True(new MqCensusSessionCore().DoesSessionExist());
+            InWebApp(() =>
+            {
+                Request(null, null);
+                string sessionFile = Path.Combine(Server, "CenSession.xml");
+                Assert.Throws<MqException>(() => new MqCensusSessionCore().OpenSession("jsmith", "wrong", HttpContext.Current.Request, sessionFile));
+                Assert.False(new MqCensusSessionCore().DoesSessionExist());
+                new MqCensusSessionCore().OpenSession("jsmith", "5f2c9a71e04b", HttpContext.Current.Request, sessionFile);
+                Assert.True(new MqCensusSessionCore().DoesSessionExist());
+            });
         }
 
         [Fact]
@@ -129,8 +151,11 @@ namespace Census.Tests
             File.Copy(Path.Combine(webRoot, "CustomQueries.xml"), Path.Combine(_server, "CustomQueries.xml"));
             new XElement("Projects", new XElement("Project", new XElement("Name", "Change Management"), new XElement("ProviderType", "SQLServer"),
                 new XElement("ConnectionString", "Data Source=" + _server + ";Initial Catalog=CenChange"))).Save(Path.Combine(_server, "SQLProjectProviders.xml"));
-            Request(null, null);
-            Assert.Equal(new Dictionary<string, int> { { "admin", 3 }, { "jsmith", 3 } }, Items(new DashBoardDataProviderSQL().GetData("Change Management", 1)));
+            InWebApp(() =>
+            {
+                Request(null, null);
+                Assert.Equal("admin:3,jsmith:3", Items(new DashBoardDataProviderSQL().GetData("Change Management", 1)));
+            });
         }
     }
 }
