@@ -907,7 +907,7 @@ namespace MqPop
             object paramStr = new object();
             try
             {
-                censusSession = new MqCenX20.CMqCensusSessionClass();
+                censusSession = new MqCenX20.CMqCensusSession();
                 cfgpath = System.IO.Path.Combine(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles), basConstants.PELSAVIK_SERVICE), basConstants.CEN_SERVICE_FILE);
                 if (!System.IO.File.Exists(cfgpath))
                 {
@@ -926,7 +926,7 @@ namespace MqPop
                 else
                 {
                     strPath = node.Attributes[basConstants.X_SESSION_INFO].InnerText;
-                    strUserName = node.Attributes[basConstants.Z_USERNAME].InnerText;
+                    strUserName = MqHexDecode.Decode(node.Attributes[basConstants.Z_USERNAME].InnerText);
                     strPwd = node.Attributes[basConstants.Z_PASSWORD].InnerText;
                     strPath = MqHexDecode.Decode(strPath);
                     MqEventLog.LogInformation("PopSession.InitializeCensus is trying to authenticate with credentials '" + strUserName + "//********' and path '" + strPath + "'.'", MqEventLog.EventLogLevel.Diagnostic);

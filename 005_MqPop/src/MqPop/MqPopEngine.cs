@@ -32,20 +32,18 @@ namespace MqPop
 
         #region " Methods "
         // This method will start the thread for the mail checker:
-        public object OnStart(MqRulesNET.IMqServiceControl service)
+        public void OnStart(MqRulesNET.IMqServiceControl service)
         {
             this.service = service;
             mailCheckThread = new Thread(StartMailCheck);
             mailCheckThreadRunning = true;
             mailCheckThread.Start();
-            return null;
         }
         // This method stops the mail checker thread:
-        public object OnStop()
+        public void OnStop()
         {
             mailCheckThreadRunning = false;
             mailCheckThread.Join();
-            return null;
         }
 
         // This method starts the mail integration in the thread using

@@ -1,0 +1,1 @@
+INSERT [dbo].[tblMailIntegration] ([nID], [tName], [fEnabled], [tEMailAddress], [tHostname], [nPort], [tMailbox], [tPassword], [fUseSSL], [dTimeStamp], [nIntegrityMemory]) VALUES (1, N'Help desk mailbox', 1, N'helpdesk@census.example', N'127.0.0.1', 8110, N'helpdesk', N'helpdesk-pop', 0, N'2026-01-01 00:00:00', 3650)
