@@ -148,6 +148,7 @@ namespace VNDBUtils
 
 				// Get list of SQL files
 				string[] sSQLFiles = Directory.GetFiles(sFolder, "*.sql");
+				Array.Sort(sSQLFiles, StringComparer.Ordinal);
 
 				foreach(string sFile in sSQLFiles)
 				{
