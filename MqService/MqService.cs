@@ -26,6 +26,7 @@ namespace MqService
         private void Run()
         {
             _threads.Add(new MqEvaluatorEngine());
+            _threads.Add(new MqPop.MqPopEngine());
             _threads.Add(new MqRecordImporterThread());
 
             UnixSignal[] signals = { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
