@@ -76,6 +76,11 @@ namespace MqCenCore
             Session.OpenProject(MqProject.ProjectName);
         }
 
+        public DataSet ExecuteQuery(string sql)
+        {
+            return DataStore(VNDataStore.DataStoreType.vnPrimaryData).ExecuteQuery(sql);
+        }
+
         public void Close()
         {
             MqProject.CloseProject();
