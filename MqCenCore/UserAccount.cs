@@ -18,10 +18,7 @@ namespace MqCenCore
         {
             try
             {
-                SQLStatementBuilder sql = new SQLStatementBuilder();
-                sql.Select(FLD_ID, "tblUser");
-                sql.AddEqualCondition("tName", userName ?? "");
-                return MqCenUtils.IfNullL(session.DataStore(VNDataStore.DataStoreType.USERS).ExecuteScalar(sql));
+                return (int)VNUser.GetUserID(userName ?? "", session.DataStore(VNDataStore.DataStoreType.USERS));
             }
             catch (Exception ex)
             {
