@@ -1,8 +1,10 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Claims;
 using System.Security.Principal;
 using System.Threading;
@@ -54,6 +56,9 @@ namespace Census.Tests
             HttpContext.Current = null;
             AppDomain.CurrentDomain.SetData(".appVPath", null);
             Environment.SetEnvironmentVariable("GOOGLE_BASE_URL", null);
+            // ASP.NET's runtime takes over the process's configuration: the test process gets its own back
+            typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null,
+                new[] { Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
             _google.Close();
             Directory.Delete(_work, true);
         }
@@ -71,7 +76,7 @@ namespace Census.Tests
             HttpContext context = new HttpContext(new SimpleWorkerRequest("/connect", _work, page, query, new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(context, _session);
             context.User = user;
-            HttpContext.Current = context;
+            HttpContext.Current = controller is URLDispatcherController ? context : null;
             controller.ControllerContext = new ControllerContext(new HttpContextWrapper(context), new RouteData(), controller);
             return controller;
         }
@@ -121,7 +126,6 @@ namespace Census.Tests
         public void ChromeOSDevicesOfGoogleAreWrittenAsTheImportFileAfterTheConsent()
         {
             ActionResult consent = Request(new GSuiteController(), "GSuite/ChomeOSDevicesToXML", "").ChomeOSDevicesToXML().Result;
-            HttpContext.Current = null;
             HttpWebRequest google = (HttpWebRequest)WebRequest.Create(((RedirectResult)consent).Url);
             google.AllowAutoRedirect = false;
             string callback;
