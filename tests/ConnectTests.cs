@@ -1,10 +1,8 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Security.Claims;
 using System.Security.Principal;
 using System.Threading;
@@ -56,9 +54,6 @@ namespace Census.Tests
             HttpContext.Current = null;
             AppDomain.CurrentDomain.SetData(".appVPath", null);
             Environment.SetEnvironmentVariable("GOOGLE_BASE_URL", null);
-            // ASP.NET's runtime takes over the process's configuration: the test process gets its own back
-            typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null,
-                new[] { Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
             _google.Close();
             Directory.Delete(_work, true);
         }

@@ -22,6 +22,7 @@ namespace Census.Tests
 
         public RoutingTests()
         {
+            TestServer.UseOwnConfiguration();
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bank.json"), _data, true);
             _bank = Bank.Start(ConfigurationManager.AppSettings["ElbetixBaseURL"], _data);
             new RESTServiceCaller().ValidateSession(SessionStatus.Create);

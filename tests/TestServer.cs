@@ -1,5 +1,7 @@
 using System;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
 using MqDBTools404;
 using VNDBUtils;
 
@@ -30,6 +32,16 @@ namespace Census.Tests
             }
             File.WriteAllText(Path.Combine(server, "CenSession.xml"), "<CenSession Server=\".\" SystemDB=\"CenSystem\" />");
             return server;
+        }
+
+        /// <summary>
+        /// Gives the test process its own configuration (App.config) back: ASP.NET's runtime, started by any use of
+        /// HttpUtility or HttpContext in the process, takes it over with a web application's.
+        /// </summary>
+        public static void UseOwnConfiguration()
+        {
+            typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null,
+                new[] { Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true) });
         }
 
         public static VNDataStore DataStore(string server, string database, VNDataStore.DataStoreType type)
