@@ -115,6 +115,7 @@ namespace Census.Tests
             FileContentResult icon = (FileContentResult)Request(new ViewIconController(), "15/ViewIcon/1", "").GetImage(15, 1);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, icon.FileContents.Take(4));
             Assert.Equal(79, icon.FileContents.Length);
+            Assert.IsType<HttpNotFoundResult>(Request(new ViewIconController(), "15/ViewIcon/2", "").GetImage(15, 2));
         }
 
         [Fact]

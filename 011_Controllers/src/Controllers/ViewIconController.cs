@@ -52,7 +52,7 @@ namespace ServiceCensusCore.Controllers
             catch (Exception ex)
             {
                 MqEventLog.LogError(ex);
-                actionActionResult = Redirect("");
+                actionActionResult = HttpNotFound();
             }
             return actionActionResult;
         }
