@@ -130,6 +130,7 @@ namespace GSuiteAPI
             catch (Exception ex)
             {
                 MqEventLog.LogError(ex);
+                throw;
             }
             return allDevices;
         } // END GetChromeOsDevices
