@@ -48,7 +48,7 @@ namespace RecordImporter
                     new XElement(rs + "data", items.Select(item => new XElement(z + "row",
                         fields.Select(f => new { f.Name, Value = f.Property.GetValue(item) }).Where(v => v.Value != null).Select(v => new XAttribute(v.Name, _fieldConverter.Value(v.Name, v.Value)))))));
                 // the import folders are named in the Windows form
-                string path = Directory.CreateDirectory(Path.Combine(folder.Split('\\'))).FullName;
+                string path = Directory.CreateDirectory(folder.Replace('\\', Path.DirectorySeparatorChar)).FullName;
                 xml.Save(Path.Combine(path, fileName));
                 MqEventLog.LogInformation("Converter.ConvertToVNXML, " + items.Count + " items written to " + Path.Combine(path, fileName));
             }
