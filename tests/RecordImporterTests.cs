@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using GraphServer;
 using RecordImporter;
+using RecordImporter.Models;
 using VNDBUtils;
 using Xunit;
 
@@ -142,6 +143,24 @@ namespace Census.Tests
 
             Assert.Equal(users, Row(_users, "SELECT COUNT(*) FROM [tblUser]"));
             Assert.Equal("|||", Figures());
+        }
+
+        [Fact]
+        public void TokenCacheKeepsOneEntryAfterTheRulesDirectoryAddressChanges()
+        {
+            Import();
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener moved = Graph.Start("http://127.0.0.1:" + port + "/", Path.Combine(_work, "graph.json"));
+            _rules.ExecuteNonQuery("UPDATE [tblDts] SET [ADInstance] = 'http://127.0.0.1:" + port + "/{0}', [LastRun] = NULL WHERE [nID] = 2");
+
+            Import();
+            moved.Close();
+
+            Assert.Equal("0|3|3|0", Figures());
+            Assert.Single(ApplicationDbContext.UserTokenCacheList);
         }
     }
 }

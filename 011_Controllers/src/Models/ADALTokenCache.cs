@@ -37,39 +37,48 @@ namespace ServiceCensusCore.Models
             {
                 ApplicationDbContext.UserTokenCacheList = new List<UserTokenCache>();
             }
-            Cache = ApplicationDbContext.UserTokenCacheList.FirstOrDefault(c => c.webUserUniqueId == User);
+            lock (ApplicationDbContext.UserTokenCacheList)
+            {
+                Cache = ApplicationDbContext.UserTokenCacheList.FirstOrDefault(c => c.webUserUniqueId == User);
+            }
             this.Deserialize((Cache == null) ? null : Cache.cacheBits);
         }
 
         public override void Clear()
         {
             base.Clear();
-            ApplicationDbContext.UserTokenCacheList.Clear();
+            lock (ApplicationDbContext.UserTokenCacheList)
+            {
+                ApplicationDbContext.UserTokenCacheList.RemoveAll(c => c.webUserUniqueId == User);
+            }
         }
 
         // Notification raised before ADAL accesses the cache.
         // This is your chance to update the in-memory copy from the store, if the in-memory version is stale
         void BeforeAccessNotification(TokenCacheNotificationArgs args)
         {
-            if (Cache == null)
+            lock (ApplicationDbContext.UserTokenCacheList)
             {
-                // first time access
-                Cache = ApplicationDbContext.UserTokenCacheList.FirstOrDefault(c => c.webUserUniqueId == User);
-            }
-            else
-            {   // retrieve last write from the store
-                var status = from e in ApplicationDbContext.UserTokenCacheList
-                             where (e.webUserUniqueId == User)
-                             select new
-                             {
-                                 LastWrite = e.LastWrite
-                             };
-                var latest = status.FirstOrDefault();
-                // if the in-memory copy is older than the persistent copy
-                if (latest != null && latest.LastWrite > Cache.LastWrite)
+                if (Cache == null)
                 {
-                    // read from storage, update in-memory copy
+                    // first time access
                     Cache = ApplicationDbContext.UserTokenCacheList.FirstOrDefault(c => c.webUserUniqueId == User);
+                }
+                else
+                {   // retrieve last write from the store
+                    var status = from e in ApplicationDbContext.UserTokenCacheList
+                                 where (e.webUserUniqueId == User)
+                                 select new
+                                 {
+                                     LastWrite = e.LastWrite
+                                 };
+                    var latest = status.FirstOrDefault();
+                    // if the in-memory copy is older than the persistent copy
+                    if (latest != null && latest.LastWrite > Cache.LastWrite)
+                    {
+                        // read from storage, update in-memory copy
+                        Cache = ApplicationDbContext.UserTokenCacheList.FirstOrDefault(c => c.webUserUniqueId == User);
+                    }
                 }
             }
             this.Deserialize((Cache == null) ? null : Cache.cacheBits);
@@ -88,12 +97,16 @@ namespace ServiceCensusCore.Models
                     cacheBits = this.Serialize(),
                     LastWrite = DateTime.Now
                 };
-                if (Cache.UserTokenCacheId == 0) //is a new UTC
-                    ApplicationDbContext.UserTokenCacheList.Add(Cache);
-                else // its an update of an existing one so we need to pull out and update
+                lock (ApplicationDbContext.UserTokenCacheList)
                 {
-                    ApplicationDbContext.UserTokenCacheList.Remove(Cache);
-                    ApplicationDbContext.UserTokenCacheList.Add(Cache);
+                    ApplicationDbContext.UserTokenCacheList.RemoveAll(c => c.webUserUniqueId == User);
+                    if (Cache.UserTokenCacheId == 0) //is a new UTC
+                        ApplicationDbContext.UserTokenCacheList.Add(Cache);
+                    else // its an update of an existing one so we need to pull out and update
+                    {
+                        ApplicationDbContext.UserTokenCacheList.Remove(Cache);
+                        ApplicationDbContext.UserTokenCacheList.Add(Cache);
+                    }
                 }
 
                 this.HasStateChanged = false;

@@ -25,7 +25,10 @@ namespace RecordImporter.Models
                     ApplicationDbContext.UserTokenCacheList = new List<UserTokenCache>();
                 
                 // look up the entry in the database
-                Cache = ApplicationDbContext.UserTokenCacheList.Where(c => c.webUserUniqueId == User).FirstOrDefault();
+                lock (ApplicationDbContext.UserTokenCacheList)
+                {
+                    Cache = ApplicationDbContext.UserTokenCacheList.Where(c => c.webUserUniqueId == User).FirstOrDefault();
+                }
                 // place the entry in memory
                 this.Deserialize((Cache == null) ? null : Cache.cacheBits);
             }
@@ -34,30 +37,36 @@ namespace RecordImporter.Models
             public override void Clear()
             {
                 base.Clear();
-                ApplicationDbContext.UserTokenCacheList.Clear();
+                lock (ApplicationDbContext.UserTokenCacheList)
+                {
+                    ApplicationDbContext.UserTokenCacheList.RemoveAll(c => c.webUserUniqueId == User);
+                }
             }
 
             // Notification raised before ADAL accesses the cache.
             // This is your chance to update the in-memory copy from the DB, if the in-memory version is stale
             void BeforeAccessNotification(TokenCacheNotificationArgs args)
             {
-                if (Cache == null)
+                lock (ApplicationDbContext.UserTokenCacheList)
                 {
-                    // first time access
-                    Cache = ApplicationDbContext.UserTokenCacheList.Where(c => c.webUserUniqueId == User).FirstOrDefault();
-                }
-                else
-                {   // retrieve last write from the DB
-                    var status = from e in ApplicationDbContext.UserTokenCacheList
-                                 where (e.webUserUniqueId == User)
-                                 select new
-                                 {
-                                     LastWrite = e.LastWrite
-                                 };
-                    // if the in-memory copy is older than the persistent copy
-                    if (status.FirstOrDefault().LastWrite > Cache.LastWrite)
-                    {   // read from from storage, update in-memory copy
+                    if (Cache == null)
+                    {
+                        // first time access
                         Cache = ApplicationDbContext.UserTokenCacheList.Where(c => c.webUserUniqueId == User).FirstOrDefault();
+                    }
+                    else
+                    {   // retrieve last write from the DB
+                        var status = from e in ApplicationDbContext.UserTokenCacheList
+                                     where (e.webUserUniqueId == User)
+                                     select new
+                                     {
+                                         LastWrite = e.LastWrite
+                                     };
+                        // if the in-memory copy is older than the persistent copy
+                        if (status.FirstOrDefault().LastWrite > Cache.LastWrite)
+                        {   // read from from storage, update in-memory copy
+                            Cache = ApplicationDbContext.UserTokenCacheList.Where(c => c.webUserUniqueId == User).FirstOrDefault();
+                        }
                     }
                 }
                 // place the entry in memory
@@ -79,14 +88,18 @@ namespace RecordImporter.Models
                     };
                     // update the cache list
 
-                    if (Cache.UserTokenCacheId == 0)
+                    lock (ApplicationDbContext.UserTokenCacheList)
                     {
-                        ApplicationDbContext.UserTokenCacheList.Add(Cache); // this cache is new
-                    }
-                    else
-                    {
-                        ApplicationDbContext.UserTokenCacheList.Remove(Cache);
-                        ApplicationDbContext.UserTokenCacheList.Add(Cache);
+                        ApplicationDbContext.UserTokenCacheList.RemoveAll(c => c.webUserUniqueId == User);
+                        if (Cache.UserTokenCacheId == 0)
+                        {
+                            ApplicationDbContext.UserTokenCacheList.Add(Cache); // this cache is new
+                        }
+                        else
+                        {
+                            ApplicationDbContext.UserTokenCacheList.Remove(Cache);
+                            ApplicationDbContext.UserTokenCacheList.Add(Cache);
+                        }
                     }
                     this.HasStateChanged = false;
                 }
