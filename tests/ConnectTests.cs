@@ -107,6 +107,9 @@ namespace Census.Tests
                 Request(new URLDispatcherController(), "vz/Help Desk/All tickets/3", "t=abc").Index().Url);
             Assert.Equal("/connect/logon.asp?UD=1&t=xyz&View=Help%20Desk/Open%20tickets&nId=1",
                 Request(new URLDispatcherController(), "vz/Help Desk/Open tickets/1", "t=xyz").Index().Url);
+            TestServer.DataStore(_server, "CenSystem", VNDataStore.DataStoreType.vnPrimaryData).ExecuteNonQuery("INSERT INTO [tblWebViews] ([nViewID], [nProjectID], [tViewName]) VALUES (3, 30, 'Tickets #1')");
+            Assert.Equal("/connect/logon.asp?UD=1&t=xyz&View=Help%20Desk/Tickets%20%231&nId=1",
+                Request(new URLDispatcherController(), "vz/Help Desk/Tickets %231/1", "t=xyz").Index().Url);
         }
 
         [Fact]

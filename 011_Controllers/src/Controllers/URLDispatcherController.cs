@@ -275,7 +275,7 @@ namespace ServiceCensusCore.Controllers
                         PART_NAME = GetRESTPathParamValue(Request.Url.Segments, VIEW_SEGMENT_ITEM_INDEX);
                     }
                 }
-                return System.Web.HttpUtility.UrlDecode(PART_NAME);
+                return strView != "" ? PART_NAME : System.Web.HttpUtility.UrlDecode(PART_NAME);
             }
             catch (Exception ex)
             {
@@ -399,7 +399,7 @@ namespace ServiceCensusCore.Controllers
                     {
                         qs += "&";
                     }
-                    qs = qs + param + "=" + System.Uri.EscapeUriString(paramVal);
+                    qs = qs + param + "=" + System.Uri.EscapeDataString(paramVal).Replace("%2F", "/");
                 }
                 // Don't start with '&'
                 qs = qs.TrimStart(new char[] { '&' });
