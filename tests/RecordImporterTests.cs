@@ -1,10 +1,12 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using GraphServer;
+using MqCenCore;
 using RecordImporter;
 using RecordImporter.Models;
 using VNDBUtils;
@@ -161,6 +163,27 @@ namespace Census.Tests
 
             Assert.Equal("0|3|3|0", Figures());
             Assert.Single(ApplicationDbContext.UserTokenCacheList);
+        }
+
+        [Fact]
+        public void LoadedRulesHaveTheirFieldsAndTheirImportReportsSuccess()
+        {
+            MqCensusSessionCore session = new MqCensusSessionCore();
+            Assert.True(session.OpenTrustedSession("CenService", Path.Combine(_server, "CenSession.xml"), ""));
+            ImportRuleCollection rules = new ImportRuleCollection();
+            ImportRule assets = rules.Load<ImportRule>(ImportRuleDefinition.ImportEntityType.eAsset, ImportRuleDefinition.SourceSystemType.ADInstance, session)[0];
+            Assert.Equal("6|1", assets.MappedFields.Count + "|" + assets.DefaultValues.Count);
+
+            UserImportRule rule = rules.Load<UserImportRule>(ImportRuleDefinition.ImportEntityType.Users, ImportRuleDefinition.SourceSystemType.ADInstance, session)[0];
+            DataTable users = new DataTable();
+            rule.MappedFields.ForEach(f => users.Columns.Add(f.ExternalFieldName));
+            DataRow user = users.Rows.Add();
+            user["id"] = "2b7f4d10-0004-4c3e-8a27-1f9d6e0b0004";
+            user["mailNickname"] = "tlee";
+            user["displayName"] = "Tom Lee";
+            Assert.True(new RecordImporterManager(session.Projects.GetUsersProject()).Import(users, rule));
+            Assert.Equal("Tom Lee", User("tlee", "[tFullName]"));
+            session.CloseSession();
         }
     }
 }

@@ -86,6 +86,8 @@ namespace RecordImporter
                             {
                                 rule = new UserImportRule(session);
                                 rule.Load(Row);
+                                rule.GetDefaultValueFields();
+                                rule.GetMappedFields();
                                 lstRules.Add((T)rule);
                                 MqEventLog.LogInformation("ImportRuleCollection.Load Added Rule ID = " + rule.RuleID + " of type Assets");
                             }

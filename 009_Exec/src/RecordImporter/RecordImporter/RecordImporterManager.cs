@@ -26,7 +26,7 @@ namespace RecordImporter
                         userRule.ImportRecords(sourceData);
                         // This will execute the update of LastRun 
                         userRule.SetLastRunData();
-                        break;
+                        return true;
                     default:
                         break;
                 }
