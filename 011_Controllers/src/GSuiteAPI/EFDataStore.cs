@@ -29,7 +29,10 @@ namespace GSuiteAPI
             MqEventLog.LogInformation("ClearAsync: ");
             await Task.Run(() =>
             {
-                SessionGsuite.Credentials = null;
+                lock (SessionGsuite.Credentials)
+                {
+                    SessionGsuite.Credentials.Clear();
+                }
             });
         }
 
@@ -41,8 +44,11 @@ namespace GSuiteAPI
             string generatedKey = GenerateStoredKey(key, typeof(T));
             await Task.Run(() =>
             {
-                var item = SessionGsuite.Credentials.Where(y => y.Key == generatedKey).FirstOrDefault();
-                SessionGsuite.Credentials.Remove(item);
+                lock (SessionGsuite.Credentials)
+                {
+                    var item = SessionGsuite.Credentials.Where(y => y.Key == generatedKey).FirstOrDefault();
+                    SessionGsuite.Credentials.Remove(item);
+                }
             });
         }
 
@@ -59,7 +65,11 @@ namespace GSuiteAPI
                 string generatedKey = GenerateStoredKey(key, typeof(T));
                 MqEventLog.LogInformation("EFDataStore.GetAsync, from stored key generated Key: " + generatedKey);
 
-                Item item = SessionGsuite.Credentials.Where(x => x.Key == generatedKey).FirstOrDefault();
+                Item item;
+                lock (SessionGsuite.Credentials)
+                {
+                    item = SessionGsuite.Credentials.Where(x => x.Key == generatedKey).FirstOrDefault();
+                }
                 if (item != null)
                 {
                     MqEventLog.LogInformation("EFDataStore.GetAsync, from credentials generated Key: " + item.Key);
@@ -92,14 +102,17 @@ namespace GSuiteAPI
                     var objStr = JsonConvert.SerializeObject(value);
                     
                     MqEventLog.LogInformation("EFDataStore.StoreAsync, storing value in key: " + generatedKey);
-                    Item item = SessionGsuite.Credentials.SingleOrDefault(x => x.Key == generatedKey);
-                    if (item == null)
+                    lock (SessionGsuite.Credentials)
                     {
-                        SessionGsuite.Credentials.Add(new Item { Key = generatedKey, Value = objStr });
-                    }
-                    else
-                    {
-                        item.Value = objStr;
+                        Item item = SessionGsuite.Credentials.SingleOrDefault(x => x.Key == generatedKey);
+                        if (item == null)
+                        {
+                            SessionGsuite.Credentials.Add(new Item { Key = generatedKey, Value = objStr });
+                        }
+                        else
+                        {
+                            item.Value = objStr;
+                        }
                     }
                 }
                 catch (Exception ex)
