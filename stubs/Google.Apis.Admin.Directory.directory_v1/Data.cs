@@ -87,6 +87,9 @@ namespace Google.Apis.Admin.Directory.directory_v1.Data
         [JsonProperty("users")]
         public virtual IList<User> UsersValue { get; set; }
 
+        [JsonProperty("nextPageToken")]
+        public virtual string NextPageToken { get; set; }
+
         public virtual string ETag { get; set; }
     }
 

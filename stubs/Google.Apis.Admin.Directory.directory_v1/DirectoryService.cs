@@ -180,6 +180,9 @@ namespace Google.Apis.Admin.Directory.directory_v1
             [RequestParameter("orderBy", RequestParameterType.Query)]
             public virtual OrderByEnum? OrderBy { get; set; }
 
+            [RequestParameter("pageToken", RequestParameterType.Query)]
+            public virtual string PageToken { get; set; }
+
             [RequestParameter("projection", RequestParameterType.Query)]
             public virtual ProjectionEnum? Projection { get; set; }
 
@@ -190,7 +193,7 @@ namespace Google.Apis.Admin.Directory.directory_v1
             protected override void InitParameters()
             {
                 base.InitParameters();
-                AddParameters("key", "customer", "maxResults", "orderBy", "projection");
+                AddParameters("key", "customer", "maxResults", "orderBy", "pageToken", "projection");
             }
         }
     }

@@ -344,6 +344,16 @@ namespace GSuiteAPI
                     request.Key = _key;
                     var result = request.Execute();
                     users = result.UsersValue;
+                    while (!string.IsNullOrEmpty(result.NextPageToken))
+                    {
+                        // Get the next group of users.
+                        request.PageToken = result.NextPageToken;
+                        result = request.Execute();
+                        foreach (var user in result.UsersValue)
+                        {
+                            users.Add(user);
+                        }
+                    }
 
                 }
             } // END try
