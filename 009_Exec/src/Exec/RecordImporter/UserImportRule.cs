@@ -179,7 +179,7 @@ namespace RecordImporter
                             oUserInfo.AdditionalData = oUserInfo.AdditionalData + ";" + GetDefaultValuesOnNew();
                             string sData = oUserInfo.AdditionalData;
                             bool bFlag = false;
-                            if (usersProject.MqProject.Record.Add(ref sData, ref bFlag, false) > 0)
+                            if ((nUserID = usersProject.MqProject.Record.Add(ref sData, ref bFlag, false)) > 0)
                             {
                                 //Change Assigned Groups
 

@@ -240,7 +240,7 @@ namespace RecordImporter
                 {
                     MappedField f = this.MappedFields.FirstOrDefault(m => m.ExternalFieldName.Equals(column.ColumnName, StringComparison.CurrentCultureIgnoreCase));
 
-                    if (f != null)
+                    if (f != null && project.Fields.GetField(f.FieldID) != null)
                     {
 
                         mapField = project.Fields.GetField(f.FieldID);
