@@ -115,6 +115,11 @@ namespace Census.Tests
                 Assert.Equal("column1=1&column2=15,18&column3=17", preferences.GetSettingsString());
                 Assert.Equal(new[] { "1:1", "15:2", "17:3", "18:2" }, preferences.GetInstalledWidgets().Elements("UserWidget")
                     .Select(w => w.Element("ID").Value + ":" + w.Element("Column").Value));
+
+                // A saved layout may hold a widget that is no longer available to the user ("Top states", widget 16).
+                new Dashboard().UpdateWidgetLocations("column1=1&column2=15,16&column3=17");
+                new Dashboard().UpdateWidgets("18", "");
+                Assert.Equal("column1=1&column2=15,16,18&column3=17", preferences.GetSettingsString());
             });
         }
 

@@ -79,7 +79,8 @@ namespace MqDashBoard
 			foreach(InstalledWidget installedWidget in this.InstalledWidgets)
 			{
 				XElement eUserWidget = AvailableWidgets.Descendants("UserWidget").SingleOrDefault(w => int.Parse(w.Element("ID").Value) == installedWidget.WidgetID);
-				installedWidget.Height = int.Parse(eUserWidget.Element("Height").Value);
+				if(eUserWidget != null)
+					installedWidget.Height = int.Parse(eUserWidget.Element("Height").Value);
 			}
 
 			//Make sure radial widget is always in column 1
