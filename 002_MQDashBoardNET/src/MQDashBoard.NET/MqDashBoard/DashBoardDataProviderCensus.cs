@@ -20,16 +20,23 @@ namespace MqDashBoard
 			oVoyCensus.UseActiveSession();
 
 			oVoyCensus.OpenProject(TotalProjectName);
-			MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
+			int iTotalRecords, iSubsetRecords;
+			try
+			{
+				MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
 
-			var iTotalRecords = (int)oQueryEngine.GetQueryDataSet(TotalQueryID, new int[1], QueryStyle.Count).Tables[0].Rows[0][0];
-			oVoyCensus.CloseProject();
+				iTotalRecords = (int)oQueryEngine.GetQueryDataSet(TotalQueryID, new int[1], QueryStyle.Count).Tables[0].Rows[0][0];
+				oVoyCensus.CloseProject();
 
-			oVoyCensus.OpenProject(SubsetProjectName);
-			oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
+				oVoyCensus.OpenProject(SubsetProjectName);
+				oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
 
-			var iSubsetRecords = (int)oQueryEngine.GetQueryDataSet(SubsetQueryID, new int[1], QueryStyle.Count).Tables[0].Rows[0][0];
-			oVoyCensus.CloseProject();
+				iSubsetRecords = (int)oQueryEngine.GetQueryDataSet(SubsetQueryID, new int[1], QueryStyle.Count).Tables[0].Rows[0][0];
+			}
+			finally
+			{
+				oVoyCensus.CloseProject();
+			}
 
 			var percentage = 0;
 			if(iTotalRecords != 0)
@@ -55,11 +62,17 @@ namespace MqDashBoard
 			oVoyCensus.UseActiveSession();
 
 			oVoyCensus.OpenProject(ProjectName);
-			MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
-			var FieldIDs = new int[] { groupByFieldID };
-			var dataset = oQueryEngine.GetQueryDataSet(queryID, FieldIDs, QueryStyle.SubTotal);
-
-			oVoyCensus.CloseProject();
+			DataSet dataset;
+			try
+			{
+				MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
+				var FieldIDs = new int[] { groupByFieldID };
+				dataset = oQueryEngine.GetQueryDataSet(queryID, FieldIDs, QueryStyle.SubTotal);
+			}
+			finally
+			{
+				oVoyCensus.CloseProject();
+			}
 
 			XElement XMLData = DashBoardQueryHelper.GetXMLFromDataSet(dataset);
 			if(TopRecordsLimit != 0)
@@ -117,14 +130,19 @@ namespace MqDashBoard
 			oVoyCensus.UseActiveSession();
 
 			oVoyCensus.OpenProject(ProjectName);
-			MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
+			try
+			{
+				MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
 
-			var dataSet = new DataSet();
-			dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Normal);
+				var dataSet = new DataSet();
+				dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Normal);
 
-			oVoyCensus.CloseProject();
-
-			return DashBoardQueryHelper.GetXMLFromDataSet(dataSet);
+				return DashBoardQueryHelper.GetXMLFromDataSet(dataSet);
+			}
+			finally
+			{
+				oVoyCensus.CloseProject();
+			}
 		}
 
 		public XElement GetCount(string ProjectName, Int32 QueryID)
@@ -138,14 +156,19 @@ namespace MqDashBoard
 			oVoyCensus.UseActiveSession();
 
 			oVoyCensus.OpenProject(ProjectName);
-			MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
+			try
+			{
+				MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
 
-			var dataSet = new DataSet();
-			dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Count);
+				var dataSet = new DataSet();
+				dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Count);
 
-			oVoyCensus.CloseProject();
-
-			return DashBoardQueryHelper.GetXMLFromDataSet(dataSet);
+				return DashBoardQueryHelper.GetXMLFromDataSet(dataSet);
+			}
+			finally
+			{
+				oVoyCensus.CloseProject();
+			}
 		}
 
 		private string GetProjectName(string ProjectName)
