@@ -93,7 +93,7 @@ namespace MqDashBoard
 											new XElement("TemplateWidget", dr["bTemplateWidget"]),
 											new XElement("SubTitle", dr["tSubTitle"]),
 											new XElement("QueryID", dr["nQueryID"]),
-											new XElement("SecondaryQueryID", dr["nSecondaryQueryID"] ?? 0),
+											new XElement("SecondaryQueryID", dr.IsNull("nSecondaryQueryID") ? 0 : dr["nSecondaryQueryID"]),
 											new XElement("FieldID", dr["nFieldID"]),
 											new XElement("ViewID", dr["nViewID"]));
 					xmlData.Add(xmlItemElement);
