@@ -306,7 +306,7 @@ namespace MqPop
                             {
                                 blnDone = true;
                             }
-                            else if (DateTime.Compare(lastProcessedDate, oldestDateInRecentUids) == 0 & string.CompareOrdinal(strLastProcesseUid, strLastProcesseUid) ==
+                            else if (DateTime.Compare(lastProcessedDate, oldestDateInRecentUids) == 0 & string.CompareOrdinal(strLastProcesseUid, cIntSettings.LastUIDProcessed) ==
                                      0)
                             {
                                 MqEventLog.LogWarning(
