@@ -521,9 +521,9 @@ namespace MqPop
                     if (bytes[(int)i] >= 1 & bytes[(int)i] <= 8 | bytes[(int)i] == 11 |
                         bytes[(int)i] == 12 | bytes[(int)i] >= 14 & bytes[(int)i] <= 31)
                     {
-                        strInvalidCharacters += "[" + Conversions.ToString(bytes[(int)(i - 1L)]) + " " +
+                        strInvalidCharacters += "[" + (i > 0 ? Conversions.ToString(bytes[(int)(i - 1L)]) : "") + " " +
                                                 Conversions.ToString(bytes[(int)i]) + " " +
-                                                Conversions.ToString(bytes[(int)(i + 1L)]) + "] ";
+                                                (i < loopTo ? Conversions.ToString(bytes[(int)(i + 1L)]) : "") + "] ";
                         blnFoundIssue = true;
                     }
                 }
