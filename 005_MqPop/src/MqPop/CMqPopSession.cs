@@ -748,8 +748,14 @@ namespace MqPop
                             var fileStream =
                                 new System.IO.FileStream(strFilename, System.IO.FileMode.CreateNew);
                             var binaryWriter = new System.IO.BinaryWriter(fileStream);
-                            binaryWriter.Write((byte[])chilkatEmail.GetRelatedData(intCounter));
-                            binaryWriter.Close();
+                            try
+                            {
+                                binaryWriter.Write((byte[])chilkatEmail.GetRelatedData(intCounter));
+                            }
+                            finally
+                            {
+                                binaryWriter.Close();
+                            }
 
                             strMailLog = strMailLog + "(ConvertToMqEMail): " + strFilename + " created successfully" +
                                          Environment.NewLine;
