@@ -128,7 +128,7 @@ namespace MqPop
             
             if (totalMessageCount == -1)
             {
-                MqEventLog.LogError("Error connecting to server:\\r\\n" + chilkatMailManager.LastErrorText);
+                throw MqEventLog.LogError(MqException.Wrap(new Exception("Error connecting to server:\\r\\n" + chilkatMailManager.LastErrorText)));
             }
 
             // pull the email bundle size to process at one time:
