@@ -302,7 +302,7 @@ namespace MqPop
                                 str += "This message has not been recently integrated." + Environment.NewLine;
                                 if (!integrityModeEnabled)
                                 {
-                                    if (DateTime.Compare(oMessageDate, integration.TimeStamp) >= 0)
+                                    if (DateTime.Compare(oMessageDate, lastProcessedMsgDate) >= 0)
                                     {
                                         // message is new, use it:
                                         validMessages = true;
