@@ -536,7 +536,7 @@ namespace MqPop
                         {
                             // Get the previous bundle:
                             chilkatBundle = chilkatMailManager.GetHeaders(0, intPreviousEmailToTarget, intPreviousEmailToTarget);
-                            chilkatMail = chilkatBundle.GetEmail(0);
+                            chilkatMail = chilkatBundle?.GetEmail(0);
                             if (chilkatMail != null)
                             {
                                 str += "Checking e-mail '" + Conversions.ToString(intPreviousEmailToTarget) + "' with UID '" + chilkatMail.uidl + "'" + Environment.NewLine;
