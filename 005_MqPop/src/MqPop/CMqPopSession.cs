@@ -306,7 +306,7 @@ namespace MqPop
                             {
                                 blnDone = true;
                             }
-                            else if (DateTime.Compare(lastProcessedDate, oldestDateInRecentUids) == 0 & string.CompareOrdinal(strLastProcesseUid, strLastProcesseUid) ==
+                            else if (DateTime.Compare(lastProcessedDate, oldestDateInRecentUids) == 0 & string.CompareOrdinal(strLastProcesseUid, cIntSettings.LastUIDProcessed) ==
                                      0)
                             {
                                 MqEventLog.LogWarning(
@@ -521,9 +521,9 @@ namespace MqPop
                     if (bytes[(int)i] >= 1 & bytes[(int)i] <= 8 | bytes[(int)i] == 11 |
                         bytes[(int)i] == 12 | bytes[(int)i] >= 14 & bytes[(int)i] <= 31)
                     {
-                        strInvalidCharacters += "[" + Conversions.ToString(bytes[(int)(i - 1L)]) + " " +
+                        strInvalidCharacters += "[" + (i > 0 ? Conversions.ToString(bytes[(int)(i - 1L)]) : "") + " " +
                                                 Conversions.ToString(bytes[(int)i]) + " " +
-                                                Conversions.ToString(bytes[(int)(i + 1L)]) + "] ";
+                                                (i < loopTo ? Conversions.ToString(bytes[(int)(i + 1L)]) : "") + "] ";
                         blnFoundIssue = true;
                     }
                 }
@@ -748,8 +748,14 @@ namespace MqPop
                             var fileStream =
                                 new System.IO.FileStream(strFilename, System.IO.FileMode.CreateNew);
                             var binaryWriter = new System.IO.BinaryWriter(fileStream);
-                            binaryWriter.Write((byte[])chilkatEmail.GetRelatedData(intCounter));
-                            binaryWriter.Close();
+                            try
+                            {
+                                binaryWriter.Write((byte[])chilkatEmail.GetRelatedData(intCounter));
+                            }
+                            finally
+                            {
+                                binaryWriter.Close();
+                            }
 
                             strMailLog = strMailLog + "(ConvertToMqEMail): " + strFilename + " created successfully" +
                                          Environment.NewLine;

@@ -128,7 +128,7 @@ namespace MqPop
             
             if (totalMessageCount == -1)
             {
-                MqEventLog.LogError("Error connecting to server:\\r\\n" + chilkatMailManager.LastErrorText);
+                throw MqEventLog.LogError(MqException.Wrap(new Exception("Error connecting to server:\\r\\n" + chilkatMailManager.LastErrorText)));
             }
 
             // pull the email bundle size to process at one time:
@@ -302,7 +302,7 @@ namespace MqPop
                                 str += "This message has not been recently integrated." + Environment.NewLine;
                                 if (!integrityModeEnabled)
                                 {
-                                    if (DateTime.Compare(oMessageDate, integration.TimeStamp) >= 0)
+                                    if (DateTime.Compare(oMessageDate, lastProcessedMsgDate) >= 0)
                                     {
                                         // message is new, use it:
                                         validMessages = true;
@@ -536,7 +536,7 @@ namespace MqPop
                         {
                             // Get the previous bundle:
                             chilkatBundle = chilkatMailManager.GetHeaders(0, intPreviousEmailToTarget, intPreviousEmailToTarget);
-                            chilkatMail = chilkatBundle.GetEmail(0);
+                            chilkatMail = chilkatBundle?.GetEmail(0);
                             if (chilkatMail != null)
                             {
                                 str += "Checking e-mail '" + Conversions.ToString(intPreviousEmailToTarget) + "' with UID '" + chilkatMail.uidl + "'" + Environment.NewLine;
