@@ -28,6 +28,14 @@ namespace Census.Tests
             Assert.Equal("In Progress", ds.ExecuteQuery("SELECT * FROM [tblStatus] WHERE [nID] = 2").Tables[0].Rows[0]["tName"]);
             Assert.Equal("1,2,3,", ds.ExecuteScalarList("SELECT [nID] FROM [tblStatus] ORDER BY [nID]", ",", ""));
             Assert.Equal(0, ds.ExecuteScalar("SELECT COUNT(*) FROM sys.databases WHERE Name = 'Other'"));
+
+            string scripts = Path.Combine(Path.GetTempPath(), "census-" + Guid.NewGuid().ToString("N"), "CenOther");
+            Directory.CreateDirectory(Path.Combine(scripts, "Schema"));
+            Directory.CreateDirectory(Path.Combine(scripts, "Data"));
+            File.WriteAllText(Path.Combine(scripts, "DBInfo.ini"), "[DBInfo]\nName=CenOther\n");
+            File.WriteAllText(Path.Combine(scripts, "Schema", "01_Tables.sql"), "CREATE TABLE [dbo].[tblA] ([nID] INT NOT NULL)");
+            File.WriteAllText(Path.Combine(scripts, "Data", "01_Tables.sql"), "INSERT [dbo].[tblB] ([nID]) VALUES (1)\nINSERT [dbo].[tblA] ([nID]) VALUES (2)\n");
+            Assert.False(new VNDBScripter().CreateDBsFromFolder(Path.GetDirectoryName(scripts), _server));
         }
 
         [Fact]

@@ -170,13 +170,13 @@ namespace VNDBUtils
 									sSQLBlock = sSQL.Substring(iStart - 1, iEnd - iStart);
 								else
 									sSQLBlock = sSQL.Substring(iStart - 1);
-								bReturn = ExecuteSQL(sSQLBlock, oSQLSvr);
+								bReturn &= ExecuteSQL(sSQLBlock, oSQLSvr);
 								iStart = iEnd;
 							}
 						}
 						else
 						{
-							bReturn = ExecuteSQL(sSQL, oSQLSvr);
+							bReturn &= ExecuteSQL(sSQL, oSQLSvr);
 						}
 					}
 				}
