@@ -65,6 +65,7 @@ namespace Census.Tests
             Assert.True(table.Exists());
             Assert.False(ds.GetTable("tblMissing").Exists());
             Assert.False(table.FieldExists("dChanged"));
+            Assert.ThrowsAny<Exception>(() => ds.ExecuteNonQuery("UPDATE [tblStatus] SET [dChanged] = NULL"));
             Assert.True(table.AddField("dChanged", DataType.DateTime, 0));
             Assert.True(table.FieldExists("dChanged"));
 

@@ -118,7 +118,7 @@ namespace VNDBUtils
             catch (Exception ex)
             {
                 MqEventLog.LogError("VNDataStore.ExecuteNonQuery, Error executing query: [" + SQLQuery + "] on " + m_oMQDataStore.DataStoreName);
-                MqEventLog.LogError(ex);
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
             finally {
                 oConn.Close();
