@@ -100,9 +100,14 @@ namespace Census.Tests
 
             DataAccessChoiceTable choices = field.GetChoiceList(dataStores);
             Assert.Equal(new[] { "Open", "In Progress", "Closed", "Reopened" }, choices.GetAll().Cast<ChoiceValue>().Select(c => c.Name));
-            ChoiceValue alias = (ChoiceValue)new DataAccessChoiceTable(System(), "tblStatus").MatchValue("tName", "Resolved").Single();
+            var statuses = new DataAccessChoiceTable(System(), "tblStatus");
+            ChoiceValue alias = (ChoiceValue)statuses.MatchValue("tName", "Resolved").Single();
             Assert.Equal(3, alias.ID);
-            Assert.Empty(new DataAccessChoiceTable(System(), "tblStatus").MatchValue("tName", "Unknown"));
+            Assert.Empty(statuses.MatchValue("tName", "Unknown"));
+            System().ExecuteNonQuery("INSERT INTO [tblStatus_Alias] ([nId], [tName]) VALUES (1, 'New')");
+            Assert.Equal(1, ((ChoiceValue)statuses.MatchValue("tName", "New").Single()).ID);
+            Assert.Equal(new[] { "Closed" }, statuses.MatchValue("tName", "Closed").Cast<ChoiceValue>().Select(c => c.Name));
+            Assert.Equal(new[] { 2, 1 }, statuses.Query("tName", "nID", OrderDirection.Descending, 1, 2, "%n%").Cast<ChoiceValue>().Select(c => c.ID));
         }
 
         [Fact]

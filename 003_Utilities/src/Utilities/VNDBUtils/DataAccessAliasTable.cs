@@ -50,6 +50,7 @@ namespace VNDBUtils
             IList<AliasTable> result = new List<AliasTable>();
             try
             {                
+                QueryHelper = new SQLStatementBuilder();
                 QueryHelper.SelectAll(_TableName + "_Alias");
                 QueryHelper.AddEqualCondition(queryField, filter);
 

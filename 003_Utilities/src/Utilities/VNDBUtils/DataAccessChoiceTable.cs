@@ -54,6 +54,7 @@ namespace VNDBUtils
         public IEnumerable<IChoiceValue> GetAll()
         {
             List<IChoiceValue> result = new List<IChoiceValue>();
+            QueryHelper = new SQLStatementBuilder();
             QueryHelper.SelectAll(_tableName);
 
 
@@ -86,18 +87,21 @@ namespace VNDBUtils
         {
             List<IChoiceValue> result = new List<IChoiceValue>();
 
-            if (string.IsNullOrEmpty(filter))
+            QueryHelper = new SQLStatementBuilder();
+            QueryHelper.SelectAll(_tableName);
+            if (!string.IsNullOrEmpty(filter))
             {
-                QueryHelper.SelectAll(_tableName);
-                using (DataSet ds = this.VNDataStore.ExecuteQuery(QueryHelper.ToString() + " " + this.WhereConditions))
-                {
+                QueryHelper.AddLikeCondition(queryField, filter, false);
+            }
+            string sort = string.IsNullOrEmpty(orderField) ? "" : MqCenUtils.BracketString(orderField) + (direction == OrderDirection.Descending ? " DESC" : "");
+            using (DataSet ds = this.VNDataStore.ExecuteQuery(QueryHelper.ToString() + " " + this.WhereConditions))
+            {
 
-                    if (ds.Tables[0].Rows.Count > 0)
+                if (ds.Tables[0].Rows.Count > 0)
+                {
+                    foreach (DataRow row in ds.Tables[0].Select("", sort).Skip(indexFrom).Take(count > 0 ? count : int.MaxValue))
                     {
-                        foreach (DataRow row in ds.Tables[0].Rows)
-                        {
-                            AddChoice(result, row);
-                        }
+                        AddChoice(result, row);
                     }
                 }
             }
@@ -109,6 +113,7 @@ namespace VNDBUtils
             IList<IChoiceValue> result = new List<IChoiceValue>();
             IEnumerable<AliasTable> aliasResult = new List<AliasTable>();
 
+            QueryHelper = new SQLStatementBuilder();
             QueryHelper.SelectAll(_tableName);
             QueryHelper.AddEqualCondition(queryField, filter);
 
