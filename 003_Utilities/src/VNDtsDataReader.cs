@@ -67,6 +67,7 @@ namespace VNDBUtils
                     if (sName != null)
                     { 
                         oRow[sName] = value;
+                        bReturn = true;
                     }
                 }
                 return bReturn;
