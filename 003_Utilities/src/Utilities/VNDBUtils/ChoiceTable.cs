@@ -137,6 +137,10 @@ namespace VNDBUtils
         public int GetID(string sChoiceName)
         {
             MqEventLog.LogWarning("Is null m_oMqLookupValueCol:" + (m_oMqLookupValueCol == null));
+            if (m_oMqLookupValueCol == null)
+            {
+                return ID_NotFound;
+            }
             int startIndex = 0;
             return m_oMqLookupValueCol.GetFirstIDFromName(ref sChoiceName, ref startIndex);
         }
