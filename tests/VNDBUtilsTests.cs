@@ -94,6 +94,8 @@ namespace Census.Tests
             var field = new Field(dataStores) { ChoiceTable = "tblStatus", ChoiceTable_DSType = VNDataStore.DataStoreType.Shared_CoreTables };
 
             Assert.Equal(3, field.ChoiceValues.GetID("Closed"));
+            var unlisted = new Field(dataStores) { ChoiceTable = "tblStatus_Alias", ChoiceTable_DSType = VNDataStore.DataStoreType.Shared_CoreTables };
+            Assert.Equal(ChoiceTable.ID_NotFound, unlisted.ChoiceValues.GetID("Resolved"));
             field.ChoiceValues.AddChoicesToDB(new[] { "Reopened", "Open" });
             Assert.Equal(4, System().ExecuteScalar("SELECT [nID] FROM [tblStatus] WHERE [tName] = 'Reopened'"));
             Assert.Equal(4, System().ExecuteScalar("SELECT COUNT(*) FROM [tblStatus]"));
@@ -108,6 +110,15 @@ namespace Census.Tests
             Assert.Equal(1, ((ChoiceValue)statuses.MatchValue("tName", "New").Single()).ID);
             Assert.Equal(new[] { "Closed" }, statuses.MatchValue("tName", "Closed").Cast<ChoiceValue>().Select(c => c.Name));
             Assert.Equal(new[] { 2, 1 }, statuses.Query("tName", "nID", OrderDirection.Descending, 1, 2, "%n%").Cast<ChoiceValue>().Select(c => c.ID));
+        }
+
+        [Fact]
+        public void VNDtsDataReaderSetsAFieldOfARecord()
+        {
+            var fields = new FieldCollection(null, System().ExecuteQuery("SELECT * FROM [tblDtsFields] WHERE [nProjectID] = 30").Tables[0]);
+            var record = TestServer.DataStore(_server, "CenHelpDesk", VNDataStore.DataStoreType.vnPrimaryData).ExecuteQuery("SELECT * FROM [tblDts]").Tables[0].Rows[0];
+            Assert.True(new VNDtsDataReader(fields, null).SetItem("Summary", record, "Paper jam"));
+            Assert.Equal("Paper jam", record["Summary"]);
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace VNDBUtils
         private string GetSQLFieldDefinition(string fieldName, DataType dataType, int dataSize)
         {
             var nType = DataTypeConverter.ConvertToSQLName(dataType, dataSize);
-            if (dataType == DataType.Text)
+            if (dataType == DataType.Text || dataType == DataType.Password)
             {
                 nType += " (" + dataSize + ")";
             }
