@@ -181,8 +181,16 @@ namespace VNDBUtils
                     Visible = MqCenUtils.IfNullBoolean(row[FLD_NAME_VISIBLE]);
                     RelatedField = MqCenUtils.IfNullL(row[FLD_NAME_RELATED_FIELD]);
                     LabelCaption = MqCenUtils.IfNull(row[FLD_NAME_LABEL_CAPTION]);
+                    if (string.IsNullOrEmpty(LabelCaption))
+                    {
+                        LabelCaption = Caption;
+                    }
                     AliasSourceTable = MqCenUtils.IfNull(row[FLD_NAME_ALIAS_SOURCE_TABLE]);
                     BoundControlName = MqCenUtils.IfNull(row[FLD_NAME_BOUND_CTRL]);
+                    if (string.IsNullOrEmpty(BoundControlName))
+                    {
+                        BoundControlName = GetDefaultBoundControlName(ID);
+                    }
                     ChoiceTable_IDField = MqCenUtils.IfNull(row[FLD_NAME_VALUE_TABLE_ID_FIELD]);
                     if (string.IsNullOrEmpty(ChoiceTable_IDField))
                     {
@@ -277,7 +285,7 @@ namespace VNDBUtils
             {
                 Random rnd = new Random();
                 string tempStr = rnd.Next(1000, 9999).ToString();
-                while (name.IndexOf(tempStr) > 0) //Ensure that it is not already there
+                while (name.IndexOf(tempStr) >= 0) //Ensure that it is not already there
                 {
                     tempStr = rnd.Next(1000, 9999).ToString();
                 }
