@@ -275,7 +275,7 @@ namespace VNDBUtils
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
         public bool Load<T>(SQLStatementBuilder sql, T objectToLoad) where T : IDataLoadable
@@ -298,7 +298,7 @@ namespace VNDBUtils
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
 
             return returnBool;

@@ -64,7 +64,7 @@ namespace VNDBUtils
             }
             catch (System.Exception ex)
             {
-                MqEventLog.LogError(ex);
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
         public string Name { get; set; }
@@ -130,7 +130,7 @@ namespace VNDBUtils
             }
             catch (System.Exception ex)
             {
-                MqUtilsNET.MqEventLog.LogError(ex);
+                throw MqUtilsNET.MqEventLog.LogError(MqUtilsNET.MqException.Wrap(ex));
             }
         }
 
