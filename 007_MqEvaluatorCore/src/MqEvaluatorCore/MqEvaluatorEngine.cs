@@ -111,6 +111,10 @@ namespace MqEvaluatorCore
                             project = projEnum.GetNextSLAProject();
                         }
 
+                        // A stop leaves the loop with its project still open
+                        if (project != null)
+                            project.CloseProject();
+
                         profiler.Start("UnInitializeCensus");
                         UnInitializeCensus();
                         profiler.Stop();
@@ -179,7 +183,8 @@ namespace MqEvaluatorCore
 
                         IMqSLA item = slaCol.Item((int)slaKeys.GetValue(ind));
                         
-                        item.SetEvaluatorEngine(this);
+                        if (item != null)
+                            item.SetEvaluatorEngine(this);
                         
                         if ( item != null && item.IsActive() )
                         {
@@ -271,7 +276,10 @@ namespace MqEvaluatorCore
             catch (Exception ex)
             {
                 if (censusApp != null)
+                {
+                    censusApp.CloseSession();
                     censusApp = null;
+                }
 
                 if ( ex.GetType() == typeof( System.Runtime.InteropServices.COMException ) &&
                     ((System.Runtime.InteropServices.COMException)ex).ErrorCode == unchecked((int)0x800401E1))
