@@ -47,7 +47,7 @@ namespace DashEndpoint
             }
             catch (Exception tex)
             {
-                MqEventLog.LogError(tex, MqEventLog.EventLogLevel.Verbose);
+                MqEventLog.LogError(tex, MqEventLog.EventLogLevel.Error);
                 throw tex;
             }
         }
