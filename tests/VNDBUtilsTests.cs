@@ -28,6 +28,14 @@ namespace Census.Tests
             Assert.Equal("In Progress", ds.ExecuteQuery("SELECT * FROM [tblStatus] WHERE [nID] = 2").Tables[0].Rows[0]["tName"]);
             Assert.Equal("1,2,3,", ds.ExecuteScalarList("SELECT [nID] FROM [tblStatus] ORDER BY [nID]", ",", ""));
             Assert.Equal(0, ds.ExecuteScalar("SELECT COUNT(*) FROM sys.databases WHERE Name = 'Other'"));
+
+            string scripts = Path.Combine(Path.GetTempPath(), "census-" + Guid.NewGuid().ToString("N"), "CenOther");
+            Directory.CreateDirectory(Path.Combine(scripts, "Schema"));
+            Directory.CreateDirectory(Path.Combine(scripts, "Data"));
+            File.WriteAllText(Path.Combine(scripts, "DBInfo.ini"), "[DBInfo]\nName=CenOther\n");
+            File.WriteAllText(Path.Combine(scripts, "Schema", "01_Tables.sql"), "CREATE TABLE [dbo].[tblA] ([nID] INT NOT NULL)");
+            File.WriteAllText(Path.Combine(scripts, "Data", "01_Tables.sql"), "INSERT [dbo].[tblB] ([nID]) VALUES (1)\nINSERT [dbo].[tblA] ([nID]) VALUES (2)\n");
+            Assert.False(new VNDBScripter().CreateDBsFromFolder(Path.GetDirectoryName(scripts), _server));
         }
 
         [Fact]
@@ -57,6 +65,7 @@ namespace Census.Tests
             Assert.True(table.Exists());
             Assert.False(ds.GetTable("tblMissing").Exists());
             Assert.False(table.FieldExists("dChanged"));
+            Assert.ThrowsAny<Exception>(() => ds.ExecuteNonQuery("UPDATE [tblStatus] SET [dChanged] = NULL"));
             Assert.True(table.AddField("dChanged", DataType.DateTime, 0));
             Assert.True(table.FieldExists("dChanged"));
 
@@ -85,15 +94,31 @@ namespace Census.Tests
             var field = new Field(dataStores) { ChoiceTable = "tblStatus", ChoiceTable_DSType = VNDataStore.DataStoreType.Shared_CoreTables };
 
             Assert.Equal(3, field.ChoiceValues.GetID("Closed"));
+            var unlisted = new Field(dataStores) { ChoiceTable = "tblStatus_Alias", ChoiceTable_DSType = VNDataStore.DataStoreType.Shared_CoreTables };
+            Assert.Equal(ChoiceTable.ID_NotFound, unlisted.ChoiceValues.GetID("Resolved"));
             field.ChoiceValues.AddChoicesToDB(new[] { "Reopened", "Open" });
             Assert.Equal(4, System().ExecuteScalar("SELECT [nID] FROM [tblStatus] WHERE [tName] = 'Reopened'"));
             Assert.Equal(4, System().ExecuteScalar("SELECT COUNT(*) FROM [tblStatus]"));
 
             DataAccessChoiceTable choices = field.GetChoiceList(dataStores);
             Assert.Equal(new[] { "Open", "In Progress", "Closed", "Reopened" }, choices.GetAll().Cast<ChoiceValue>().Select(c => c.Name));
-            ChoiceValue alias = (ChoiceValue)new DataAccessChoiceTable(System(), "tblStatus").MatchValue("tName", "Resolved").Single();
+            var statuses = new DataAccessChoiceTable(System(), "tblStatus");
+            ChoiceValue alias = (ChoiceValue)statuses.MatchValue("tName", "Resolved").Single();
             Assert.Equal(3, alias.ID);
-            Assert.Empty(new DataAccessChoiceTable(System(), "tblStatus").MatchValue("tName", "Unknown"));
+            Assert.Empty(statuses.MatchValue("tName", "Unknown"));
+            System().ExecuteNonQuery("INSERT INTO [tblStatus_Alias] ([nId], [tName]) VALUES (1, 'New')");
+            Assert.Equal(1, ((ChoiceValue)statuses.MatchValue("tName", "New").Single()).ID);
+            Assert.Equal(new[] { "Closed" }, statuses.MatchValue("tName", "Closed").Cast<ChoiceValue>().Select(c => c.Name));
+            Assert.Equal(new[] { 2, 1 }, statuses.Query("tName", "nID", OrderDirection.Descending, 1, 2, "%n%").Cast<ChoiceValue>().Select(c => c.ID));
+        }
+
+        [Fact]
+        public void VNDtsDataReaderSetsAFieldOfARecord()
+        {
+            var fields = new FieldCollection(null, System().ExecuteQuery("SELECT * FROM [tblDtsFields] WHERE [nProjectID] = 30").Tables[0]);
+            var record = TestServer.DataStore(_server, "CenHelpDesk", VNDataStore.DataStoreType.vnPrimaryData).ExecuteQuery("SELECT * FROM [tblDts]").Tables[0].Rows[0];
+            Assert.True(new VNDtsDataReader(fields, null).SetItem("Summary", record, "Paper jam"));
+            Assert.Equal("Paper jam", record["Summary"]);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace VNDBUtils
             }
             catch (System.Exception ex)
             {
-                MqEventLog.LogError(ex);
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
         public string Name { get; set; }
@@ -130,13 +130,17 @@ namespace VNDBUtils
             }
             catch (System.Exception ex)
             {
-                MqUtilsNET.MqEventLog.LogError(ex);
+                throw MqUtilsNET.MqEventLog.LogError(MqUtilsNET.MqException.Wrap(ex));
             }
         }
 
         public int GetID(string sChoiceName)
         {
             MqEventLog.LogWarning("Is null m_oMqLookupValueCol:" + (m_oMqLookupValueCol == null));
+            if (m_oMqLookupValueCol == null)
+            {
+                return ID_NotFound;
+            }
             int startIndex = 0;
             return m_oMqLookupValueCol.GetFirstIDFromName(ref sChoiceName, ref startIndex);
         }
