@@ -91,6 +91,17 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void ATicketThatCannotBeCreatedInNormalAndLoggingModeHoldsBackTheNextAction()
+        {
+            Execute("CenSystem", "UPDATE [tblSettings] SET [tValue] = '3' WHERE [nID] = 416");
+            Execute("CenSystem", "UPDATE [tblSettings] SET [tValue] = 'Service Desk' WHERE [nID] = 410");
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            Assert.StartsWith("11=3,12=1,13=1,", ExecStatuses());
+        }
+
+        [Fact]
         public void AddActionsToBeExecutedQueuesAnActionOnce()
         {
             QueueProvisioning();

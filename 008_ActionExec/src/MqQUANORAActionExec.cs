@@ -214,9 +214,12 @@ namespace MqQUANORAActionExec
                     MqLogToFile mlog = new MqLogToFile(cenApp);
                     mlog.LogAction("Running Action " + actTemp.ID + " in log mode - Connect Action would have been updated with " + fieldval);
 
-                    actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
-                    actTemp.ExecEnd = System.DateTime.Now;
-                    actionsaved = actTemp.Save(actionsDB);
+                    if (execMode == "2")
+                    {
+                        actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
+                        actTemp.ExecEnd = System.DateTime.Now;
+                        actionsaved = actTemp.Save(actionsDB);
+                    }
                 }
                 if (execMode != "2")
                 {

@@ -47,9 +47,12 @@ namespace MqQUANORAActionExec
                         MqLogToFile logger = new MqLogToFile(cenApp);
                         logger.LogAction("Running Action " + actTemp.ID + " in log mode - Change Requests would have been created in " + project + " with " + xmlTicketRequest);
 
-                        actTemp.ExecStatus = VNAction.ExecutionStatus.Success;
-                        actTemp.ExecEnd = DateTime.Now;
-                        success = actTemp.Save(actionsDB);
+                        if (execMode == "2")
+                        {
+                            actTemp.ExecStatus = VNAction.ExecutionStatus.Success;
+                            actTemp.ExecEnd = DateTime.Now;
+                            success = actTemp.Save(actionsDB);
+                        }
                     }
 
                     if (execMode != "2")

@@ -48,9 +48,12 @@ namespace MqQUANORAActionExec
                         MqLogToFile logger = new MqLogToFile(cenApp);
                         logger.LogAction("Running Action " + actTemp.ID + " in log mode - Ticket would have been created in " + project + " with " + xmlTicketRequest);
 
-                        actTemp.ExecStatus = VNAction.ExecutionStatus.Success;
-                        actTemp.ExecEnd = DateTime.Now;
-                        success = actTemp.Save(actionsDB);
+                        if (execMode == "2")
+                        {
+                            actTemp.ExecStatus = VNAction.ExecutionStatus.Success;
+                            actTemp.ExecEnd = DateTime.Now;
+                            success = actTemp.Save(actionsDB);
+                        }
                     }
 
                     // log mode means that we don't just downright call the create ticket

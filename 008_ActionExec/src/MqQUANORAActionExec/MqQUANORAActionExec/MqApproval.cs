@@ -52,9 +52,12 @@ namespace MqQUANORAActionExec
                     // Chances are the action was triggered in log mode. Don't call Update though
                     MqLogToFile oLogger = new MqLogToFile(cenApp);
                     oLogger.LogAction("Running Action " + actTemp.ID + " in log mode - Approval action would have been updated with " + values);
-                    actTemp.ExecStatus = VNAction.ExecutionStatus.Succeeded;
-                    actTemp.ExecEnd = System.DateTime.Now;
-                    bOperationDone = actTemp.Save(actionsDB);
+                    if (execMode == Constants.EXEC_MODE_LOGGING)
+                    {
+                        actTemp.ExecStatus = VNAction.ExecutionStatus.Succeeded;
+                        actTemp.ExecEnd = System.DateTime.Now;
+                        bOperationDone = actTemp.Save(actionsDB);
+                    }
                 }
 
                 // Don't do update when in logging mode
