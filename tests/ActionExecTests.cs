@@ -134,6 +134,18 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void FulfillRecordsNoFulfillmentForARequestWithoutOwner()
+        {
+            Execute("CenResources", "UPDATE [tblDts] SET [nUserID] = NULL WHERE [nID] = 6");
+            string message = "";
+            _session.Projects.Get(VNProject.ProjTemplate.tmplStdResources);
+            Assert.False(new VNAssetMgr().Fulfill(4, 31, _session.CenSessionApp, ref message));
+
+            Assert.Equal("", Query("CenActions", "SELECT [nID] FROM [tblFulfillment]"));
+            Assert.Equal("|1,", Query("CenActions", "SELECT IFNULL([Number_Fulfilled], '') || '|' || [nStateID] FROM [tblDts] WHERE [nID] = 31"));
+        }
+
+        [Fact]
         public void SetAllocatedTotalsWritesTheTotalsOfABulkAsset()
         {
             Assert.True(new VNAssetAllocation().SetAllocatedTotals(7, _session.Projects.Get(VNProject.ProjTemplate.tmplStdResources).MqProject));

@@ -43,7 +43,7 @@ namespace MqQUANORAActionExec
                         {
                             bFulfill = ((new AssetAllocator()).AllocateToPerson(iPersonID, iAllocatedAssetID, prResources.MqProject, cenApp));
                         }
-                        if (iRequestActionID > 0)
+                        if (bFulfill && iRequestActionID > 0)
                         {
                             UpdateRequestActionFullfillment(iRequestActionID, iNumFulfilled + 1, iNumRequested, iAllocatedAssetID, prAssignments, prResources);
                         }
