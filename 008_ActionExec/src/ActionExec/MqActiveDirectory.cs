@@ -123,8 +123,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(MqException.Wrap(ex));
-                return "";
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
 
