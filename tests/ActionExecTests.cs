@@ -91,6 +91,16 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void ACommandActionStaysPendingUntilItsProgramStarts()
+        {
+            Execute("CenActions", "UPDATE [tblDts] SET [Previous_Action] = 0, [Command] = 'no-such-program <MqField:Employee_ID>' WHERE [nID] = 13");
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            Assert.StartsWith("11=3,12=2,13=1,", ExecStatuses());
+        }
+
+        [Fact]
         public void ATicketThatCannotBeCreatedInNormalAndLoggingModeHoldsBackTheNextAction()
         {
             Execute("CenSystem", "UPDATE [tblSettings] SET [tValue] = '3' WHERE [nID] = 416");

@@ -102,7 +102,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(MqUtilsNET.MqException.Wrap(ex));
+                throw MqEventLog.LogError(MqUtilsNET.MqException.Wrap(ex));
             }
         }
     }
