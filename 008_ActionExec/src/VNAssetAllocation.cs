@@ -112,8 +112,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return 0;
+                throw MqEventLog.LogError(ex);
             }
         }
 
@@ -144,8 +143,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return 0;
+                throw MqEventLog.LogError(ex);
             }
         }
 
@@ -170,8 +168,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return "";
+                throw MqEventLog.LogError(ex);
             }
         }
 
@@ -221,8 +218,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return false;
+                throw MqEventLog.LogError(ex);
             }
         }
     } 
