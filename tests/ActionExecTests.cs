@@ -133,6 +133,16 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void PerformActionsKeepsTheResourcesOfARoleThatAJobWithoutStatusStillHolds()
+        {
+            Execute("CenUsers", "UPDATE [tblUser_Employment] SET [Job_Title] = 20, [Employment_Status] = NULL WHERE [Job_Position] = 11");
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            // the directory account of the job title goes on with the job that goes on
+            Assert.Equal("21=3,24=3,", ExecStatuses());
+        }
+
+        [Fact]
         public void HandlePendingRequestsAllocatesANewAssetToTheRequester()
         {
             Assert.True(new VNAssetMgr().HandlePendingRequests(_session));

@@ -786,7 +786,7 @@ namespace MqQUANORAActionExec
                 string sql = "";
                 string jobTable = GetJobTable(cenApp);
 
-                sql = "SELECT * FROM [" + jobTable + "] WHERE [" + roleFieldName + "]=" + roleID + " AND [nID]=" + employeeID + " AND [Employment_Status]<>" + (int)MqCenUtils.EmploymentStatus.TERMINATED;
+                sql = "SELECT * FROM [" + jobTable + "] WHERE [" + roleFieldName + "]=" + roleID + " AND [nID]=" + employeeID + " AND ([Employment_Status] IS NULL OR [Employment_Status]<>" + (int)MqCenUtils.EmploymentStatus.TERMINATED + ")";
                 object RecordsAffected = null;
                 cenDSConnectionReturnEnum licRet = cenDSConnectionReturnEnum.adcOpen;
                 ADODB.Recordset rs = usersDB.GetConnection(ref licRet).Execute(sql, out RecordsAffected, 0);
