@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using MqCenCore;
 using MqQUANORAActionExec;
 using VNDBUtils;
@@ -52,6 +53,14 @@ namespace Census.Tests
             return Query("CenActions", "SELECT [nActionID] || '=' || [nExecStatus] FROM [tblActionExec] ORDER BY [nActionID]");
         }
 
+        private static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(100);
+            }
+        }
+
         private void QueueProvisioning()
         {
             VNProject actions = _session.Projects.Get(VNProject.ProjTemplate.ACTIONS);
@@ -98,6 +107,19 @@ namespace Census.Tests
             _executor.PerformActions(null, _session.CenSessionApp);
 
             Assert.StartsWith("11=3,12=2,13=1,", ExecStatuses());
+        }
+
+        [Fact]
+        public void AnActiveDirectoryActionPassesAFieldWithQuotesAsOneArgument()
+        {
+            Execute("CenActions", "UPDATE [tblDts] SET [AD_First_Name] = '<MqField:Comments>', [Comments] = 'Mary \"May\"' WHERE [nID] = 14");
+            string log = Path.Combine(Path.GetDirectoryName(typeof(VNAssetMgr).Assembly.Location), "DirectoryServicesAdapter.Launcher.log");
+            int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            WaitFor(() => File.Exists(log) && File.ReadAllLines(log).Skip(before).Any(l => l.Contains(" /new ")));
+            Assert.Contains(" /fn=Mary \"May\" /ln=Jones ", File.ReadAllLines(log).Skip(before).First(l => l.Contains(" /new ")));
         }
 
         [Fact]

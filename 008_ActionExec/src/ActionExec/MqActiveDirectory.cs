@@ -11,18 +11,19 @@ namespace MqQUANORAActionExec
 {
     internal class MqActiveDirectory
     {
+        private Func<string, string> mResolveMacros;
+
         public Boolean HandleADTask(IMqCenApp cenApp, CMqProject actionsProject, VNAction actTemp,
                                     CMqDataStore actionsDB, string execMode)
         {
             try
             {
                 actTemp.ExecStart = DateTime.Now;
+                mResolveMacros = strValue => new MqMacroHelper().ResolveMacros(strValue, false, actTemp.ID, actionsProject, cenApp);
                 string strCommandLine = GetCommandLine(actTemp, actionsProject);
                 if (strCommandLine != "")
                 {
                     int lngActionID = ((StdDtsRecordClass<VNAction>)actTemp).ID;
-                    MqMacroHelper objMacros = new MqMacroHelper();
-                    strCommandLine = objMacros.ResolveMacros(strCommandLine, false, lngActionID, actionsProject, cenApp);
                     if (execMode == "2" || execMode == "3")
                     {
                         MqLogToFile objLog = new MqLogToFile(cenApp);
@@ -127,26 +128,27 @@ namespace MqQUANORAActionExec
             }
         }
 
-        private static String GetUserArgs(VNAction actTemp)
+        private String GetUserArgs(VNAction actTemp)
         {
             return " /d=\"" + ArgValue(actTemp.ADActionInfo.Domain) +
                    "\" /u=\"" + ArgValue(actTemp.ADActionInfo.UserName) + "\"";
         }
 
-        private static String GetAdminArgs(VNAction actTemp)
+        private String GetAdminArgs(VNAction actTemp)
         {
             return " /a=\"" + ArgValue(actTemp.ADActionInfo.PrivilegedUserName) +
                    "\" /ap=\"" + ArgValue(actTemp.ADActionInfo.PrivilegedUserPwd) + "\"";
         }
 
-        private static String ArgValue(string strValue)
+        //the value as one argument between quotes: its macros resolved, then its quotes and the backslashes before a quote or its end escaped
+        private String ArgValue(string strValue)
         {
-            return (strValue ?? "").Replace("\"", "");
+            return Regex.Replace(Regex.Replace(mResolveMacros(strValue), "(\\\\*)\"", "$1$1\\\""), "(\\\\+)\\z", "$1$1");
         }
 
         private static String MaskSecrets(string strCommandLine)
         {
-            return Regex.Replace(strCommandLine, "(/(?:up|ap)=\")[^\"]*\"", "$1***\"");
+            return Regex.Replace(strCommandLine, "(/(?:up|ap)=\")(?:\\\\.|[^\"\\\\])*\"", "$1***\"");
         }
     }
 }
