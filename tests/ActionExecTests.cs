@@ -100,13 +100,20 @@ namespace Census.Tests
         }
 
         [Fact]
-        public void ACommandActionStaysPendingUntilItsProgramStarts()
+        public void ACommandActionStaysPendingUntilItsProgramStartsWithItsArguments()
         {
             Execute("CenActions", "UPDATE [tblDts] SET [Previous_Action] = 0, [Command] = 'no-such-program <MqField:Employee_ID>' WHERE [nID] = 13");
             QueueProvisioning();
             _executor.PerformActions(null, _session.CenSessionApp);
 
             Assert.StartsWith("11=3,12=2,13=1,", ExecStatuses());
+
+            Execute("CenActions", "UPDATE [tblDts] SET [Command] = 'sh -c \"touch <MqField:Employee_ID>\"' WHERE [nID] = 13");
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            WaitFor(() => File.Exists(Path.Combine(_server, "mjones")));
+            Assert.True(File.Exists(Path.Combine(_server, "mjones")));
+            Assert.StartsWith("11=3,12=2,13=3,", ExecStatuses());
         }
 
         [Fact]

@@ -62,14 +62,14 @@ namespace MqQUANORAActionExec
             try
             {
                 //Break the filepath off from the arguments string
-                Regex fileRegex = new Regex("\".*?\"", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+                Regex fileRegex = new Regex("\\A\\s*\".*?\"", RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 var fileMatch = fileRegex.Match(commandLine);
                 string fileName;
                 string arguments;
                 if (fileMatch.Success)
                 {
-                    fileName = fileMatch.Value;
-                    arguments = commandLine.Replace(fileName, "");
+                    fileName = fileMatch.Value.Trim();
+                    arguments = commandLine.Substring(fileMatch.Length);
                 }
                 else
                 {
