@@ -108,7 +108,7 @@ namespace Census.Tests
 
             Assert.StartsWith("11=3,12=2,13=1,", ExecStatuses());
 
-            Execute("CenActions", "UPDATE [tblDts] SET [Command] = 'sh -c \"touch <MqField:Employee_ID>\"' WHERE [nID] = 13");
+            Execute("CenActions", "UPDATE [tblDts] SET [Command] = 'sh -c \"seq 100000; touch <MqField:Employee_ID>\"' WHERE [nID] = 13");
             _executor.PerformActions(null, _session.CenSessionApp);
 
             WaitFor(() => File.Exists(Path.Combine(_server, "mjones")));

@@ -98,6 +98,7 @@ namespace MqQUANORAActionExec
                 myProcess.StartInfo.CreateNoWindow = true;
                 myProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 myProcess.Start();
+                myProcess.BeginOutputReadLine();
 
             }
             catch (Exception ex)
