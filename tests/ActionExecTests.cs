@@ -141,6 +141,16 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void AManualActionKeepsTheDelimitersOfItsText()
+        {
+            Execute("CenActions", "UPDATE [tblDts] SET [Comments] = 'Badge for <MqField:Employee_ID>; photo=on file' WHERE [nID] = 16");
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            Assert.Equal("2|Badge for mjones; photo=on file,", Query("CenActions", "SELECT [nExecStatus] || '|' || [Comments] FROM [tblActionExec] JOIN [tblDts] ON [tblDts].[nID] = [nActionID] WHERE [nActionID] = 16"));
+        }
+
+        [Fact]
         public void AddActionsToBeExecutedQueuesAnActionOnce()
         {
             QueueProvisioning();

@@ -186,7 +186,7 @@ namespace MqQUANORAActionExec
             try
             {
                 bool actionsaved = false;
-                bool blnUrlDecode = false;
+                bool blnUrlDecode = true;
                 int AID = actTemp.ID;
                 string fieldname = "Comments;Summary";
                 bool blnrecordupdated = false;
@@ -202,9 +202,9 @@ namespace MqQUANORAActionExec
                     ADODB.Recordset returndata = xh.XMLStringToRecordset(strreturninfo);
                     if (!(returndata.EOF))
                     {
-                        fieldval += ";627=" + MqCenUtils.IfNull(returndata.Fields[0]) + ";862=" + MqCenUtils.IfNull(returndata.Fields[1]);
+                        fieldval += ";627=" + VNString.PropStringEncode(MqCenUtils.IfNull(returndata.Fields[0])) + ";862=" + VNString.PropStringEncode(MqCenUtils.IfNull(returndata.Fields[1]));
                         MqMacroHelper mh = new MqMacroHelper();
-                        fieldval = mh.ResolveMacros(fieldval, false, actTemp.ID, actionsProject, cenApp);
+                        fieldval = mh.ResolveMacros(fieldval, true, actTemp.ID, actionsProject, cenApp);
                     }
                 }
 
