@@ -206,6 +206,7 @@ namespace MqQUANORAActionExec
                         MqMacroHelper mh = new MqMacroHelper();
                         fieldval = mh.ResolveMacros(fieldval, true, actTemp.ID, actionsProject, cenApp);
                     }
+                    MqCenUtils.CloseRecordsetADO(returndata);
                 }
 
                 if (execMode == "2" || execMode == "3")

@@ -107,6 +107,7 @@ namespace MqQUANORAActionExec
                         dblCostTotal = dblCostTotal + IfNullDbl(rstTemp.Fields["Line_Item_Total"].Value);
                         rstTemp.MoveNext();
                     }
+                    MqCenUtils.CloseRecordsetADO(rstTemp);
                 }
                 return lngTotalPurchased;
             }
@@ -139,6 +140,7 @@ namespace MqQUANORAActionExec
                     lngTotalAllocated = lngTotalAllocated + MqCenUtils.IfNullL(rstTemp.Fields["Quantity"]);
                     rstTemp.MoveNext();
                 }
+                MqCenUtils.CloseRecordsetADO(rstTemp);
                 return lngTotalAllocated;
             }
             catch (Exception ex)
@@ -163,6 +165,7 @@ namespace MqQUANORAActionExec
                 {
                     strIDs = rstTemp.GetString(StringFormatEnum.adClipString, -1, "", ",", "");
                 }
+                MqCenUtils.CloseRecordsetADO(rstTemp);
                 strIDs = strIDs.TrimEnd(",".ToCharArray());
                 return strIDs;
             }

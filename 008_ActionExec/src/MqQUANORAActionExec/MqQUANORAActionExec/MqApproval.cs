@@ -172,11 +172,13 @@ namespace MqQUANORAActionExec
                     if (rs.EOF)
                     {
                         // All the account request actions are complete
+                        MqCenUtils.CloseRecordsetADO(rs);
                         return true;
                     }
                     else
                     {
                         // There are still un-completed actions
+                        MqCenUtils.CloseRecordsetADO(rs);
                         return false;
                     }
                 }
@@ -217,6 +219,7 @@ namespace MqQUANORAActionExec
                         }
                     }
                 }
+                MqCenUtils.CloseRecordsetADO(rs);
 
                 return actIDsList;
             }

@@ -191,6 +191,7 @@ namespace MqQUANORAActionExec
                     }
                     rsTerm.MoveNext();
                 }
+                MqCenUtils.CloseRecordsetADO(rsTerm);
             }
             catch (Exception ex)
             {
