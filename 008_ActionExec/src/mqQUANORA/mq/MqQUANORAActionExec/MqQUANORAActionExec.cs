@@ -290,8 +290,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(MqException.Wrap(ex));
-                return "";
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
 
@@ -685,8 +684,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(MqException.Wrap(ex));
-                return "";
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
 
