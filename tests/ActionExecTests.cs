@@ -197,7 +197,7 @@ namespace Census.Tests
         {
             Execute("CenResources", "UPDATE [tblDts] SET [nUserID] = NULL WHERE [nID] = 6");
             string message = "";
-            _session.Projects.Get(VNProject.ProjTemplate.tmplStdResources);
+            _session.Projects.Get(VNProject.ProjTemplate.tmplStdResources); // the project open where the asset is allocated
             Assert.False(new VNAssetMgr().Fulfill(4, 31, _session.CenSessionApp, ref message));
 
             Assert.Equal("", Query("CenActions", "SELECT [nID] FROM [tblFulfillment]"));
