@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using MqCenCore;
 using MqQUANORAActionExec;
 using VNDBUtils;
@@ -52,6 +53,14 @@ namespace Census.Tests
             return Query("CenActions", "SELECT [nActionID] || '=' || [nExecStatus] FROM [tblActionExec] ORDER BY [nActionID]");
         }
 
+        private static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(100);
+            }
+        }
+
         private void QueueProvisioning()
         {
             VNProject actions = _session.Projects.Get(VNProject.ProjTemplate.ACTIONS);
@@ -91,6 +100,57 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void ACommandActionStaysPendingUntilItsProgramStartsWithItsArguments()
+        {
+            Execute("CenActions", "UPDATE [tblDts] SET [Previous_Action] = 0, [Command] = 'no-such-program <MqField:Employee_ID>' WHERE [nID] = 13");
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            Assert.StartsWith("11=3,12=2,13=1,", ExecStatuses());
+
+            Execute("CenActions", "UPDATE [tblDts] SET [Command] = 'sh -c \"seq 100000; touch <MqField:Employee_ID>\"' WHERE [nID] = 13");
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            WaitFor(() => File.Exists(Path.Combine(_server, "mjones")));
+            Assert.True(File.Exists(Path.Combine(_server, "mjones")));
+            Assert.StartsWith("11=3,12=2,13=3,", ExecStatuses());
+        }
+
+        [Fact]
+        public void AnActiveDirectoryActionPassesAFieldWithQuotesAsOneArgument()
+        {
+            Execute("CenActions", "UPDATE [tblDts] SET [AD_First_Name] = '<MqField:Comments>', [Comments] = 'Mary \"May\"' WHERE [nID] = 14");
+            string log = Path.Combine(Path.GetDirectoryName(typeof(VNAssetMgr).Assembly.Location), "DirectoryServicesAdapter.Launcher.log");
+            int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            WaitFor(() => File.Exists(log) && File.ReadAllLines(log).Skip(before).Any(l => l.Contains(" /new ")));
+            Assert.Contains(" /fn=Mary \"May\" /ln=Jones ", File.ReadAllLines(log).Skip(before).First(l => l.Contains(" /new ")));
+        }
+
+        [Fact]
+        public void ATicketThatCannotBeCreatedInNormalAndLoggingModeHoldsBackTheNextAction()
+        {
+            Execute("CenSystem", "UPDATE [tblSettings] SET [tValue] = '3' WHERE [nID] = 416");
+            Execute("CenSystem", "UPDATE [tblSettings] SET [tValue] = 'Service Desk' WHERE [nID] = 410");
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            Assert.StartsWith("11=3,12=1,13=1,", ExecStatuses());
+        }
+
+        [Fact]
+        public void AManualActionKeepsTheDelimitersOfItsText()
+        {
+            Execute("CenActions", "UPDATE [tblDts] SET [Comments] = 'Badge for <MqField:Employee_ID>; photo=on file' WHERE [nID] = 16");
+            QueueProvisioning();
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            Assert.Equal("2|Badge for mjones; photo=on file,", Query("CenActions", "SELECT [nExecStatus] || '|' || [Comments] FROM [tblActionExec] JOIN [tblDts] ON [tblDts].[nID] = [nActionID] WHERE [nActionID] = 16"));
+        }
+
+        [Fact]
         public void AddActionsToBeExecutedQueuesAnActionOnce()
         {
             QueueProvisioning();
@@ -112,6 +172,16 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void PerformActionsKeepsTheResourcesOfARoleThatAJobWithoutStatusStillHolds()
+        {
+            Execute("CenUsers", "UPDATE [tblUser_Employment] SET [Job_Title] = 20, [Employment_Status] = NULL WHERE [Job_Position] = 11");
+            _executor.PerformActions(null, _session.CenSessionApp);
+
+            // the directory account of the job title goes on with the job that goes on
+            Assert.Equal("21=3,24=3,", ExecStatuses());
+        }
+
+        [Fact]
         public void HandlePendingRequestsAllocatesANewAssetToTheRequester()
         {
             Assert.True(new VNAssetMgr().HandlePendingRequests(_session));
@@ -120,6 +190,18 @@ namespace Census.Tests
             Assert.Equal("31=101,", Query("CenActions", "SELECT [nID] || '=' || [nRelID] FROM [tblFulfillment]"));
             Assert.Equal("1|7,", Query("CenActions", "SELECT [Number_Fulfilled] || '|' || [nSubstateID] FROM [tblDts] WHERE [nID] = 31"));
             Assert.Equal("2,", Query("CenResources", "SELECT [Asset_Sub_Status] FROM [tblDts] WHERE [nID] = 6"));
+        }
+
+        [Fact]
+        public void FulfillRecordsNoFulfillmentForARequestWithoutOwner()
+        {
+            Execute("CenResources", "UPDATE [tblDts] SET [nUserID] = NULL WHERE [nID] = 6");
+            string message = "";
+            _session.Projects.Get(VNProject.ProjTemplate.tmplStdResources); // the project open where the asset is allocated
+            Assert.False(new VNAssetMgr().Fulfill(4, 31, _session.CenSessionApp, ref message));
+
+            Assert.Equal("", Query("CenActions", "SELECT [nID] FROM [tblFulfillment]"));
+            Assert.Equal("|1,", Query("CenActions", "SELECT IFNULL([Number_Fulfilled], '') || '|' || [nStateID] FROM [tblDts] WHERE [nID] = 31"));
         }
 
         [Fact]

@@ -186,7 +186,7 @@ namespace MqQUANORAActionExec
             try
             {
                 bool actionsaved = false;
-                bool blnUrlDecode = false;
+                bool blnUrlDecode = true;
                 int AID = actTemp.ID;
                 string fieldname = "Comments;Summary";
                 bool blnrecordupdated = false;
@@ -202,10 +202,11 @@ namespace MqQUANORAActionExec
                     ADODB.Recordset returndata = xh.XMLStringToRecordset(strreturninfo);
                     if (!(returndata.EOF))
                     {
-                        fieldval += ";627=" + MqCenUtils.IfNull(returndata.Fields[0]) + ";862=" + MqCenUtils.IfNull(returndata.Fields[1]);
+                        fieldval += ";627=" + VNString.PropStringEncode(MqCenUtils.IfNull(returndata.Fields[0])) + ";862=" + VNString.PropStringEncode(MqCenUtils.IfNull(returndata.Fields[1]));
                         MqMacroHelper mh = new MqMacroHelper();
-                        fieldval = mh.ResolveMacros(fieldval, false, actTemp.ID, actionsProject, cenApp);
+                        fieldval = mh.ResolveMacros(fieldval, true, actTemp.ID, actionsProject, cenApp);
                     }
+                    MqCenUtils.CloseRecordsetADO(returndata);
                 }
 
                 if (execMode == "2" || execMode == "3")
@@ -214,9 +215,12 @@ namespace MqQUANORAActionExec
                     MqLogToFile mlog = new MqLogToFile(cenApp);
                     mlog.LogAction("Running Action " + actTemp.ID + " in log mode - Connect Action would have been updated with " + fieldval);
 
-                    actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
-                    actTemp.ExecEnd = System.DateTime.Now;
-                    actionsaved = actTemp.Save(actionsDB);
+                    if (execMode == "2")
+                    {
+                        actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
+                        actTemp.ExecEnd = System.DateTime.Now;
+                        actionsaved = actTemp.Save(actionsDB);
+                    }
                 }
                 if (execMode != "2")
                 {

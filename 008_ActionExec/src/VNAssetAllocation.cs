@@ -107,13 +107,13 @@ namespace MqQUANORAActionExec
                         dblCostTotal = dblCostTotal + IfNullDbl(rstTemp.Fields["Line_Item_Total"].Value);
                         rstTemp.MoveNext();
                     }
+                    MqCenUtils.CloseRecordsetADO(rstTemp);
                 }
                 return lngTotalPurchased;
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return 0;
+                throw MqEventLog.LogError(ex);
             }
         }
 
@@ -140,12 +140,12 @@ namespace MqQUANORAActionExec
                     lngTotalAllocated = lngTotalAllocated + MqCenUtils.IfNullL(rstTemp.Fields["Quantity"]);
                     rstTemp.MoveNext();
                 }
+                MqCenUtils.CloseRecordsetADO(rstTemp);
                 return lngTotalAllocated;
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return 0;
+                throw MqEventLog.LogError(ex);
             }
         }
 
@@ -165,13 +165,13 @@ namespace MqQUANORAActionExec
                 {
                     strIDs = rstTemp.GetString(StringFormatEnum.adClipString, -1, "", ",", "");
                 }
+                MqCenUtils.CloseRecordsetADO(rstTemp);
                 strIDs = strIDs.TrimEnd(",".ToCharArray());
                 return strIDs;
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return "";
+                throw MqEventLog.LogError(ex);
             }
         }
 
@@ -221,8 +221,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(ex);
-                return false;
+                throw MqEventLog.LogError(ex);
             }
         }
     } 

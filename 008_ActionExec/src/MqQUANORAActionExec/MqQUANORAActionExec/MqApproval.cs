@@ -52,9 +52,12 @@ namespace MqQUANORAActionExec
                     // Chances are the action was triggered in log mode. Don't call Update though
                     MqLogToFile oLogger = new MqLogToFile(cenApp);
                     oLogger.LogAction("Running Action " + actTemp.ID + " in log mode - Approval action would have been updated with " + values);
-                    actTemp.ExecStatus = VNAction.ExecutionStatus.Succeeded;
-                    actTemp.ExecEnd = System.DateTime.Now;
-                    bOperationDone = actTemp.Save(actionsDB);
+                    if (execMode == Constants.EXEC_MODE_LOGGING)
+                    {
+                        actTemp.ExecStatus = VNAction.ExecutionStatus.Succeeded;
+                        actTemp.ExecEnd = System.DateTime.Now;
+                        bOperationDone = actTemp.Save(actionsDB);
+                    }
                 }
 
                 // Don't do update when in logging mode
@@ -169,11 +172,13 @@ namespace MqQUANORAActionExec
                     if (rs.EOF)
                     {
                         // All the account request actions are complete
+                        MqCenUtils.CloseRecordsetADO(rs);
                         return true;
                     }
                     else
                     {
                         // There are still un-completed actions
+                        MqCenUtils.CloseRecordsetADO(rs);
                         return false;
                     }
                 }
@@ -214,6 +219,7 @@ namespace MqQUANORAActionExec
                         }
                     }
                 }
+                MqCenUtils.CloseRecordsetADO(rs);
 
                 return actIDsList;
             }

@@ -191,6 +191,7 @@ namespace MqQUANORAActionExec
                     }
                     rsTerm.MoveNext();
                 }
+                MqCenUtils.CloseRecordsetADO(rsTerm);
             }
             catch (Exception ex)
             {
@@ -289,8 +290,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(MqException.Wrap(ex));
-                return "";
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
 
@@ -684,8 +684,7 @@ namespace MqQUANORAActionExec
             }
             catch (Exception ex)
             {
-                MqEventLog.LogError(MqException.Wrap(ex));
-                return "";
+                throw MqEventLog.LogError(MqException.Wrap(ex));
             }
         }
 
@@ -786,7 +785,7 @@ namespace MqQUANORAActionExec
                 string sql = "";
                 string jobTable = GetJobTable(cenApp);
 
-                sql = "SELECT * FROM [" + jobTable + "] WHERE [" + roleFieldName + "]=" + roleID + " AND [nID]=" + employeeID + " AND [Employment_Status]<>" + (int)MqCenUtils.EmploymentStatus.TERMINATED;
+                sql = "SELECT * FROM [" + jobTable + "] WHERE [" + roleFieldName + "]=" + roleID + " AND [nID]=" + employeeID + " AND ([Employment_Status] IS NULL OR [Employment_Status]<>" + (int)MqCenUtils.EmploymentStatus.TERMINATED + ")";
                 object RecordsAffected = null;
                 cenDSConnectionReturnEnum licRet = cenDSConnectionReturnEnum.adcOpen;
                 ADODB.Recordset rs = usersDB.GetConnection(ref licRet).Execute(sql, out RecordsAffected, 0);
