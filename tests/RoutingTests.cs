@@ -110,6 +110,14 @@ namespace Census.Tests
         }
 
         [Fact]
+        public void CardCancellationFailuresReachTheClient()
+        {
+            _bank.Stop();
+            Assert.Throws<WebException>(() => _routing.ReportLostCard(new ReportLostCardRequest { numeroDeCuenta = "0012345678" }));
+            Assert.Throws<WebException>(() => _routing.RepositioningCard(new CancellRepositionCardRequest { numeroDeCuenta = "0012345678", idMotivoCancelacionTarjeta = "38" }));
+        }
+
+        [Fact]
         public void OrderNIPStopsWhenDisablingFails()
         {
             OrderNIPResponse result = _routing.OrderNIP(new OrderNIPRequest { numeroDeTarjeta = BlockedCard });

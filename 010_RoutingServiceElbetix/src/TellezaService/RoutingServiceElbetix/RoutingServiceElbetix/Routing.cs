@@ -874,6 +874,7 @@ namespace RoutingServiceElbetix
             catch (Exception ex)
             {
                 MqEventLog.LogInformation(ex.Message);
+                throw;
             }
 
             return result;
@@ -997,6 +998,7 @@ namespace RoutingServiceElbetix
             catch (Exception ex)
             {
                 MqEventLog.LogInformation(ex.Message);
+                throw;
             }
 
             return result;
