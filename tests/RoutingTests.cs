@@ -3,6 +3,8 @@ using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using CallerElbetixService;
 using ElbetixBank;
 using Newtonsoft.Json.Linq;
@@ -115,6 +117,29 @@ namespace Census.Tests
             _bank.Stop();
             Assert.Throws<WebException>(() => _routing.ReportLostCard(new ReportLostCardRequest { numeroDeCuenta = "0012345678" }));
             Assert.Throws<WebException>(() => _routing.RepositioningCard(new CancellRepositionCardRequest { numeroDeCuenta = "0012345678", idMotivoCancelacionTarjeta = "38" }));
+        }
+
+        [Fact]
+        public void RefusedTokenRequestReportsTheRefusal()
+        {
+            const string refusal = "{\"error\":\"Credenciales no válidas\"}";
+            using (HttpListener tokenService = new HttpListener())
+            {
+                tokenService.Prefixes.Add(ConfigurationManager.AppSettings["ElbetixTokenURL"] + "/");
+                tokenService.Start();
+                Task.Run(() =>
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        HttpListenerResponse response = tokenService.GetContext().Response;
+                        response.StatusCode = 401;
+                        response.OutputStream.Write(Encoding.UTF8.GetBytes(refusal), 0, Encoding.UTF8.GetByteCount(refusal));
+                        response.Close();
+                    }
+                });
+                Assert.Equal(refusal, new Router().GetToken());
+                Assert.Equal(refusal, Assert.Throws<WebException>(() => new RESTServiceCaller().ValidateSession(SessionStatus.Create)).Message);
+            }
         }
 
         [Fact]

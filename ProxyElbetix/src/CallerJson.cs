@@ -19,7 +19,16 @@ namespace CallerElbetixService
             {
                 stream.Write(body, 0, body.Length);
             }
-            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                response = (HttpWebResponse)ex.Response;
+            }
+            using (response)
             using (StreamReader reader = new StreamReader(response.GetResponseStream()))
             {
                 resultDescription = reader.ReadToEnd();

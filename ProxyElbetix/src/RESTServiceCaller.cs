@@ -20,7 +20,10 @@ namespace CallerElbetixService
             if (status == SessionStatus.Create || String.IsNullOrEmpty(SessionResources.Token))
             {
                 string response = string.Empty;
-                new CallerJson().GetPOSTResponse(ref response, string.Empty, string.Empty);
+                if (!new CallerJson().GetPOSTResponse(ref response, string.Empty, string.Empty))
+                {
+                    throw new WebException(response);
+                }
                 SessionResources.Token = (string)JObject.Parse(response)["token"];
             }
             return !String.IsNullOrEmpty(SessionResources.Token);
