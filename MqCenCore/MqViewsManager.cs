@@ -40,6 +40,10 @@ namespace MqCenCore
             VNDataStore users = _session.DataStore(VNDataStore.DataStoreType.USERS);
             IEnumerable<object> groups = users.ExecuteQuery("SELECT [nGroupID] FROM [tblGroupMembers] WHERE [nUserID] = " + VNUser.GetUserID(_session.GetUserName(), users))
                 .Tables[0].Rows.Cast<DataRow>().Select(r => r[0]);
+            if (!groups.Any())
+            {
+                return new List<int>();
+            }
             return SystemDataStore.ExecuteQuery("SELECT DISTINCT [nViewID] FROM [tblViewGroups] WHERE [nGroupID] IN (" + string.Join(", ", groups) + ")")
                 .Tables[0].Rows.Cast<DataRow>().Select(r => MqCenUtils.IfNullL(r[0])).ToList();
         }
