@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using MqCenCore;
@@ -118,7 +119,7 @@ namespace MqRulesNET
                 string recipients = string.IsNullOrEmpty(mail.CC) ? mail.Recipients : mail.Recipients + ";" + mail.CC;
                 string info = "Summary=" + MqCenUtils.URLEncode(mail.Subject) + ";Comments=" + MqCenUtils.URLEncode(mail.BodyText) +
                               ";Requester=" + MqCenUtils.URLEncode(mail.From) + ";Recipients=" + MqCenUtils.URLEncode(recipients) +
-                              ";dCreated=" + MqCenUtils.URLEncode(mail.MessageDate.ToString(DATE_FORMAT));
+                              ";dCreated=" + MqCenUtils.URLEncode(mail.MessageDate.ToString(DATE_FORMAT, CultureInfo.InvariantCulture));
                 int recordID = records.Add(ref info, ref urlDecode);
                 if (mail.AttachmentList.Count > 0)
                 {
@@ -184,7 +185,10 @@ namespace MqRulesNET
 
         public void MarkRecentlySeenEmailAsFailed(string uid)
         {
-            SetSeen(uid, DateTime.UtcNow, DateTime.UtcNow, SeenStatus.Failed);
+            if (_store.ExecuteNonQuery("UPDATE [" + TBL_RECENTLY_SEEN + "] SET [nStatus] = " + (int)SeenStatus.Failed + " WHERE " + WhereUID(uid)) == 0)
+            {
+                SetSeen(uid, DateTime.UtcNow, DateTime.UtcNow, SeenStatus.Failed);
+            }
         }
 
         public void DeleteRecentlySeen(DateTime olderThan)
@@ -226,7 +230,7 @@ namespace MqRulesNET
 
         private static string SqlDate(DateTime date)
         {
-            return "'" + date.ToString(DATE_FORMAT) + "'";
+            return "'" + date.ToString(DATE_FORMAT, CultureInfo.InvariantCulture) + "'";
         }
 
         #endregion
