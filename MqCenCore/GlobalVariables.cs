@@ -20,12 +20,18 @@ namespace MqCenCore
                     VNLogonInfoFile logonInfo = new VNLogonInfoFile(VNLogonInfoFile.GetServiceLogonInfoFile());
                     if (session.OpenTrustedSession(logonInfo.User, logonInfo.CenSessionFile, ""))
                     {
-                        ConfigurationItemManager settings = new ConfigurationItemManager(session);
-                        foreach (ConfigurationItemManager.Setting setting in Enum.GetValues(typeof(ConfigurationItemManager.Setting)))
+                        try
                         {
-                            variables[setting.ToString()] = settings.GetSettingValue(setting);
+                            ConfigurationItemManager settings = new ConfigurationItemManager(session);
+                            foreach (ConfigurationItemManager.Setting setting in Enum.GetValues(typeof(ConfigurationItemManager.Setting)))
+                            {
+                                variables[setting.ToString()] = settings.GetSettingValue(setting);
+                            }
                         }
-                        session.CloseSession();
+                        finally
+                        {
+                            session.CloseSession();
+                        }
                     }
                     return variables;
                 }

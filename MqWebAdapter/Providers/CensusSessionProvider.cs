@@ -25,8 +25,15 @@ namespace MqWebAdapter.Providers
                 throw new InvalidOperationException("The service session could not be opened with " + logon.CenSessionFile);
             }
             cenSetting setting = cenSetting.ddsConnInfoFile;
-            string folder = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(logon.CenSessionFile)), ((CMqCensusSession)service.CenSessionApp).GetSettingValue(ref setting));
-            service.CloseSession();
+            string folder;
+            try
+            {
+                folder = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(logon.CenSessionFile)), ((CMqCensusSession)service.CenSessionApp).GetSettingValue(ref setting));
+            }
+            finally
+            {
+                service.CloseSession();
+            }
 
             string sessionFile = Directory.GetFiles(folder).FirstOrDefault(f => string.Equals(Path.GetFileName(f), SESSION_FILE, StringComparison.OrdinalIgnoreCase));
             MqCensusSessionCore session = new MqCensusSessionCore();
