@@ -18,7 +18,9 @@ namespace MqUtilsNET
             object affected;
             ADODB.Recordset max = connection.Execute("SELECT MAX(" + BracketString(field) + ") FROM " + BracketString(table) +
                 (string.IsNullOrEmpty(where) ? "" : " WHERE " + where), out affected, 0);
-            return IfNullL(max.Fields[0]) + 1;
+            int newID = IfNullL(max.Fields[0]) + 1;
+            CloseRecordsetADO(max);
+            return newID;
         }
 
         public static void CloseRecordsetADO(ADODB._Recordset recordset)
