@@ -39,7 +39,7 @@ namespace Census.Tests
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "005_MqPop", "pop3") + "\"")
+            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "MqPop", "pop3") + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardError = true
@@ -124,7 +124,7 @@ namespace Census.Tests
         {
             TestServer.DataStore(_server, "CenSystem", VNDataStore.DataStoreType.Shared_CoreTables).ExecuteNonQuery("UPDATE [tblSettings] SET [tValue] = '2' WHERE [nID] = 311");
             Cycle();
-            File.Copy(Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "005_MqPop", "late.eml"), Path.Combine(_server, "pop3", "Maildir", "new", "late"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "MqPop", "late.eml"), Path.Combine(_server, "pop3", "Maildir", "new", "late"));
 
             // The second cycle skips it (older than the time stamp), then runs the integrity check, which flags it.
             Cycle();
