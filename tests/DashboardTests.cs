@@ -152,7 +152,7 @@ namespace Census.Tests
         [Fact]
         public void SqlProviderAnswersGetDataFromCustomQueries()
         {
-            string webRoot = Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "006_DashEndpoint", "src", "DashEndpoint", "DashEndpoint");
+            string webRoot = Path.Combine(Path.GetDirectoryName(TestServer.CensusFolder()), "DashEndpoint");
             File.Copy(Path.Combine(webRoot, "CustomQueries.xml"), Path.Combine(_server, "CustomQueries.xml"));
             new XElement("Projects", new XElement("Project", new XElement("Name", "Change Management"), new XElement("ProviderType", "SQLServer"),
                 new XElement("ConnectionString", "Data Source=" + _server + ";Initial Catalog=CenChange"))).Save(Path.Combine(_server, "SQLProjectProviders.xml"));
