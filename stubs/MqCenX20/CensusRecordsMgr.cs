@@ -118,7 +118,7 @@ namespace MqCenX20
         private DataRow Definition(string field)
         {
             DataTable definition = _project.Server.Query(_project.Server.SystemDB, "SELECT * FROM tblDtsFields WHERE nProjectID = @p0 AND " +
-                (int.TryParse(field, out int id) ? "nID" : "tName") + " = @p1", _project.ProjectID, field);
+                (int.TryParse(field, out _) ? "nID" : "tName") + " = @p1", _project.ProjectID, field);
             return definition.Rows.Count == 0 ? null : definition.Rows[0];
         }
 

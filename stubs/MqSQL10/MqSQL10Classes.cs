@@ -21,7 +21,7 @@ namespace MqSQL10
                 case DATA_TYPE_DATETIME:
                     return "{ts '" + DateTime.Parse(strValue).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'}";
                 default:
-                    return double.TryParse(strValue, NumberStyles.Any, CultureInfo.InvariantCulture, out double number) ? strValue : "'" + strValue.Replace("'", "''") + "'";
+                    return double.TryParse(strValue, NumberStyles.Any, CultureInfo.InvariantCulture, out _) ? strValue : "'" + strValue.Replace("'", "''") + "'";
             }
         }
     }
