@@ -88,7 +88,7 @@ namespace Census.Tests
 
         private static string Row(VNDataStore store, string sql)
         {
-            return string.Join("|", store.ExecuteQuery(sql).Tables[0].Rows.Cast<System.Data.DataRow>().SelectMany(r => r.ItemArray));
+            return string.Join("|", store.ExecuteQuery(sql).Tables[0].Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
         }
 
         private string User(string name, string columns)
