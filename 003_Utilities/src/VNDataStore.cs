@@ -168,11 +168,10 @@ namespace VNDBUtils
         {
             var oFields = ExecuteQuery(sSQL);
                         
-            var oResult = VNDataSet.ToCSV(oFields.Tables[0], false
+            return VNDataSet.ToCSV(oFields.Tables[0], false
                                                 ,sValDelimiter
                                                 ,""
                                                 ,sValWrapChar);
-            return oResult; 
         }
 
         public int[] Execute_GetIDs(SQLStatement sql)
@@ -211,8 +210,7 @@ namespace VNDBUtils
         {
             get
             {
-                var iReturn = (int)m_oMQDataStore.GeneralProviderType;
-                return iReturn;
+                return (int)m_oMQDataStore.GeneralProviderType;
             }
         }
 
@@ -223,8 +221,7 @@ namespace VNDBUtils
          { 
             get
             {
-                var iReturn = (int)m_oMQDataStore.DataStoreType;
-                return iReturn;
+                return (int)m_oMQDataStore.DataStoreType;
             }
         }
 
@@ -235,16 +232,14 @@ namespace VNDBUtils
         { 
             get
             {
-                var sReturn = m_oMQDataStore.DataStoreName;
-                return sReturn;
+                return m_oMQDataStore.DataStoreName;
             }
         }
 
         public ADODB.Connection GetADOConnection()
         {
             var oParentConn = cenDSConnectionReturnEnum.cenDSEnsureOpenConnection;            
-            var oADOConn = m_oMQDataStore.GetConnection(ref oParentConn);
-            return oADOConn;
+            return m_oMQDataStore.GetConnection(ref oParentConn);
         }
         #endregion
 
