@@ -238,7 +238,7 @@ namespace VNDBUtils
                 _dataType = value;
                 if (_dataType == DataType.SingleChoice)
                 {
-                    _dataSize = 3;
+                    _dataSize = (int)Field.DataSizeEnum.Integer;
                 }
             }
         }

@@ -12,7 +12,7 @@ namespace VNDBUtils
                     result = "INT";
                     break;
                 case DataType.Number:
-                    if (size == 7)
+                    if (size == (int)Field.DataSizeEnum.Double)
                     {
                         result = "DECIMAL(14,4)";
                     }
