@@ -812,11 +812,11 @@ namespace VNDBUtils
             PrepareInsertValuesClause();
             if (value)
             {
-                _insertValues += 1;
+                _insertValues += (int)SQLBoolean.BooleanInt.True;
             }
             else
             {
-                _insertValues += 0;
+                _insertValues += (int)SQLBoolean.BooleanInt.False;
             }
         }
 
