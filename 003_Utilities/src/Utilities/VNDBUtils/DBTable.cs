@@ -49,10 +49,10 @@ namespace VNDBUtils
 
         private string GetSQLFieldDefinition(string fieldName, DataType dataType, int dataSize)
         {
-            var nType = DataTypeConverter.ConvertToSQLName(dataType, dataSize);
+            var sqlType = DataTypeConverter.ConvertToSQLName(dataType, dataSize);
             if (dataType == DataType.Text || dataType == DataType.Password)
             {
-                nType += " (" + dataSize + ")";
+                sqlType += " (" + dataSize + ")";
             }
             var not = "";
             if (dataType == DataType.Boolean)
@@ -61,7 +61,7 @@ namespace VNDBUtils
                 not += " NOT NULL";
             }
 
-            return " [" + fieldName.Replace("]", "]]") + "] " + nType + not;
+            return " [" + fieldName.Replace("]", "]]") + "] " + sqlType + not;
         }
 
         public bool AddField(string fieldName, DataType dataType, int dataSize)
@@ -102,8 +102,8 @@ namespace VNDBUtils
                 var select = new SQLStatementBuilder();
                 select.Select(fieldNameToSearchIn, this._tableName);
                 select.AddEqualCondition(fieldNameToSearchIn, idToSearch);
-                var test = this._ds.ExecuteScalar(select);
-                if (test != null && Convert.ToInt32(test) == idToSearch)
+                var foundID = this._ds.ExecuteScalar(select);
+                if (foundID != null && Convert.ToInt32(foundID) == idToSearch)
                 {
                     result = true;
                 }
