@@ -258,7 +258,7 @@ namespace MqEvaluatorCore
                 object switches = sessionFile;
                 string sessionName = string.Empty;
                 // Open the cen session using the CenService.xml info
-                censusApp.OpenSession(ref user, ref password, ref switches, ref sessionName); ;
+                censusApp.OpenSession(ref user, ref password, ref switches, ref sessionName);
 
                 // Retrieve monitor inerval
                 cenSetting cenSet = (cenSetting)Constants.FrequencySettingID;
