@@ -238,7 +238,7 @@ namespace VNDBUtils
                 _dataType = value;
                 if (_dataType == DataType.SingleChoice)
                 {
-                    _dataSize = 3;
+                    _dataSize = (int)Field.DataSizeEnum.Integer;
                 }
             }
         }
@@ -812,11 +812,11 @@ namespace VNDBUtils
             PrepareInsertValuesClause();
             if (value)
             {
-                _insertValues += 1;
+                _insertValues += (int)SQLBoolean.BooleanInt.True;
             }
             else
             {
-                _insertValues += 0;
+                _insertValues += (int)SQLBoolean.BooleanInt.False;
             }
         }
 
