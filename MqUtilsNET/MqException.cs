@@ -13,8 +13,7 @@ namespace MqUtilsNET
 
         public static MqException Wrap(Exception ex)
         {
-            MqException mqEx = ex as MqException;
-            return mqEx ?? new MqException(ex.Message, ex);
+            return ex as MqException ?? new MqException(ex.Message, ex);
         }
     }
 }
