@@ -37,7 +37,7 @@ namespace MqCenCore
 
         public string GetSettingValue(Setting setting)
         {
-            cenSetting settingID = (cenSetting)(int)setting;
+            cenSetting settingID = (cenSetting)setting;
             return ((CMqCensusSession)_session.CenSessionApp).GetSettingValue(ref settingID);
         }
 
