@@ -30,7 +30,7 @@ namespace MqService
             _threads.Add(new MqRecordImporterThread());
 
             UnixSignal[] signals = { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
-            new Thread(() => { UnixSignal.WaitAny(signals, -1); StopService(); }) { IsBackground = true }.Start();
+            new Thread(() => { UnixSignal.WaitAny(signals, Timeout.Infinite); StopService(); }) { IsBackground = true }.Start();
 
             foreach (IMqServiceThread thread in _threads)
             {
