@@ -39,7 +39,7 @@ namespace ProxyElbetix.Entities
         {
             ValidationResult result = new ValidationResult();
             if (String.IsNullOrEmpty(numeroDeCuenta)) { result.WithErrors("El número de cuenta es requerido."); }
-            if (!Int32.TryParse(idMotivoCancelacionTarjeta, out int motivo)) { result.WithErrors("El motivo de cancelación debe ser numérico."); }
+            if (!Int32.TryParse(idMotivoCancelacionTarjeta, out _)) { result.WithErrors("El motivo de cancelación debe ser numérico."); }
             return result;
         }
     }
