@@ -1,5 +1,0 @@
-using MqCenX20;
-
-namespace MqEvaluatorCore
-{
-}
