@@ -20,18 +20,18 @@ namespace Entities.Common
 
         public static bool IsNull(Entity entity)
         {
-            bool l = true;
+            bool isNull = true;
             if (entity == null)
             {
-                l = true;
+                isNull = true;
             }
             else 
             {
-                l = false;
+                isNull = false;
             }
 
 
-            return l;
+            return isNull;
         }
     }
 }
