@@ -20,7 +20,7 @@ namespace RoutingServiceElbetix
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class Routing
     {
-        RESTServiceCaller _callerJson = new RESTServiceCaller();
+        RESTServiceCaller _serviceCaller = new RESTServiceCaller();
 
         [OperationContract]
         [WebGet(ResponseFormat = WebMessageFormat.Json, UriTemplate = "GetToken")]
@@ -29,7 +29,7 @@ namespace RoutingServiceElbetix
             string token = "";
             try
             {
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
                     token = SessionResources.Token;
                 }
@@ -77,9 +77,9 @@ namespace RoutingServiceElbetix
                 if(validation.IsOk){
                     MqEventLog.LogInformation("AuthPhaseOne");
                     MqEventLog.LogInformation("AuthPhaseOne:" + data);
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
-                        result = _callerJson.GetPostResponse<AuthPhaseOneRequest, AuthPhaseOne>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<AuthPhaseOneRequest, AuthPhaseOne>(ServiceResource.BaseURL,
                                 ServiceResource.wsCCAutenticacionFaseUno,
                                 data, true);
                         if (result.RespuestaWsCCAutenticacionFaseUno.Resultado == "99")
@@ -117,9 +117,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("GetAuthQuestions");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<AuthQuestionsRequest, AuthQuestionsResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<AuthQuestionsRequest, AuthQuestionsResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCObtenerPreguntasAutenticacion,
                         data, true);
                     if (result.RespuestaWsCCObtenerPreguntasAutenticacion.Resultado == "99")
@@ -147,9 +147,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("GetCustomerInfo");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<GetCustomerInfoRequest, CustomerInfoResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<GetCustomerInfoRequest, CustomerInfoResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCObtieneInformacionCliente,
                         data, true);
                     if (result.RespuestaWsCCObtieneInformacionCliente.Resultado == "99")
@@ -179,9 +179,9 @@ namespace RoutingServiceElbetix
                 {
                     MqEventLog.LogInformation("ValidateCustomerAnswer");
                     MqEventLog.LogInformation(data.ToString());
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
-                        result = _callerJson.GetPostResponse<ValidateAnswerRequest, ValidateAnswerResponse>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<ValidateAnswerRequest, ValidateAnswerResponse>(ServiceResource.BaseURL,
                             ServiceResource.wsCCValidaRespuestaPreguntaSecreta,
                             data, true);
                         if (result.RespuestaWsCCValidaRespuestaPreguntaSecreta.Resultado == "99")
@@ -223,9 +223,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("GetCustomerGeneralInfo");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<GetGeneralCustomerInfoRequest, GeneralInfoResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<GetGeneralCustomerInfoRequest, GeneralInfoResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCInformacionCliente,
                         data, true);
                     if (result.RespuestaWsCCInformacionCliente.Resultado == "99")
@@ -257,9 +257,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ConsultaSaldoCuentaEje");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<BalanceShaftAccountRequest, AccountBalanceResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<BalanceShaftAccountRequest, AccountBalanceResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCConsultaSaldoCuentaEje,
                         data, true);
                     if (result.RespuestaWsCCConsultaSaldoCuentaEje.Resultado == "99")
@@ -287,9 +287,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ObtieneInformacionProductosCliente");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                     result = _callerJson.GetPostResponse<CustomerInfoProductsRequest, CustomerInfoProductsResponse>(ServiceResource.BaseURL,
+                     result = _serviceCaller.GetPostResponse<CustomerInfoProductsRequest, CustomerInfoProductsResponse>(ServiceResource.BaseURL,
                         ServiceResource.WsCCObtieneInformacionProductosCliente,
                                 data, true);
                      if (result.RespuestaWsCCObtieneInformacionProductosCliente.Resultado == "99")
@@ -317,9 +317,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ConsultaInformacionCuentaEje");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<AccountInfoRequest, AccountInfoResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<AccountInfoRequest, AccountInfoResponse>(ServiceResource.BaseURL,
                     ServiceResource.wsCCConsultaInformacionCuentaEje,
                      data, true);
                     if (result.RespuestaWsCCConsultaInformacionCuentaEje.Resultado == "99")
@@ -358,9 +358,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ConsultaInformacionCuentaEje");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<AccountInfoRequest>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<AccountInfoRequest>(ServiceResource.BaseURL,
                     ServiceResource.wsCCConsultaInformacionCuentaEje,
                      data, true);
                 }
@@ -391,9 +391,9 @@ namespace RoutingServiceElbetix
 
                     MqEventLog.LogInformation("ConsultaTransacciones");
                     MqEventLog.LogInformation(data.ToString());
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
-                        result = _callerJson.GetPostResponse<TransacctionsRequest, TransactionsResponse>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<TransacctionsRequest, TransactionsResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCConsultaTransacciones,
                         data, true);
                         if (result.RespuestaWsCCConsultaTransacciones.Resultado == "99")
@@ -459,9 +459,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ConsultaTransacciones");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<ActivationCardRequest, ActivationCardResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<ActivationCardRequest, ActivationCardResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCActivacionTarjeta,
                         data, true);
                     if (result.RespuestaWsCCActivacionTarjeta.Resultado == "99")
@@ -489,9 +489,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("MotivoBloqueoDesbloqueoTarjeta");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<ReasonBlockUnBlockRequest, ReasonBlockUnBlockResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<ReasonBlockUnBlockRequest, ReasonBlockUnBlockResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCMotivoBloqueoDesbloqueoTarjeta,
                         data, true);
                     if (result.RespuestaWsCCMotivoBloqueoDesbloqueoTarjeta.Resultado == "99")
@@ -526,9 +526,9 @@ namespace RoutingServiceElbetix
 
                     MqEventLog.LogInformation("BloqueoTarjeta");
                     MqEventLog.LogInformation(data.ToString());
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
-                        result = _callerJson.GetPostResponse<BlockCardRequest, BlockCardResponse>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<BlockCardRequest, BlockCardResponse>(ServiceResource.BaseURL,
                             ServiceResource.wsCCBloqueoTarjeta,
                             data, true);
                         if (result.RespuestaWsCCBloqueoTarjeta.Resultado == "99")
@@ -575,9 +575,9 @@ namespace RoutingServiceElbetix
 
                     MqEventLog.LogInformation("DesBloqueoTarjeta");
                     MqEventLog.LogInformation(data.ToString());
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
-                        result = _callerJson.GetPostResponse<UnBlockCardRequest, UnBlockCardResponse>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<UnBlockCardRequest, UnBlockCardResponse>(ServiceResource.BaseURL,
                             ServiceResource.wsCCDesbloqueoTarjeta,
                             data, true);
                         if (result.RespuestaWsCCDesbloqueoTarjeta.Resultado == "99")
@@ -617,9 +617,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ConsultaEnvioNIP");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<CheckPINShipmentRequest, CheckPINShipmentResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<CheckPINShipmentRequest, CheckPINShipmentResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCConsultaTrackingEnvioPIN,
                         data, true);
                     if (result.RespuestaWsCCConsultaTrackingEnvioPIN.Resultado == "99")
@@ -647,9 +647,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ConsultaEnvioNIP");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<CheckPINShipmentRequest, CheckCardShipmentResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<CheckPINShipmentRequest, CheckCardShipmentResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCConsultaTrackingEnvioTarjeta,
                         data, true);
                     if (result.RespuestaWsCCConsultaTrackingEnvioTarjeta.Resultado == "99")
@@ -677,9 +677,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("MotivoCancelacionTarjeta");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<ReasonCancellationRequest, ReasonCancellationResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<ReasonCancellationRequest, ReasonCancellationResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCMotivoCancelacionTarjeta,
                         data, true);
                     if (result.RespuestaWsCCMotivoCancelacionTarjeta.Resultado == "99")
@@ -711,10 +711,10 @@ namespace RoutingServiceElbetix
                 disable = DisableNIP(data);
                 if (disable.RespuestaWsCCDeshabilitarNIP.Resultado == "0000")
                 {
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
 
-                        result = _callerJson.GetPostResponse<OrderNIPRequest, OrderNIPResponse>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<OrderNIPRequest, OrderNIPResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCOrdenarNIP,
                         data, true);
                         if (result.RespuestaWsCCOrdenarNIP.Resultado == "99")
@@ -767,7 +767,7 @@ namespace RoutingServiceElbetix
                     if (Convert.ToInt32(cancel.RespuestaWsCCCancelacionTarjeta.Resultado) == Convert.ToInt32("0000"))
                     {
                         MqEventLog.LogInformation("RepositionCard");
-                        if (_callerJson.ValidateSession(SessionStatus.Reload))
+                        if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                         {
                             RepositioningCardRequest request = new RepositioningCardRequest();
                             request.numeroDeCuenta = data.numeroDeCuenta;
@@ -890,9 +890,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("SoloReposicionTarjeta");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<ReportLostCardRequest, RepositionCardResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<ReportLostCardRequest, RepositionCardResponse>(ServiceResource.BaseURL,
                         ServiceResource.wsCCReposicionTarjeta,
                         data, true);
                     if (result.RespuestaWsCCReposicionTarjeta.Resultado == "99")
@@ -913,8 +913,8 @@ namespace RoutingServiceElbetix
 
         private R RetryCall<T, R>(T data, string serviceResource)
         {
-            _callerJson.ValidateSession(SessionStatus.Create);
-            R result = _callerJson.GetPostResponse<T, R>(ServiceResource.BaseURL,
+            _serviceCaller.ValidateSession(SessionStatus.Create);
+            R result = _serviceCaller.GetPostResponse<T, R>(ServiceResource.BaseURL,
                             serviceResource,
                             data, true);
             return result;
@@ -929,9 +929,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("DisableNIP");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                    result = _callerJson.GetPostResponse<OrderNIPRequest, DisableNIPResponse>(ServiceResource.BaseURL,
+                    result = _serviceCaller.GetPostResponse<OrderNIPRequest, DisableNIPResponse>(ServiceResource.BaseURL,
                                     ServiceResource.wsCCDeshabilitarNIP,
                                     data, true);
                     if (result.RespuestaWsCCDeshabilitarNIP.Resultado == "99")
@@ -963,9 +963,9 @@ namespace RoutingServiceElbetix
 
                 if (validation.IsOk)
                 {
-                    if (_callerJson.ValidateSession(SessionStatus.Reload))
+                    if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                     {
-                        result = _callerJson.GetPostResponse<CancellationCardRequest, CancellationCardResponse>(ServiceResource.BaseURL,
+                        result = _serviceCaller.GetPostResponse<CancellationCardRequest, CancellationCardResponse>(ServiceResource.BaseURL,
                             ServiceResource.wsCCCancelacionTarjeta,
                             data, true);
                         if (result.RespuestaWsCCCancelacionTarjeta.Resultado == "99")
@@ -1012,9 +1012,9 @@ namespace RoutingServiceElbetix
             {
                 MqEventLog.LogInformation("ReposicionTarjeta");
                 MqEventLog.LogInformation(data.ToString());
-                if (_callerJson.ValidateSession(SessionStatus.Reload))
+                if (_serviceCaller.ValidateSession(SessionStatus.Reload))
                 {
-                     result = _callerJson.GetPostResponse<RepositioningCardRequest, RepositionCardResponse>(ServiceResource.BaseURL,
+                     result = _serviceCaller.GetPostResponse<RepositioningCardRequest, RepositionCardResponse>(ServiceResource.BaseURL,
                             ServiceResource.wsCCReposicionTarjeta,
                             data, true);
                      if (result.RespuestaWsCCReposicionTarjeta.Resultado == "99")
