@@ -914,10 +914,9 @@ namespace RoutingServiceElbetix
         private R RetryCall<T, R>(T data, string serviceResource)
         {
             _serviceCaller.ValidateSession(SessionStatus.Create);
-            R result = _serviceCaller.GetPostResponse<T, R>(ServiceResource.BaseURL,
+            return _serviceCaller.GetPostResponse<T, R>(ServiceResource.BaseURL,
                             serviceResource,
                             data, true);
-            return result;
         }
 
 
