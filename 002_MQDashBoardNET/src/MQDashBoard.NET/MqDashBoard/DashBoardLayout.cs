@@ -68,8 +68,7 @@ namespace MqDashBoard
 
 		public void AddWidgets(string WidgetIDs, XElement AvailableWidgets)
 		{
-			char[] c = new char[] { ',' };
-			string[] oStr = WidgetIDs.Split(c, StringSplitOptions.RemoveEmptyEntries);
+			string[] oStr = WidgetIDs.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			AddWidgets(oStr.Select(x => int.Parse(x)).ToList(), AvailableWidgets);
 		}
 
