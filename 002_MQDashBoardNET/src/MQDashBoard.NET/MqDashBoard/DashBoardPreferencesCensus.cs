@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MqCenCore;
 using MqUtilsNET;
+using VNDBUtils;
 
 namespace MqDashBoard
 {
@@ -132,7 +133,7 @@ namespace MqDashBoard
 		public void SetSettingsString(string DashSettingsString)
 		{
 			MqUserOptions mOptions = new MqUserOptions(_mqCensusSessionCore);
-			long iUserID = VNUser.GetUserID(_mqCensusSessionCore.GetUserName(), _mqCensusSessionCore.DataStore(16));
+			long iUserID = VNUser.GetUserID(_mqCensusSessionCore.GetUserName(), _mqCensusSessionCore.DataStore(VNDataStore.DataStoreType.USERS));
 
 			mOptions.SaveSettingValue(_DashBoardSettingsID, iUserID, DashSettingsString);
 		}
@@ -140,7 +141,7 @@ namespace MqDashBoard
 		public string GetSettingsString()
 		{
 			MqUserOptions mOptions = new MqUserOptions(_mqCensusSessionCore);
-			long iUserID = VNUser.GetUserID(_mqCensusSessionCore.GetUserName(), _mqCensusSessionCore.DataStore(16));
+			long iUserID = VNUser.GetUserID(_mqCensusSessionCore.GetUserName(), _mqCensusSessionCore.DataStore(VNDataStore.DataStoreType.USERS));
 
 			return mOptions.GetSettingValue(_DashBoardSettingsID, iUserID).Trim();
 		}
