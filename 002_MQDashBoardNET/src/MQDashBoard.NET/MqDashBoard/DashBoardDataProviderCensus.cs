@@ -134,8 +134,7 @@ namespace MqDashBoard
 			{
 				MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
 
-				var dataSet = new DataSet();
-				dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Normal);
+				var dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Normal);
 
 				return DashBoardQueryHelper.GetXMLFromDataSet(dataSet);
 			}
@@ -160,8 +159,7 @@ namespace MqDashBoard
 			{
 				MqQueryEngine oQueryEngine = new MqQueryEngine(oVoyCensus, oVoyCensus.CurrentProject);
 
-				var dataSet = new DataSet();
-				dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Count);
+				var dataSet = oQueryEngine.GetQueryDataSet(QueryID, FieldIDs, QueryStyle.Count);
 
 				return DashBoardQueryHelper.GetXMLFromDataSet(dataSet);
 			}
