@@ -25,7 +25,7 @@ namespace DashEndpoint
                     {
                         //need open session for this call
                         MqCenSession sess = new MqCenSession();
-                        sess.OpenSession(Request.QueryString["UN"].ToString(), Request.QueryString["SG"].ToString());
+                        sess.OpenSession(Request.QueryString["UN"], Request.QueryString["SG"]);
 
                     }
 
