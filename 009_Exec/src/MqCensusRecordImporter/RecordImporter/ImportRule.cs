@@ -119,7 +119,7 @@ namespace RecordImporter
         private MqCenCore.ImportRuleDefinition.ImportEntityType GetRuleType(int idType)
         {
             MqEventLog.LogInformation("ImportRule.GetRuleType = " + idType);
-            if (idType == 1)
+            if (idType == (int)ImportRuleDefinition.ImportEntityType.eUser)
             {
                 return ImportRuleDefinition.ImportEntityType.eUser;
             }
