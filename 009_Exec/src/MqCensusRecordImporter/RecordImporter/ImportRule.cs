@@ -258,7 +258,7 @@ namespace RecordImporter
 
         public void SetLastRunData()
         {
-           string filter = string.Empty;
+           string lastRunData = string.Empty;
             
             try
             {
@@ -270,20 +270,20 @@ namespace RecordImporter
                     Field f = project.Fields.GetField(ConfigurationItem.DtsFields.LastRun);
                     if (f != null)
                     {
-                        filter = filter + f.ID + "=" + DateTime.Now.ToString() + ";";
+                        lastRunData = lastRunData + f.ID + "=" + DateTime.Now.ToString() + ";";
                         f = null;
                     }
                     f = project.Fields.GetField(FLD_TOTAL_ADDED, TableRelationshipType.Direct);
                     if (f != null)
                     {
-                        filter = filter + f.ID + "=" + TotalAdded + ";";
+                        lastRunData = lastRunData + f.ID + "=" + TotalAdded + ";";
                         f = null;
                     }
 
                     f = project.Fields.GetField(FLD_TOTAL_SYNCHRONIZED, TableRelationshipType.Direct);
                     if (f != null)
                     {
-                        filter = filter + f.ID + "=" + TotalSynchronized + ";";
+                        lastRunData = lastRunData + f.ID + "=" + TotalSynchronized + ";";
                         f = null;
                     }
 
@@ -291,19 +291,19 @@ namespace RecordImporter
                     if (f != null)
                     {
                         int total_imported = TotalAdded + TotalSynchronized;
-                        filter = filter + f.ID + "=" + total_imported + ";";
+                        lastRunData = lastRunData + f.ID + "=" + total_imported + ";";
                         f = null;
                     }
                     f = project.Fields.GetField(FLD_ERRORS, TableRelationshipType.Direct);
                     if (f != null && TotalToImport>0)
                     {
-                        filter = filter + f.ID + "=" + Errors + ";";
+                        lastRunData = lastRunData + f.ID + "=" + Errors + ";";
                         }
-                    MqEventLog.LogInformation("ImportRule.SetLastRunData To save:\n" + filter);
+                    MqEventLog.LogInformation("ImportRule.SetLastRunData To save:\n" + lastRunData);
 
-                    if (!string.IsNullOrEmpty(filter))
+                    if (!string.IsNullOrEmpty(lastRunData))
                     {
-                        string values = filter;
+                        string values = lastRunData;
                         int recordID = RuleID;
                         bool added = false;
                         project.MqProject.Record.Update(ref values, ref recordID, ref added, false);
