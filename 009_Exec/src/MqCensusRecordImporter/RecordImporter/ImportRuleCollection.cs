@@ -111,8 +111,8 @@ namespace RecordImporter
         private string[] GetFieldNamesFromType(Type type)
         {
 
-            Func<FieldInfo, bool> filter1 = fi => (((fi.IsLiteral) && (!fi.IsInitOnly)) && (fi.Name.StartsWith("FLD")));
-            return type.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).Where(filter1).Select(x => GetFieldValue(x)).ToList().ToArray();
+            Func<FieldInfo, bool> isFieldNameConstant = fi => (((fi.IsLiteral) && (!fi.IsInitOnly)) && (fi.Name.StartsWith("FLD")));
+            return type.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).Where(isFieldNameConstant).Select(x => GetFieldValue(x)).ToList().ToArray();
 
         }
         #endregion Publicos
