@@ -34,7 +34,7 @@ namespace RecordImporter
                     if (rules.Count > 0)
                     {
                         MqEventLog.LogInformation("MSGraphImporter.GetAzureUsers. Executing # rules: " + rules.Count, MqEventLog.EventLogLevel.Verbose);
-                        VNProject _projectImportTo = MqCensusSession.Projects.GetUsersProject();
+                        VNProject projectImportTo = MqCensusSession.Projects.GetUsersProject();
 
                         ///Check if we are running the import based on the defined interval in the rule
                         foreach (UserImportRule rule in rules)
@@ -74,10 +74,10 @@ namespace RecordImporter
                                             //and you can call .GetAsync() on that NextPageRequest property to retrieve 
                                             //the next set of results and it will return you a new 
                                             //IGroupMembersCollectionWithReferencesPage instance containing the next page of results.
-                                            RecordImporterManager manager = new RecordImporterManager(_projectImportTo);
+                                            RecordImporterManager manager = new RecordImporterManager(projectImportTo);
                                             userRule.TotalToImport = users.Count;
                                             DataTable dt = new DataTableConverter().Convert(users);
-                                            UpdateValues(dt, MqCensusSession, _projectImportTo, client, userRule);
+                                            UpdateValues(dt, MqCensusSession, projectImportTo, client, userRule);
                                             manager.Import(dt, userRule);
                                             if (users.NextPageRequest != null)
                                             {
