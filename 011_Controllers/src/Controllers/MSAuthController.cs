@@ -53,7 +53,7 @@ namespace ServiceCensusCore.Controllers
                     int userID = UserAccount.GetUserID(username, mgaUserSession);
                     if (userID > 0)
                     {
-                        queryString.Append(LOGON_TYPE_PARAMETER + "=4&");
+                        queryString.Append(LOGON_TYPE_PARAMETER + "=" + (int)VNRefKeyEnum.VNRefLogonType.LogonType_CensusHostReportPageLink + "&");
                         queryString.Append(USER_NAME_PARAMETER + "=" + MqCenUtils.URLEncode(username) + "&");
                         queryString.Append("ValidUser=1&"); // calling ASP code wants this for some reason
 
