@@ -14,7 +14,7 @@ namespace ServiceCensusCore.Controllers
         [OutputCache(Duration = 3600, VaryByParam = "id;project", Location = OutputCacheLocation.Client)]
         public ActionResult GetImage(int project, int id)
         {
-            ActionResult actionActionResult;
+            ActionResult actionResult;
             try
             {
                 bool reOpenSession = false;
@@ -42,19 +42,19 @@ namespace ServiceCensusCore.Controllers
                 if (pathType == DisplayPic.PathType.PhysicalOrCached)
                 {
                     byte[] fileBytes = System.IO.File.ReadAllBytes(path);
-                    actionActionResult = File(fileBytes, "image/*");
+                    actionResult = File(fileBytes, "image/*");
                 }
                 else
                 {
-                    actionActionResult = Redirect(path);
+                    actionResult = Redirect(path);
                 }
             }
             catch (Exception ex)
             {
                 MqEventLog.LogError(ex);
-                actionActionResult = HttpNotFound();
+                actionResult = HttpNotFound();
             }
-            return actionActionResult;
+            return actionResult;
         }
 
         
