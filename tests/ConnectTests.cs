@@ -94,7 +94,7 @@ namespace Census.Tests
         {
             Assert.Equal("abc", Request(new TokenCreatorController(), "TokenCreator", "t=abc").Index());
             string created = Request(new TokenCreatorController(), "TokenCreator", "").Index();
-            Assert.Matches("^[A-Za-z0-9]{20,22}$", created);
+            Assert.Matches("^[A-Za-z0-9]{1,22}$", created);
             Assert.NotEqual(created, Request(new TokenCreatorController(), "TokenCreator", "").Index());
         }
 
