@@ -3,7 +3,6 @@ namespace MqCenX20
 	using System;
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
-	using Dispid = System.Runtime.InteropServices.DispIdAttribute;
 	using ADODB;
 	using DAO;
 	using MqSQL10;
@@ -17,247 +16,247 @@ namespace MqCenX20
 	[ComImport]
 	public interface CMqCensusMgr___v0
 	{
-		[Dispid(1745027093)]
+		[DispId(1745027093)]
 		string CensusIniClient
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027093)]
+			[DispId(1745027093)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
 
 		[SpecialName]
-		[Dispid(1745027091)]
+		[DispId(1745027091)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.Interface)]
 		CMqFeatureCollection get_Features([In] [Out] [Optional] [MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnFeatures);
 
 		[SpecialName]
-		[Dispid(1745027090)]
+		[DispId(1745027090)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.Interface)]
 		CMqProjectCollection get_Projects([In] [Out] [Optional] [MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnProjects);
 
-		[Dispid(1745027088)]
+		[DispId(1745027088)]
 		int RecoveryMode
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027088)]
+			[DispId(1745027088)]
 			get;
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027088)]
+			[DispId(1745027088)]
 			[param: In]
 			set;
 		}
 
-		[Dispid(1610809367)]
+		[DispId(1610809367)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		short AttachStartupTables([In] [Out] [MarshalAs(UnmanagedType.Interface)] ref DAO.Database dbCensus, [In] [Out] [MarshalAs(UnmanagedType.Interface)] ref DAO.Database dbCenslib);
 
-		[Dispid(1745027087)]
+		[DispId(1745027087)]
 		string CurrentProfile
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027087)]
+			[DispId(1745027087)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
 
-		[Dispid(1745027086)]
+		[DispId(1745027086)]
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		string get_JetProfile();
 
-		[Dispid(1610809369)]
+		[DispId(1610809369)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void CleanCircularRefrences();
 
-		[Dispid(1745027085)]
+		[DispId(1745027085)]
 		CMqProject CurrentProject
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027085)]
+			[DispId(1745027085)]
 			[return: MarshalAs(UnmanagedType.Interface)]
 			get;
 		}
 
-		[Dispid(1610809371)]
+		[DispId(1610809371)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		bool OpenProject([In] [Out] ref int lngProjectID, [In] [Out] [Optional] ref bool fServerFiles);
 
-		[Dispid(1745027084)]
+		[DispId(1745027084)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		[SpecialName]
 		string get_DefaultProjectName();
 
-		[Dispid(1745027084)]
+		[DispId(1745027084)]
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void set_DefaultProjectName([In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string p0);
 
-		[Dispid(1745027083)]
+		[DispId(1745027083)]
 		string CurrentUser
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027083)]
+			[DispId(1745027083)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
 
-		[Dispid(1745027082)]
+		[DispId(1745027082)]
 		string Password
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027082)]
+			[DispId(1745027082)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
 
-		[Dispid(1745027081)]
+		[DispId(1745027081)]
 		MqDBTools404.CMqDataStoreCollection DataStores
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027081)]
+			[DispId(1745027081)]
 			[return: MarshalAs(UnmanagedType.Interface)]
 			get;
 		}
 
-		[Dispid(1745027080)]
+		[DispId(1745027080)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[SpecialName]
 		string get_ClientLocation([In] [Out] [Optional] ref bool fFromRegistry);
 
-		[Dispid(1745027079)]
+		[DispId(1745027079)]
 		string ServerLocation
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027079)]
+			[DispId(1745027079)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
 
-		[Dispid(1610809374)]
+		[DispId(1610809374)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		bool InitializeCensusApplication([In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string strUserName, [In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string strPassword, [In] [Out] [Optional] [MarshalAs(UnmanagedType.Interface)] ref ADODB.Connection cnApplicationDS, [In] [Out] [Optional] [MarshalAs(UnmanagedType.Interface)] ref DAO.Database dbApplicationDS, [In] [Out] [Optional] [MarshalAs(UnmanagedType.BStr)] ref string strProfile, [In] [Out] [Optional] [MarshalAs(UnmanagedType.Interface)] ref DAO.Workspace wksClient, [In] [Out] [Optional] [MarshalAs(UnmanagedType.BStr)] ref string strLibraryName);
 
-		[Dispid(1745027078)]
+		[DispId(1745027078)]
 		string SystemDB
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027078)]
+			[DispId(1745027078)]
 			[return: MarshalAs(UnmanagedType.BStr)]
 			get;
 		}
 
-		[Dispid(1745027077)]
+		[DispId(1745027077)]
 		int CurrentProjectID
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027077)]
+			[DispId(1745027077)]
 			get;
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027077)]
+			[DispId(1745027077)]
 			[param: In]
 			set;
 		}
 
-		[Dispid(1610809376)]
+		[DispId(1610809376)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		string GetSettingValue([In] [Out] ref cenSetting lngSettingID);
 
-		[Dispid(1610809377)]
+		[DispId(1610809377)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void SetSettingValue([In] [Out] ref cenSetting lngSettingID, [In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string strValue);
 
-		[Dispid(1610809378)]
+		[DispId(1610809378)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		string GetGroupNames([In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string strUserName, [In] [Out] [Optional] ref short intNumberOFGroups, [In] bool blnEscapeSQL = true, [In] MqDBTools404.cenProviderType lngExecuterProviderType = (MqDBTools404.cenProviderType)1);
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
-		[Dispid(1610809379)]
+		[DispId(1610809379)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		string RDBMS();
 
-		[Dispid(1745027076)]
+		[DispId(1745027076)]
 		Mqsysutils40.CMqComputer LocalComputer
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027076)]
+			[DispId(1745027076)]
 			[return: MarshalAs(UnmanagedType.Interface)]
 			get;
 		}
 
-		[Dispid(1745027075)]
+		[DispId(1745027075)]
 		CMqLicenseMgr LicenseMgr
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027075)]
+			[DispId(1745027075)]
 			[return: MarshalAs(UnmanagedType.Interface)]
 			get;
 		}
 
-		[Dispid(1745027074)]
+		[DispId(1745027074)]
 		CMqLogOnMgr LogOnMgr
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027074)]
+			[DispId(1745027074)]
 			[return: MarshalAs(UnmanagedType.Interface)]
 			get;
 		}
 
-		[Dispid(1610809380)]
+		[DispId(1610809380)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		string HelpFileName([In] [Out] [Optional] [DefaultParameterValue(cenHelpTypeEnum.cenHelpTypeUser)] ref cenHelpTypeEnum lngHelpType);
 
-		[Dispid(1610809381)]
+		[DispId(1610809381)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void SetAutoRepairFlag([In] [Out] ref bool fSkipAutoRepair);
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
-		[Dispid(1610809382)]
+		[DispId(1610809382)]
 		void SetLogonUser();
 
-		[Dispid(1610809383)]
+		[DispId(1610809383)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void MqLogEvent([In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string strMsg, [In] [Out] [Optional] [MarshalAs(UnmanagedType.Interface)] ref VBA.ErrObject oError, [In] [Out] [Optional] ref Mqsysutils40.cenLogEventTypeConstants lngEventType);
 
-		[Dispid(1745027073)]
+		[DispId(1745027073)]
 		cenConfigurationModes ConfigurationMode
 		{
 			[MethodImpl(MethodImplOptions.InternalCall)]
-			[Dispid(1745027073)]
+			[DispId(1745027073)]
 			get;
 		}
 
-		[Dispid(1745027072)]
+		[DispId(1745027072)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[SpecialName]
 		int get_InstanceID();
 
 		[SpecialName]
-		[Dispid(1745027072)]
+		[DispId(1745027072)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void set_InstanceID([In] [Out] ref int p0);
 
-		[Dispid(1745027112)]
+		[DispId(1745027112)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]
 		[SpecialName]
 		string get_AccessVersion();
 
-		[Dispid(1745027112)]
+		[DispId(1745027112)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[SpecialName]
 		void set_AccessVersion([In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string p0);
 
 		[SpecialName]
-		[Dispid(1745027086)]
+		[DispId(1745027086)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void set_JetProfile([In] [Out] [MarshalAs(UnmanagedType.BStr)] ref string p0);
 	}
