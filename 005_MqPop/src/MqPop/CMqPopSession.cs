@@ -558,37 +558,37 @@ namespace MqPop
                 {
                     ChilkatEmail2 msgEmail;
                     int intCounter;
-                    var integration = new MqEMail();
+                    var mqEmail = new MqEMail();
                     var strMailLog = "=== ConvertToMqEmail Log ===" + Environment.NewLine;
                     strMailLog = strMailLog + "Message UID: " + chilkatEmail.uidl + Environment.NewLine;
                     strMailLog = strMailLog + Environment.NewLine;
                     if (chilkatEmail.HasHtmlBody() != 0)
                     {
                         ReportInvalidXMLCharacters(chilkatEmail.Body);
-                        integration.BodyText = MqHtmlUtils.CleanHTML(chilkatEmail.GetHtmlBody());
-                        integration.HTMLBody = true;
+                        mqEmail.BodyText = MqHtmlUtils.CleanHTML(chilkatEmail.GetHtmlBody());
+                        mqEmail.HTMLBody = true;
                     }
                     else if (chilkatEmail.HasPlainTextBody() != 0)
                     {
                         ReportInvalidXMLCharacters(chilkatEmail.Body);
-                        integration.BodyText = chilkatEmail.Body;
+                        mqEmail.BodyText = chilkatEmail.Body;
                     }
                     else
                     {
-                        integration.BodyText = string.Empty;
+                        mqEmail.BodyText = string.Empty;
                     }
 
-                    integration.IsMultipartReport = Convert.ToBoolean(chilkatEmail.IsMultipartReport());
-                    integration.From = chilkatEmail.From;
+                    mqEmail.IsMultipartReport = Convert.ToBoolean(chilkatEmail.IsMultipartReport());
+                    mqEmail.From = chilkatEmail.From;
 
                     DateTime messageDate = default;
                     if (basMailHeaderUtils.GetReceivedDateUTC(chilkatEmail, ref messageDate))
                     {
-                        integration.MessageDate = messageDate;
-                        integration.TimeStamp = messageDate.ToLocalTime();
-                        integration.EmailUTCDate = chilkatEmail.EmailDate;
-                        MqEventLog.LogInformation("UTC Date retrieved from header: " + integration.MessageDate.ToString()
-                            + "; Local Date retrieved from header: " + integration.TimeStamp.ToString()
+                        mqEmail.MessageDate = messageDate;
+                        mqEmail.TimeStamp = messageDate.ToLocalTime();
+                        mqEmail.EmailUTCDate = chilkatEmail.EmailDate;
+                        MqEventLog.LogInformation("UTC Date retrieved from header: " + mqEmail.MessageDate.ToString()
+                            + "; Local Date retrieved from header: " + mqEmail.TimeStamp.ToString()
                             + "; UTC Date retrieved from email: " + chilkatEmail.LocalDate.ToString()
                             + "; Local Date retrieved from email: " + chilkatEmail.EmailDate.ToString()
                             , MqEventLog.EventLogLevel.SpecialNotice);
@@ -597,29 +597,29 @@ namespace MqPop
                     {
                         //Fallback
                         strMailLog = strMailLog + "Failed to interpret the received date included in the e-mail header. Will use the received date from the e-mail object instead." + Environment.NewLine;
-                        integration.TimeStamp = chilkatEmail.LocalDate;
-                        integration.MessageDate = chilkatEmail.EmailDate;
-                        integration.EmailUTCDate = chilkatEmail.EmailDate;
-                        MqEventLog.LogInformation("UTC Date retrieved from email: " + integration.MessageDate.ToString()
-                            + "; Local Date retrieved from email: " + integration.TimeStamp.ToString()
+                        mqEmail.TimeStamp = chilkatEmail.LocalDate;
+                        mqEmail.MessageDate = chilkatEmail.EmailDate;
+                        mqEmail.EmailUTCDate = chilkatEmail.EmailDate;
+                        MqEventLog.LogInformation("UTC Date retrieved from email: " + mqEmail.MessageDate.ToString()
+                            + "; Local Date retrieved from email: " + mqEmail.TimeStamp.ToString()
                             + "; Unable to get header from the email"
                             , MqEventLog.EventLogLevel.SpecialNotice);
                     }
 
-                    integration.Subject = chilkatEmail.subject;
-                    integration.UID = chilkatEmail.uidl;
+                    mqEmail.Subject = chilkatEmail.subject;
+                    mqEmail.UID = chilkatEmail.uidl;
                     for (intCounter = 0; intCounter <= chilkatEmail.NumTo - 1; intCounter++)
                     {
                         if (intCounter > 0)
-                            integration.Recipients += basConstants.SEMI_COLON;
-                        integration.Recipients += chilkatEmail.GetTo(intCounter);
+                            mqEmail.Recipients += basConstants.SEMI_COLON;
+                        mqEmail.Recipients += chilkatEmail.GetTo(intCounter);
                     }
 
                     for (intCounter = 0; intCounter <= chilkatEmail.NumCC - 1; intCounter++)
                     {
                         if (intCounter > 0)
-                            integration.CC += basConstants.SEMI_COLON;
-                        integration.CC += chilkatEmail.GetCC(intCounter);
+                            mqEmail.CC += basConstants.SEMI_COLON;
+                        mqEmail.CC += chilkatEmail.GetCC(intCounter);
                     }
                     attachmentPath = project.DataFilesLocation;
                     attachmentPath = System.IO.Path.Combine(attachmentPath, basConstants.TEMP_DATA_DIR);
@@ -714,11 +714,11 @@ namespace MqPop
                         }
 
                         strMailLog = strMailLog + "ConvertToMqEmail is adding '" + newFilename + "' to the attachment list." + Environment.NewLine;
-                        integration.AttachmentList.Add(newFilename);
+                        mqEmail.AttachmentList.Add(newFilename);
 
                         if (blnFirst)
-                            integration.Attachments += basConstants.SEMI_COLON;
-                        integration.Attachments += newFilename;
+                            mqEmail.Attachments += basConstants.SEMI_COLON;
+                        mqEmail.Attachments += newFilename;
                         blnFirst = true;
                     }
 
@@ -768,12 +768,12 @@ namespace MqPop
 
                         strMailLog = strMailLog + Environment.NewLine;
                         //replace Content-Id with new file name to help load images properly in the HTML view
-                        integration.BodyText = integration.BodyText.Replace("cid:" + chilkatEmail.GetRelatedContentID(intCounter), strFilename);
-                        integration.AttachmentList.Add(strFilename);
+                        mqEmail.BodyText = mqEmail.BodyText.Replace("cid:" + chilkatEmail.GetRelatedContentID(intCounter), strFilename);
+                        mqEmail.AttachmentList.Add(strFilename);
 
                         if (blnFirst)
-                            integration.Attachments += basConstants.SEMI_COLON;
-                        integration.Attachments += strFilename;
+                            mqEmail.Attachments += basConstants.SEMI_COLON;
+                        mqEmail.Attachments += strFilename;
                         blnFirst = true;
                     }
 
@@ -816,15 +816,15 @@ namespace MqPop
                         strMailLog = strMailLog + ".Msg attachment '" + (attachmentCounter + 1).ToString() + "' is being saved to '" +
                                      offFilename + "' (" + offFilename.Length.ToString() + " characters)." + Environment.NewLine;
                         msgEmail.SaveEml(offFilename);
-                        integration.AttachmentList.Add(offFilename);
+                        mqEmail.AttachmentList.Add(offFilename);
                         if (blnFirst)
-                            integration.Attachments += basConstants.SEMI_COLON;
-                        integration.Attachments += offFilename;
+                            mqEmail.Attachments += basConstants.SEMI_COLON;
+                        mqEmail.Attachments += offFilename;
                         blnFirst = true;
                     }
 
                     MqEventLog.LogInformation(strMailLog, MqEventLog.EventLogLevel.SpecialNotice);
-                    oReturnValue = integration;
+                    oReturnValue = mqEmail;
                     return oReturnValue;
                 }
 
