@@ -195,7 +195,7 @@ namespace MqPop
                 var oldestDateInRecentUids = integration.GetOldestRecentlySeenEmailDate(tresholdDate);
                 strdebug = strdebug + "Treshold Date: " + tresholdDate.ToString() + Environment.NewLine;
                 strdebug = strdebug + "Oldest Recent E-mail Date: " + oldestDateInRecentUids.ToString() + Environment.NewLine;
-                string sMailIntegrityInterval;
+                string sMailIntegrityBundleSize;
                 int intBundleSize;
                 int intPass;
                 if (DateTime.Compare(oldestDateInRecentUids, DateTime.MinValue) != 0)
@@ -209,12 +209,12 @@ namespace MqPop
                     {
                         var cManager = new ConfigurationItemManager();
                         var projectWrapper = new VNProject(project, null);
-                        sMailIntegrityInterval =
+                        sMailIntegrityBundleSize =
                             cManager.GetPropertyValue(
                                 ConfigurationItemManager.Property.ProjectMailIntegrityIntegrationBundleSizeLocalOverride,
                                 projectWrapper);
 
-                        if (Strings.Len(sMailIntegrityInterval) == 0)
+                        if (Strings.Len(sMailIntegrityBundleSize) == 0)
                         {
                             intBundleSize = 100;
                         }
@@ -222,7 +222,7 @@ namespace MqPop
                         {
                             try
                             {
-                                intBundleSize = Convert.ToInt32(sMailIntegrityInterval);
+                                intBundleSize = Convert.ToInt32(sMailIntegrityBundleSize);
                             }
                             catch (Exception e)
                             {
