@@ -216,7 +216,7 @@ namespace MqPop
 
                         if (Strings.Len(sMailIntegrityBundleSize) == 0)
                         {
-                            intBundleSize = 100;
+                            intBundleSize = basConstants.POP_BUNDLE_SIZE_DEFAULT;
                         }
                         else
                         {
@@ -231,7 +231,7 @@ namespace MqPop
 
                             if (intBundleSize <= 0)
                             {
-                                intBundleSize = 100;
+                                intBundleSize = basConstants.POP_BUNDLE_SIZE_DEFAULT;
                             }
                         }
                         intPass = 1;
