@@ -866,8 +866,7 @@ namespace MqPop
             sb.Append(e.Message);
             sb.Append(strAddMsg);
             sb.Append(e.StackTrace);
-            var strBuf = sb.ToString();
-            return strBuf;
+            return sb.ToString();
         }
 
         public bool InitializeChilkatManager()

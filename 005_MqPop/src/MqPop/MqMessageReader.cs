@@ -595,8 +595,7 @@ namespace MqPop
             }
             catch (Exception ex)
             {
-                System.Exception eError1 = ex;
-                MqEventLog.LogError(eError1);
+                MqEventLog.LogError(ex);
                 MqEventLog.LogWarning(str);
                 result = -1;
             }
