@@ -218,7 +218,7 @@ namespace MqPop
                             oStartEmailDate = oStartMessage.EmailDate;
 
                         if (!basMailHeaderUtils.GetReceivedDateUTC(oEndMessage, ref oEndEmailDate))
-                            oEndEmailDate = oEndMessage.EmailDate; ;
+                            oEndEmailDate = oEndMessage.EmailDate;
 
                         if (DateTime.Compare(oStartEmailDate, oEndEmailDate) != 0)
                         {
@@ -386,7 +386,7 @@ namespace MqPop
                 str += "Current DateTime: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
                 str += "Current DateTime (UTC): " + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
                 str += "Last processed e-mail date (UTC): " + lastProcessedMsgDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
-                str += "Integration E-mail Address: " + integration.EMailAddress + Environment.NewLine; ;
+                str += "Integration E-mail Address: " + integration.EMailAddress + Environment.NewLine;
                 str += "Message Count: " + totalMessageCount + Environment.NewLine;
                 str += "Integrity Mode Enabled: " + Convert.ToString(blnIntegrityMode) + Environment.NewLine;
                 str += "MqPop version: " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + Environment.NewLine + Environment.NewLine;
