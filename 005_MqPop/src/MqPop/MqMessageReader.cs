@@ -95,7 +95,7 @@ namespace MqPop
             string str;
             ArrayList messages = new ArrayList();
             bool integrityModeEnabled; // True when the User requests to run the integration from a certain date
-            string integrityModeLog = string.Empty; // Log text of the bundle validation
+            string bundleValidationLog = string.Empty; // Log text of the bundle validation
             int bundleSize; // Size of the bundle to load from the mailman
             bool totalMessageCountOverridden = false;
             bool timestampOverridden = false;
@@ -187,25 +187,25 @@ namespace MqPop
                     bool lastBundleProcessed = false;
                     bool reachedEndOfMailbox = false;
                     int originalBundleSize = bundleSize;
-                    integrityModeLog = "=== Bundle Validation Log ===" + Environment.NewLine;
-                    integrityModeLog += "Current DateTime: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
-                    integrityModeLog += "Current DateTime (UTC): " + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
-                    integrityModeLog += "Last processed e-mail date (UTC): " + lastProcessedMsgDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
-                    integrityModeLog += "Total Message Count: " + Conversions.ToString(totalMessageCount) + Environment.NewLine;
-                    integrityModeLog += "Integrity Mode Enabled: " + Convert.ToString(integrityModeEnabled) + Environment.NewLine;
-                    integrityModeLog += "Original Start Index: " + intStartingIndex + Environment.NewLine;
-                    integrityModeLog += "Original End Index: " + intEndIndex + Environment.NewLine;
-                    integrityModeLog += "Original Bundle Size: " + originalBundleSize + Environment.NewLine;
-                    integrityModeLog += "====================" + Environment.NewLine;
-                    integrityModeLog += Environment.NewLine;
+                    bundleValidationLog = "=== Bundle Validation Log ===" + Environment.NewLine;
+                    bundleValidationLog += "Current DateTime: " + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
+                    bundleValidationLog += "Current DateTime (UTC): " + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
+                    bundleValidationLog += "Last processed e-mail date (UTC): " + lastProcessedMsgDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
+                    bundleValidationLog += "Total Message Count: " + Conversions.ToString(totalMessageCount) + Environment.NewLine;
+                    bundleValidationLog += "Integrity Mode Enabled: " + Convert.ToString(integrityModeEnabled) + Environment.NewLine;
+                    bundleValidationLog += "Original Start Index: " + intStartingIndex + Environment.NewLine;
+                    bundleValidationLog += "Original End Index: " + intEndIndex + Environment.NewLine;
+                    bundleValidationLog += "Original Bundle Size: " + originalBundleSize + Environment.NewLine;
+                    bundleValidationLog += "====================" + Environment.NewLine;
+                    bundleValidationLog += Environment.NewLine;
                     while (!lastBundleProcessed)
                     {
                         if (intEndIndex >= totalMessageCount)
                         {
-                            integrityModeLog += "Bundle range end index '" + intEndIndex + "' was beyond or equal to the total message count '" + Conversions.ToString(totalMessageCount) + "'. Using the total message count as the end index instead." + Environment.NewLine;
+                            bundleValidationLog += "Bundle range end index '" + intEndIndex + "' was beyond or equal to the total message count '" + Conversions.ToString(totalMessageCount) + "'. Using the total message count as the end index instead." + Environment.NewLine;
                             intEndIndex = totalMessageCount;
                             reachedEndOfMailbox = true;
-                            integrityModeLog += "End of mailbox flag raised." + Environment.NewLine;
+                            bundleValidationLog += "End of mailbox flag raised." + Environment.NewLine;
                         }
                         // Evaluate the start and end e-mail:
                         ChilkatEmail2 oStartMessage = chilkatMailManager.GetHeaders(0, intStartingIndex, intStartingIndex).GetEmail(0);
@@ -222,38 +222,38 @@ namespace MqPop
 
                         if (DateTime.Compare(oStartEmailDate, oEndEmailDate) != 0)
                         {
-                            integrityModeLog += "First and last e-mail in the bundle DO NOT have the same timestamp." + Environment.NewLine;
-                            integrityModeLog += "First E-mail: " + oStartEmailDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
-                            integrityModeLog += "Last E-mail: " + oEndEmailDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
-                            integrityModeLog += "Current bundle size accepted." + Environment.NewLine;
+                            bundleValidationLog += "First and last e-mail in the bundle DO NOT have the same timestamp." + Environment.NewLine;
+                            bundleValidationLog += "First E-mail: " + oStartEmailDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
+                            bundleValidationLog += "Last E-mail: " + oEndEmailDate.ToString("yyyy-MM-dd HH:mm:ss") + Environment.NewLine;
+                            bundleValidationLog += "Current bundle size accepted." + Environment.NewLine;
                             lastBundleProcessed = true;
                         }
                         else if (DateTime.Compare(oStartEmailDate, oEndEmailDate) == 0)
                         {
                             //Both e-mails have the same timestamp:
-                            integrityModeLog += "First and last e-mail in the bundle have the same timestamp." + Environment.NewLine;
+                            bundleValidationLog += "First and last e-mail in the bundle have the same timestamp." + Environment.NewLine;
                             if (!reachedEndOfMailbox)
                             {
                                 //Get a larger bundle:
                                 bundleSize = bundleSize * 2;
                                 intEndIndex = intStartingIndex + (bundleSize - 1);
-                                integrityModeLog += "Resizing bundle to '" + bundleSize + "'." + Environment.NewLine;
+                                bundleValidationLog += "Resizing bundle to '" + bundleSize + "'." + Environment.NewLine;
                             }
                             else
                             {
                                 //we're unable to resize, we're at the end of the mailbox:
-                                integrityModeLog += "Can't resize the bundle - we're at the end of the mailbox. " + Environment.NewLine;
+                                bundleValidationLog += "Can't resize the bundle - we're at the end of the mailbox. " + Environment.NewLine;
                                 lastBundleProcessed = true;
                             }
                         }
                     }
-                    integrityModeLog += Environment.NewLine;
-                    integrityModeLog += "====================" + Environment.NewLine;
-                    integrityModeLog += "Revised Start Index: " + intStartingIndex + Environment.NewLine;
-                    integrityModeLog += "Revised End Index: " + intEndIndex + Environment.NewLine;
-                    integrityModeLog += "Revised Bundle Size: " + bundleSize + Environment.NewLine;
-                    integrityModeLog += Environment.NewLine + "Bundle validation completed." + Environment.NewLine;
-                    MqEventLog.LogInformation(integrityModeLog, MqEventLog.EventLogLevel.eMedium);
+                    bundleValidationLog += Environment.NewLine;
+                    bundleValidationLog += "====================" + Environment.NewLine;
+                    bundleValidationLog += "Revised Start Index: " + intStartingIndex + Environment.NewLine;
+                    bundleValidationLog += "Revised End Index: " + intEndIndex + Environment.NewLine;
+                    bundleValidationLog += "Revised Bundle Size: " + bundleSize + Environment.NewLine;
+                    bundleValidationLog += Environment.NewLine + "Bundle validation completed." + Environment.NewLine;
+                    MqEventLog.LogInformation(bundleValidationLog, MqEventLog.EventLogLevel.eMedium);
                     bool validMessages = false;
                     if (intEndIndex >= intStartingIndex)
                     {
