@@ -131,7 +131,7 @@ namespace MqPop
                 miManager.Initialize(cenApp, objProject);
                 cIntegrations = miManager.GetMailIntegrations();
 
-                foreach (object lKey in (Array)cIntegrations.Keys)
+                foreach (object lKey in cIntegrations.Keys)
                 {
                     try
                     {
@@ -1052,7 +1052,7 @@ namespace MqPop
                 IMqMailIntegrationManager miManager = new MqMailIntegrationManager();
                 miManager.Initialize(cenApp, objProject);
                 cIntegrations = miManager.GetMailIntegrations();
-                foreach (object lKey in (Array)cIntegrations.Keys)
+                foreach (object lKey in cIntegrations.Keys)
                 {
                     try
                     {
