@@ -209,20 +209,20 @@ namespace MqQUANORAActionExec
                     MqCenUtils.CloseRecordsetADO(returndata);
                 }
 
-                if (execMode == "2" || execMode == "3")
+                if (execMode == Constants.EXEC_MODE_LOGGING || execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING)
                 {
                     MqEventLog.LogInformation("Calling log to file" + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + "ActionExecLogs" + @"\");
                     MqLogToFile mlog = new MqLogToFile(cenApp);
                     mlog.LogAction("Running Action " + actTemp.ID + " in log mode - Connect Action would have been updated with " + fieldval);
 
-                    if (execMode == "2")
+                    if (execMode == Constants.EXEC_MODE_LOGGING)
                     {
                         actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
                         actTemp.ExecEnd = System.DateTime.Now;
                         actionsaved = actTemp.Save(actionsDB);
                     }
                 }
-                if (execMode != "2")
+                if (execMode != Constants.EXEC_MODE_LOGGING)
                 {
                     if (rMan.Update(ref fieldval, ref AID, ref blnUrlDecode, false, false, ref blnrecordupdated))
                     {

@@ -24,14 +24,14 @@ namespace MqQUANORAActionExec
                 if (strCommandLine != "")
                 {
                     int lngActionID = ((StdDtsRecordClass<VNAction>)actTemp).ID;
-                    if (execMode == "2" || execMode == "3")
+                    if (execMode == Constants.EXEC_MODE_LOGGING || execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING)
                     {
                         MqLogToFile objLog = new MqLogToFile(cenApp);
                         objLog.LogAction("Running Action " + lngActionID +
                                          " in log mode - Active Directory action would have been run with " +
                                          MaskSecrets(strCommandLine));
                     }
-                    if (execMode != "2")
+                    if (execMode != Constants.EXEC_MODE_LOGGING)
                     {
                         MqCommand objCommand = new MqCommand();
                         MqEventLog.LogInformation("In HandleADTask, command line=" + MaskSecrets(strCommandLine) +

@@ -42,12 +42,12 @@ namespace MqQUANORAActionExec
 
                     xmlTicketRequest = macroHelper.ResolveMacros(xmlTicketRequest, false, actTemp.ID, actionsProject, cenApp);
 
-                    if (execMode == "2" || execMode == "3")
+                    if (execMode == Constants.EXEC_MODE_LOGGING || execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING)
                     {
                         MqLogToFile logger = new MqLogToFile(cenApp);
                         logger.LogAction("Running Action " + actTemp.ID + " in log mode - Change Requests would have been created in " + project + " with " + xmlTicketRequest);
 
-                        if (execMode == "2")
+                        if (execMode == Constants.EXEC_MODE_LOGGING)
                         {
                             actTemp.ExecStatus = VNAction.ExecutionStatus.Success;
                             actTemp.ExecEnd = DateTime.Now;
@@ -55,7 +55,7 @@ namespace MqQUANORAActionExec
                         }
                     }
 
-                    if (execMode != "2")
+                    if (execMode != Constants.EXEC_MODE_LOGGING)
                     {
                         var result = recordsMgr.Add(xmlTicketRequest, project, userName, password);
 

@@ -29,13 +29,13 @@ namespace MqQUANORAActionExec
                 MqMacroHelper macroHelper = new MqMacroHelper();
                 command = macroHelper.ResolveMacros(command, false, actTemp.ID, actionsProject, cenApp);
 
-                if (execMode == "2" || execMode == "3")
+                if (execMode == Constants.EXEC_MODE_LOGGING || execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING)
                 {
                     MqLogToFile logger = new MqLogToFile(cenApp);
                     logger.LogAction("Running Action " + actTemp.ID + " in log mode - Command would have been executed: " + command);
                 }
 
-                if (execMode != "2")
+                if (execMode != Constants.EXEC_MODE_LOGGING)
                 {
                     RunCommand(command);
                 }

@@ -40,13 +40,13 @@ namespace MqQUANORAActionExec
                     actTemp.EmailSubject = macroHelper.ResolveMacros(actTemp.EmailSubject, false, actTemp.ID, actionsProject, cenApp);
                     actTemp.EmailBody = macroHelper.ResolveMacros(actTemp.EmailBody, false, actTemp.ID, actionsProject, cenApp);
 
-                    if (execMode == "2" || execMode == "3")
+                    if (execMode == Constants.EXEC_MODE_LOGGING || execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING)
                     {
                         MqLogToFile logger = new MqLogToFile(cenApp);
                         logger.LogAction("Running Action " + actTemp.ID + " in log mode - Email would have been sent to " + actTemp.EmailTo + " from " + actTemp.EmailFrom + " with subject: " + actTemp.EmailSubject + "; and body: " + actTemp.EmailBody);
                     }
 
-                    if (execMode != "2")
+                    if (execMode != Constants.EXEC_MODE_LOGGING)
                     {
                         AddMailQueueRow(newMailID, actTemp.EmailFrom, actTemp.EmailTo, actTemp.EmailCc, actTemp.EmailSubject, actTemp.EmailBody, "", actTemp.EmailBodyIsHTML, "", 0, false, actionsDB);
                     }

@@ -453,7 +453,7 @@ namespace MqQUANORAActionExec
                 string execMode = CMqSettingObj.GetSettingValue(ref licDB, ref objSetting);
                 if (execMode == "")
                 {
-                    execMode = "1";
+                    execMode = Constants.EXEC_MODE_NORMAL;
                 }
                 foreach (VNAction action in actions)
                 {
