@@ -60,7 +60,7 @@ namespace MqQUANORAActionExec
                 string strTail = " /l=\"eventlog\" /p=\"encrypted\" /s=\"ad\"";
                 switch (actTemp.ActionTask)
                 {
-                    case 1:
+                    case Constants.ACTION_TASK_CREATE_ACCOUNT:
                         strCommandLine = strLauncher + "/new /d=\"" + ArgValue(actTemp.ADActionInfo.Domain) +
                                          "\" /ou=\"" + ArgValue(actTemp.ADActionInfo.OU) +
                                          "\" /u=\"" + ArgValue(actTemp.ADActionInfo.UserName) +
@@ -70,38 +70,38 @@ namespace MqQUANORAActionExec
                                          GetAdminArgs(actTemp) +
                                          " /hd=\"" + ArgValue(actTemp.ADActionInfo.HomeDirectory) + "\"" + strTail;
                         break;
-                    case 2:
+                    case Constants.ACTION_TASK_DISABLE_ACCOUNT:
                         strCommandLine = strLauncher + "/disable" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 3:
+                    case Constants.ACTION_TASK_DELETE_ACCOUNT:
                         strCommandLine = strLauncher + "/delete" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 10:
+                    case Constants.ACTION_TASK_ENABLE_ACCOUNT:
                         strCommandLine = strLauncher + "/enable" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 5:
+                    case Constants.ACTION_TASK_ASSIGN_TO_OU:
                         strCommandLine = strLauncher + "/changeOU" + GetUserArgs(actTemp) +
                                          " /ou=\"" + ArgValue(actTemp.ADActionInfo.OU) + "\"" +
                                          GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 6:
+                    case Constants.ACTION_TASK_ADD_TO_GROUP:
                         strCommandLine = strLauncher + "/addGroup" + GetUserArgs(actTemp) +
                                          " /grp=\"" + ArgValue(actTemp.ADActionInfo.GroupName) + "\"" +
                                          GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 7:
+                    case Constants.ACTION_TASK_REMOVE_FROM_GROUP:
                         strCommandLine = strLauncher + "/remGroup" + GetUserArgs(actTemp) +
                                          " /grp=\"" + ArgValue(actTemp.ADActionInfo.GroupName) + "\"" +
                                          GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 9:
-                        if (actTemp.EventType == 1)
+                    case Constants.ACTION_TASK_CHANGE_PWD:
+                        if (actTemp.EventType == (int)actionEventType.provisioning)
                         {
                             actTemp.ADActionInfo.Password = PasswordGenerator.GenerateAlphanumeric();
                             actTemp.Asset.Password = MqCenUtils.Encrypt(actTemp.ADActionInfo.Password);
                             actTemp.Asset.SavePassword();
                         }
-                        else if (actTemp.EventType == 2)
+                        else if (actTemp.EventType == (int)actionEventType.deprovisioning)
                         {
                             actTemp.ADActionInfo.Password = string.Empty;
                             actTemp.Asset.ClearPassword();
@@ -112,10 +112,10 @@ namespace MqQUANORAActionExec
                                          " /up=\"" + ArgValue(MqCenUtils.Encrypt(actTemp.ADActionInfo.Password)) + "\"" +
                                          GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 11:
+                    case Constants.ACTION_TASK_RESET_PWD:
                         strCommandLine = strLauncher + "/resetPass" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) + strTail;
                         break;
-                    case 12:
+                    case Constants.ACTION_TASK_SET_HOME_DIR:
                         strCommandLine = strLauncher + "/sethomedirectory" + GetUserArgs(actTemp) + GetAdminArgs(actTemp) +
                                          " /hd=\"" + ArgValue(actTemp.ADActionInfo.HomeDirectory) + "\"" + strTail;
                         break;
