@@ -18,7 +18,7 @@ namespace MqQUANORAActionExec
             try
             {
                 bool bOperationDone = false;
-                bool bResume = true;
+                bool bUrlDecode = true;
                 int actionID = actTemp.ID;
                 string fields = "Voters_ID1;Voters_ID2;Voters_ID3";
                 actTemp.ExecStart = DateTime.Now;
@@ -45,7 +45,7 @@ namespace MqQUANORAActionExec
                 }
 
 
-                bool bWarningOcurred = false;
+                bool bRecordUpdated = false;
 
                 if ((execMode == Constants.EXEC_MODE_LOGGING) || (execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING))
                 {
@@ -64,7 +64,7 @@ namespace MqQUANORAActionExec
                 if ((execMode != Constants.EXEC_MODE_LOGGING))
                 {
                     // Update
-                    if (recMgr.Update(ref values, actionID, ref bResume, false, false, ref bWarningOcurred))
+                    if (recMgr.Update(ref values, actionID, ref bUrlDecode, false, false, ref bRecordUpdated))
                     {
                         actTemp.ExecStatus = VNAction.ExecutionStatus.Suspended;
                         bOperationDone = actTemp.Save(actionsDB);
