@@ -164,9 +164,8 @@ namespace MqQUANORAActionExec
                     string query = "SELECT [nActionID] FROM [tblActionExec] WHERE nActionID IN (" + csIDs + ") AND [" + VNAction.FLD_EXEC_STATUS + "]<>" + (int)VNAction.ExecutionStatus.Succeeded;
 
                     object rsRecs = null;
-                    var ret_val = (cenDSConnectionReturnEnum)1;
-                    object con = actionsDat.GetConnection(ref ret_val);
-                    Recordset rs = ((Connection)con).Execute(query, out rsRecs, 0);
+                    var ret_val = cenDSConnectionReturnEnum.adcOpen;
+                    Recordset rs = actionsDat.GetConnection(ref ret_val).Execute(query, out rsRecs, 0);
 
 
                     if (rs.EOF)
@@ -203,9 +202,8 @@ namespace MqQUANORAActionExec
                 string query = "SELECT [nID] FROM [tblDts] WHERE [Employee_ID]=" + employeeID + " AND [nUsageType]=1 AND [Event_Type]=" + (int)actionEventType.serviceRequestApproval;
 
                 object rsRecs = null;
-                var ret_val = (cenDSConnectionReturnEnum)1;
-                object con = actionsDat.GetConnection(ref ret_val);
-                Recordset rs = ((Connection)con).Execute(query, out rsRecs, 0);
+                var ret_val = cenDSConnectionReturnEnum.adcOpen;
+                Recordset rs = actionsDat.GetConnection(ref ret_val).Execute(query, out rsRecs, 0);
 
                 if (!rs.EOF)
                 {
