@@ -445,12 +445,12 @@ namespace MqQUANORAActionExec
         {
             try
             {
-                cenSetting objSetting = (cenSetting)MqCenX20.cenSetting.ddsActionExecutionMode;
-                CMqSetting CMqSettingObj = new MqCenX20.CMqSettingClass();
+                cenSetting enSetting = MqCenX20.cenSetting.ddsActionExecutionMode;
+                CMqSetting objSetting = new MqCenX20.CMqSettingClass();
                 MqDBTools404.CMqDataStore dsCensus = MqCenUtils.GetDataStore(project.GetAllDataStores(), cenDataStoreType.ddtLicense);
                 cenDSConnectionReturnEnum licRet = cenDSConnectionReturnEnum.adcOpen;
                 ADODB.Connection licDB = dsCensus.GetConnection(ref licRet);
-                string execMode = CMqSettingObj.GetSettingValue(ref licDB, ref objSetting);
+                string execMode = objSetting.GetSettingValue(ref licDB, ref enSetting);
                 if (execMode == "")
                 {
                     execMode = Constants.EXEC_MODE_NORMAL;
