@@ -350,7 +350,7 @@ namespace MqQUANORAActionExec
                     newID = MqCenUtils.GetNewID(actionsDat.GetConnection(ref licRet), "tblActionExec", "nID");
                     MqEventLog.LogInformation("MqQUANORAActionExec.AddActionsToExecTable, Adding action execID=" + newID, MqEventLog.EventLogLevel.HIGH);
 
-                    string[] arrActionIDs = actionIDs.ToString().Split(',');
+                    string[] arrActionIDs = actionIDs.Split(',');
 
                     ADODB.Recordset rsActionsExec = new ADODB.RecordsetClass();
                     string sql = "SELECT * FROM tblActionExec WHERE [nActionID] IN (" + actionIDs + ")";
