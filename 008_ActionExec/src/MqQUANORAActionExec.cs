@@ -247,11 +247,11 @@ namespace MqQUANORAActionExec
 				string FieldName = "State";
 				bool returnvalbool = false;
 				MqCenCore.DtsRecord dtsActionRec = new MqCenCore.DtsRecord(project.Session, project, AID);
-	        	int part1 = MqCenUtils.IfNullL(dtsActionRec.GetFieldValue(FieldName));
-            	MqEventLog.LogInformation("state=" + part1,MqEventLog.EventLogLevel.cenLogToCommLog);
-                if (part1 == 3) 
+	        	int state = MqCenUtils.IfNullL(dtsActionRec.GetFieldValue(FieldName));
+            	MqEventLog.LogInformation("state=" + state,MqEventLog.EventLogLevel.cenLogToCommLog);
+                if (state == 3) 
 				{
-					MqEventLog.LogInformation(" HandleActionUpdated Status Finished=" + part1);
+					MqEventLog.LogInformation(" HandleActionUpdated Status Finished=" + state);
 					actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
    					actTemp.ExecEnd = System.DateTime.Now;
             		returnvalbool = actTemp.Save(actionsDB);
