@@ -63,11 +63,11 @@ namespace MqQUANORAActionExec
                 if (macroCollection == null)
                 {
                     MqDBTools404.CMqDataStore logDB = MqCenUtils.GetDataStore(project.GetAllDataStores(), MqDBTools404.cenDataStoreType.cenLocalLog);
-                    string ph = project.ProjectFolder;
-                    object belement = cenApp;
+                    string projectFolder = project.ProjectFolder;
+                    object app = cenApp;
 
                     this.macroCollection = new MqSQL10.CMqMacroCollection();
-                    this.macroCollection.Initialize(ref logDB, ref ph, ref belement);
+                    this.macroCollection.Initialize(ref logDB, ref projectFolder, ref app);
                 }
             }
             catch (Exception ex)
