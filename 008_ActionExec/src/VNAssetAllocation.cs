@@ -30,7 +30,7 @@ namespace MqQUANORAActionExec
                     {
                         string strFieldValues = "";
                         int lngItemID = 0;
-                        Boolean booCommit = false;
+                        Boolean booUrlDecode = false;
                         strFieldValues = "Current_Quantity=" + lngCurrentStock +
                                           ";Total_Allocated=" + lngTotalAllocated +
                                           ";Total_Purchased=" + lngTotalPurchased +
@@ -38,7 +38,7 @@ namespace MqQUANORAActionExec
                                           ";Average_Total_Cost_Per_Unit=" + strAvgUnitCost +
                                           ";Amount_to_Order=" + lngAmountToOrder;
                         lngItemID = lngAssetID;
-                        booResult = objAssetProject.Record.Update(ref strFieldValues, ref lngItemID, ref booCommit, false);
+                        booResult = objAssetProject.Record.Update(ref strFieldValues, ref lngItemID, ref booUrlDecode, false);
                     }
                 }
                 return booResult;
