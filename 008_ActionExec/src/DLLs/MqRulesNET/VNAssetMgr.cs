@@ -74,9 +74,8 @@ namespace MqQUANORAActionExec
                     CloseProject(Constants.ACTIONS_PROJECT_ID, cenApp);
                 }
 
-                IMqCenApp cenAppCpy1 = cenApp;
-                bool bCpy = false;
-                cenAppCpy1.OpenProject(ref iCurrProjId, ref bCpy); //switch back to current project after manipulating backend projects
+                bool bServerFiles = false;
+                cenApp.OpenProject(ref iCurrProjId, ref bServerFiles); //switch back to current project after manipulating backend projects
 
                 return bFulfill;
             }
