@@ -110,7 +110,7 @@ namespace MqQUANORAActionExec
                         Constants.REC_MGR_FLD_DELIM + "nUsageType" + Constants.REC_MGR_FLD_VAL_DELIM + "1" +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_ACTION_TYPE + Constants.REC_MGR_FLD_VAL_DELIM + (int)VNAction.Types.alloc +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ASSETS_NAME + Constants.REC_MGR_FLD_VAL_DELIM + VNString.PropStringEncode("New Asset Request") +
-                        Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_EVENT_TYPE + Constants.REC_MGR_FLD_VAL_DELIM + "4" +
+                        Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_EVENT_TYPE + Constants.REC_MGR_FLD_VAL_DELIM + (int)actionEventType.request +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_ACTION_STARTED + Constants.REC_MGR_FLD_VAL_DELIM + "1" +
                         Constants.REC_MGR_FLD_DELIM + Constants.FLD_ACTIONS_APPROVAL_QUESTION + Constants.REC_MGR_FLD_VAL_DELIM +
                         VNString.PropStringEncode("Do you approve this request?") +
