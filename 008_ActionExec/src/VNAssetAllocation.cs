@@ -100,7 +100,7 @@ namespace MqQUANORAActionExec
                     Recordset rstTemp = new Recordset();
                     rstTemp.Open(strSql, MqCenUtils.GetDataStore(objAssetProject.GetAllDataStores(),
                                            cenDataStoreType.cenDataStoreTypeActive).GetConnection(ref eReturn), 
-                                           CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, 1);
+                                           CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, (int)CommandTypeEnum.adCmdText);
                     while (!(rstTemp.EOF))
                     {
                         lngTotalPurchased = lngTotalPurchased + MqCenUtils.IfNullL(rstTemp.Fields["Quantity"]);
@@ -134,7 +134,7 @@ namespace MqQUANORAActionExec
                 Recordset rstTemp = new Recordset();
                 rstTemp.Open(strSql, MqCenUtils.GetDataStore(objAssetProject.GetAllDataStores(),
                                   cenDataStoreType.cenDataStoreTypeDraft).GetConnection(ref eReturn),
-                                  CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, 1);
+                                  CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, (int)CommandTypeEnum.adCmdText);
                 while (!(rstTemp.EOF))
                 {
                     lngTotalAllocated = lngTotalAllocated + MqCenUtils.IfNullL(rstTemp.Fields["Quantity"]);

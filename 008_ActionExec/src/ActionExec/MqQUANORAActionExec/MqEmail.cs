@@ -101,7 +101,7 @@ namespace MqQUANORAActionExec
 
             cenDSConnectionReturnEnum rt = new cenDSConnectionReturnEnum();
 
-            rsMailQ.Open("SELECT * FROM " + MqCenUtils.BracketString(Constants.TBL_MAIL_QUEUE) + " WHERE 0=1", actionsDat.GetConnection(ref rt), ADODB.CursorTypeEnum.adOpenKeyset, ADODB.LockTypeEnum.adLockOptimistic, 1);
+            rsMailQ.Open("SELECT * FROM " + MqCenUtils.BracketString(Constants.TBL_MAIL_QUEUE) + " WHERE 0=1", actionsDat.GetConnection(ref rt), ADODB.CursorTypeEnum.adOpenKeyset, ADODB.LockTypeEnum.adLockOptimistic, (int)ADODB.CommandTypeEnum.adCmdText);
 
             object[] cols = new object[11];
             object[] vals = new object[11];
