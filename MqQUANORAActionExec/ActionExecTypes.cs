@@ -63,11 +63,11 @@ namespace MqQUANORAActionExec
                 if (macroCollection == null)
                 {
                     MqDBTools404.CMqDataStore logDB = MqCenUtils.GetDataStore(project.GetAllDataStores(), MqDBTools404.cenDataStoreType.cenLocalLog);
-                    string ph = project.ProjectFolder;
-                    object belement = cenApp;
+                    string projectFolder = project.ProjectFolder;
+                    object app = cenApp;
 
                     this.macroCollection = new MqSQL10.CMqMacroCollection();
-                    this.macroCollection.Initialize(ref logDB, ref ph, ref belement);
+                    this.macroCollection.Initialize(ref logDB, ref projectFolder, ref app);
                 }
             }
             catch (Exception ex)
@@ -209,20 +209,20 @@ namespace MqQUANORAActionExec
                     MqCenUtils.CloseRecordsetADO(returndata);
                 }
 
-                if (execMode == "2" || execMode == "3")
+                if (execMode == Constants.EXEC_MODE_LOGGING || execMode == Constants.EXEC_MODE_NORMAL_AND_LOGGING)
                 {
                     MqEventLog.LogInformation("Calling log to file" + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + "ActionExecLogs" + @"\");
                     MqLogToFile mlog = new MqLogToFile(cenApp);
                     mlog.LogAction("Running Action " + actTemp.ID + " in log mode - Connect Action would have been updated with " + fieldval);
 
-                    if (execMode == "2")
+                    if (execMode == Constants.EXEC_MODE_LOGGING)
                     {
                         actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
                         actTemp.ExecEnd = System.DateTime.Now;
                         actionsaved = actTemp.Save(actionsDB);
                     }
                 }
-                if (execMode != "2")
+                if (execMode != Constants.EXEC_MODE_LOGGING)
                 {
                     if (rMan.Update(ref fieldval, ref AID, ref blnUrlDecode, false, false, ref blnrecordupdated))
                     {
@@ -247,11 +247,11 @@ namespace MqQUANORAActionExec
 				string FieldName = "State";
 				bool returnvalbool = false;
 				MqCenCore.DtsRecord dtsActionRec = new MqCenCore.DtsRecord(project.Session, project, AID);
-	        	int part1 = MqCenUtils.IfNullL(dtsActionRec.GetFieldValue(FieldName));
-            	MqEventLog.LogInformation("state=" + part1,MqEventLog.EventLogLevel.cenLogToCommLog);
-                if (part1 == 3) 
+	        	int state = MqCenUtils.IfNullL(dtsActionRec.GetFieldValue(FieldName));
+            	MqEventLog.LogInformation("state=" + state,MqEventLog.EventLogLevel.cenLogToCommLog);
+                if (state == 3) 
 				{
-					MqEventLog.LogInformation(" HandleActionUpdated Status Finished=" + part1);
+					MqEventLog.LogInformation(" HandleActionUpdated Status Finished=" + state);
 					actTemp.ExecStatus = MqCenCore.VNAction.ExecutionStatus.cenProcessingSuccess;
    					actTemp.ExecEnd = System.DateTime.Now;
             		returnvalbool = actTemp.Save(actionsDB);

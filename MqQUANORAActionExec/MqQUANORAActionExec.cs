@@ -350,7 +350,7 @@ namespace MqQUANORAActionExec
                     newID = MqCenUtils.GetNewID(actionsDat.GetConnection(ref licRet), "tblActionExec", "nID");
                     MqEventLog.LogInformation("MqQUANORAActionExec.AddActionsToExecTable, Adding action execID=" + newID, MqEventLog.EventLogLevel.HIGH);
 
-                    string[] arrActionIDs = actionIDs.ToString().Split(',');
+                    string[] arrActionIDs = actionIDs.Split(',');
 
                     ADODB.Recordset rsActionsExec = new ADODB.RecordsetClass();
                     string sql = "SELECT * FROM tblActionExec WHERE [nActionID] IN (" + actionIDs + ")";
@@ -445,15 +445,15 @@ namespace MqQUANORAActionExec
         {
             try
             {
-                cenSetting objSetting = (cenSetting)MqCenX20.cenSetting.ddsActionExecutionMode;
-                CMqSetting CMqSettingObj = new MqCenX20.CMqSettingClass();
+                cenSetting enSetting = MqCenX20.cenSetting.ddsActionExecutionMode;
+                CMqSetting objSetting = new MqCenX20.CMqSettingClass();
                 MqDBTools404.CMqDataStore dsCensus = MqCenUtils.GetDataStore(project.GetAllDataStores(), cenDataStoreType.ddtLicense);
                 cenDSConnectionReturnEnum licRet = cenDSConnectionReturnEnum.adcOpen;
                 ADODB.Connection licDB = dsCensus.GetConnection(ref licRet);
-                string execMode = CMqSettingObj.GetSettingValue(ref licDB, ref objSetting);
+                string execMode = objSetting.GetSettingValue(ref licDB, ref enSetting);
                 if (execMode == "")
                 {
-                    execMode = "1";
+                    execMode = Constants.EXEC_MODE_NORMAL;
                 }
                 foreach (VNAction action in actions)
                 {

@@ -30,7 +30,7 @@ namespace MqQUANORAActionExec
                     {
                         string strFieldValues = "";
                         int lngItemID = 0;
-                        Boolean booCommit = false;
+                        Boolean booUrlDecode = false;
                         strFieldValues = "Current_Quantity=" + lngCurrentStock +
                                           ";Total_Allocated=" + lngTotalAllocated +
                                           ";Total_Purchased=" + lngTotalPurchased +
@@ -38,7 +38,7 @@ namespace MqQUANORAActionExec
                                           ";Average_Total_Cost_Per_Unit=" + strAvgUnitCost +
                                           ";Amount_to_Order=" + lngAmountToOrder;
                         lngItemID = lngAssetID;
-                        booResult = objAssetProject.Record.Update(ref strFieldValues, ref lngItemID, ref booCommit, false);
+                        booResult = objAssetProject.Record.Update(ref strFieldValues, ref lngItemID, ref booUrlDecode, false);
                     }
                 }
                 return booResult;
@@ -100,7 +100,7 @@ namespace MqQUANORAActionExec
                     Recordset rstTemp = new Recordset();
                     rstTemp.Open(strSql, MqCenUtils.GetDataStore(objAssetProject.GetAllDataStores(),
                                            cenDataStoreType.cenDataStoreTypeActive).GetConnection(ref eReturn), 
-                                           CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, 1);
+                                           CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, (int)CommandTypeEnum.adCmdText);
                     while (!(rstTemp.EOF))
                     {
                         lngTotalPurchased = lngTotalPurchased + MqCenUtils.IfNullL(rstTemp.Fields["Quantity"]);
@@ -134,7 +134,7 @@ namespace MqQUANORAActionExec
                 Recordset rstTemp = new Recordset();
                 rstTemp.Open(strSql, MqCenUtils.GetDataStore(objAssetProject.GetAllDataStores(),
                                   cenDataStoreType.cenDataStoreTypeDraft).GetConnection(ref eReturn),
-                                  CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, 1);
+                                  CursorTypeEnum.adOpenStatic, LockTypeEnum.adLockOptimistic, (int)CommandTypeEnum.adCmdText);
                 while (!(rstTemp.EOF))
                 {
                     lngTotalAllocated = lngTotalAllocated + MqCenUtils.IfNullL(rstTemp.Fields["Quantity"]);
